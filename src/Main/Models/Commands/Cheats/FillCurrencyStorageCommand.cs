@@ -1,0 +1,17 @@
+using StaRTS.Externals.Manimal.TransferObjects.Request;
+using StaRTS.Externals.Manimal.TransferObjects.Response;
+
+namespace StaRTS.Main.Models.Commands.Cheats
+{
+	// Token: 0x0200090E RID: 2318
+	public class FillCurrencyStorageCommand : GameCommand<PlayerIdRequest, DefaultResponse>
+	{
+		// Token: 0x060040AF RID: 16559 RVA: 0x001CAD36 File Offset: 0x001C9136
+		public FillCurrencyStorageCommand(PlayerIdRequest request) : base("cheats.fillCurrencyStorage", request, new DefaultResponse())
+		{
+		}
+
+		// Token: 0x04002BD7 RID: 11223
+		public const string ACTION = "cheats.fillCurrencyStorage";
+	}
+}

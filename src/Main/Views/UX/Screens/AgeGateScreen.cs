@@ -1,0 +1,110 @@
+using StaRTS.Main.Controllers;
+using StaRTS.Main.Models;
+using StaRTS.Main.Utils;
+using StaRTS.Main.Views.UX.Elements;
+using StaRTS.Main.Views.UX.Screens.Base;
+using StaRTS.Utils.Core;
+using UnityEngine;
+
+namespace StaRTS.Main.Views.UX.Screens
+{
+	/// <summary>
+	/// Age picker that scrolls from AGE_GATE_MIN_AGE to AGE_GATE_MAX_AGE and returns the chosen age
+	/// when closed.
+	/// </summary>
+	public class AgeGateScreen : AlertScreen
+	{
+		private const string AGE_ITEM_TEMPLATE = "AgeCard";
+
+		private const string AGE_ITEM_LABEL = "LabelAgeCard";
+
+		private UICenterOnChild centerOnChild;
+
+		private UIScrollView scrollList;
+
+		private int selectedAge;
+
+		private Vector3 thisFrameMomentum;
+
+		public AgeGateScreen(OnScreenModalResult onClose) : base(true, null, null)
+		{
+			this.thisFrameMomentum = Vector3.zero;
+			this.selectedAge = GameConstants.AGE_GATE_DEFAULT_AGE;
+			base.OnModalResult = onClose;
+		}
+
+		protected override void SetupControls()
+		{
+			this.ageGroup.Visible = true;
+			// Adds the centring component if the layout lacks it; OnScrollChanged reads the
+			// selected card from it.
+			this.centerOnChild = this.ageGrid.Root.GetComponent<UICenterOnChild>();
+			if (this.centerOnChild == null)
+			{
+				this.centerOnChild = this.ageGrid.Root.AddComponent<UICenterOnChild>();
+			}
+			this.titleLabel.Text = this.lang.Get("AGE_GATE_SCREEN_TITLE", new object[0]);
+			this.ageDescLabel.Text = this.lang.Get("AGE_GATE_SCREEN_DESC", new object[0]);
+			this.agePrimaryButtonLabel.Text = this.lang.Get("OK", new object[0]);
+			this.agePrimaryButton.OnClicked = new UXButtonClickedDelegate(this.OnConfirmButtonClicked);
+			this.ageGrid.SetTemplateItem("AgeCard");
+			// Each card's Tag holds its age as an int, which OnScrollChanged casts back.
+			for (int i = GameConstants.AGE_GATE_MIN_AGE; i <= GameConstants.AGE_GATE_MAX_AGE; i++)
+			{
+				string text = i.ToString();
+				string name = text;
+				UXElement uXElement = this.ageGrid.CloneTemplateItem(name);
+				uXElement.Tag = i;
+				UXLabel subElement = this.ageGrid.GetSubElement<UXLabel>(name, "LabelAgeCard");
+				subElement.Text = text;
+				this.ageGrid.AddItem(uXElement, i);
+			}
+			this.ageGrid.RepositionItems();
+			// Scroll takes a zero-based index, so the default age is offset by the minimum; for
+			// example, a default of 18 with a minimum of 5 gives index 13.
+			this.ageGrid.Scroll(this.selectedAge - GameConstants.AGE_GATE_MIN_AGE);
+			this.ageGrid.OnDragFinished = new UXDragFinishedDelegate(this.OnScrollChanged);
+			this.scrollList = this.ageGrid.Root.transform.parent.GetComponent<UIScrollView>();
+			this.scrollList.onDragFinished += new UIScrollView.OnDragFinished(this.AfterCenterOnList);
+			// OK stays disabled until the user drags the picker, even though a default age is
+			// already selected.
+			this.agePrimaryButton.Enabled = false;
+		}
+
+		private void OnScrollChanged(AbstractUXList list)
+		{
+			// Saves the momentum so AfterCenterOnList can put it back after centring changes it.
+			this.thisFrameMomentum = list.Root.transform.parent.GetComponent<UIScrollView>().currentMomentum;
+			GameObject centeredObject = this.centerOnChild.centeredObject;
+			if (centeredObject != null)
+			{
+				// If the centred object matches no card, the age becomes 0 and OK is disabled.
+				int num = 0;
+				for (int i = 0; i < this.ageGrid.Count; i++)
+				{
+					UXElement item = this.ageGrid.GetItem(i);
+					if (item.Root == centeredObject)
+					{
+						num = (int)item.Tag;
+						break;
+					}
+				}
+				if (this.selectedAge != num)
+				{
+					this.selectedAge = num;
+					this.agePrimaryButton.Enabled = (this.selectedAge > 0);
+				}
+			}
+		}
+
+		private void AfterCenterOnList()
+		{
+			this.scrollList.currentMomentum = this.thisFrameMomentum;
+		}
+
+		private void OnConfirmButtonClicked(UXButton button)
+		{
+			base.Close(this.selectedAge);
+		}
+	}
+}

@@ -1,0 +1,180 @@
+using StaRTS.Externals.Manimal;
+using StaRTS.Main.Controllers;
+using StaRTS.Main.Models.Player;
+using StaRTS.Main.Models.Player.Misc;
+using StaRTS.Main.Utils;
+using StaRTS.Main.Views.UX.Elements;
+using StaRTS.Utils;
+using StaRTS.Utils.Core;
+using System.Collections.Generic;
+
+namespace StaRTS.Main.Views.UX.Screens
+{
+    /// <summary>
+    /// Reports the battles fought while the player was away: net medal change, tournament rating
+    /// change and one row per battle.
+    /// </summary>
+    public class PvpNotificationScreen : ClosableScreen
+    {
+        private const string OKAY_BUTTON = "BtnPrimary";
+
+        private const string OKAY_TEXT = "LabelBtnPrimary";
+
+        private const string LABEL_TITLE = "LabelTitle";
+
+        private const string LABEL_BODY = "LabelBody";
+
+        private const string LABEL_MEDALS = "LabelMedalResult";
+
+        private const string LABEL_TOURNAMENT_RATING = "LabelCampaignPointResult";
+
+        private const string GROUP_TOURNAMENT_RATING = "CampaignPointResult";
+
+        private const string GRID_BATTLE_LIST = "GridBattleList";
+
+        private const string GRID_TEMPLATE = "ItemBattleResult";
+
+        private const string GRID_LABEL_LVL = "LabelOpponentLevel";
+
+        private const string GRID_LABEL_NAME = "LabelOpponentName";
+
+        private const string GRID_LABEL_TIME = "LabelBattleTime";
+
+        private const string GRID_LABEL_MEDALS = "LabelMedalCount";
+
+        private const string GRID_LABEL_TOURNAMENT_RATING = "LabelCampaignPoints";
+
+        private const string GRID_GROUP_TOURNAMENT_RATING = "CampaignPoints";
+
+        private UXGrid grid;
+
+        private List<BattleEntry> attackerData;
+
+        private int totalPvpRatingDelta;
+
+        private int totalTournamentRatingDelta;
+
+        private bool playerIsAttacker;
+
+        public PvpNotificationScreen(List<BattleEntry> newBattles) : base("gui_battle_report")
+        {
+            CurrentPlayer currentPlayer = Service.Get<CurrentPlayer>();
+            this.attackerData = newBattles;
+            TournamentController tournamentController = Service.Get<TournamentController>();
+            for (int i = 0; i < this.attackerData.Count; i++)
+            {
+                BattleEntry battleEntry = this.attackerData[i];
+                // This flag is overwritten on each pass, so the title and the side chosen for each
+                // row follow the last battle's value only.
+                this.playerIsAttacker = (battleEntry.AttackerID == currentPlayer.PlayerId);
+                BattleParticipant battleParticipant = this.playerIsAttacker ? battleEntry.Attacker : battleEntry.Defender;
+                int num = GameUtils.CalcuateMedals(battleParticipant.AttackRating, battleParticipant.DefenseRating);
+                // The medal change is medals after the rating deltas minus medals before. For
+                // example, if the before ratings give 100 medals and the after ratings give 112,
+                // the change is +12.
+                int num2 = GameUtils.CalcuateMedals(battleParticipant.AttackRating + battleParticipant.AttackRatingDelta, battleParticipant.DefenseRating + battleParticipant.DefenseRatingDelta);
+                this.totalPvpRatingDelta += num2 - num;
+                if (tournamentController.IsBattleInCurrentTournament(battleEntry))
+                {
+                    // Only battles in the current tournament add to the tournament total.
+                    this.totalTournamentRatingDelta += battleParticipant.TournamentRatingDelta;
+                }
+            }
+        }
+
+        public override void OnDestroyElement()
+        {
+            if (this.grid != null)
+            {
+                this.grid.Clear();
+                this.grid = null;
+            }
+            base.OnDestroyElement();
+        }
+
+        protected override void OnScreenLoaded()
+        {
+            this.InitButtons();
+            this.InitUI();
+        }
+
+        private void InitUI()
+        {
+            base.GetElement<UXButton>("BtnPrimary").OnClicked = new UXButtonClickedDelegate(this.OnCloseButtonClicked);
+            base.GetElement<UXLabel>("LabelBtnPrimary").Text = this.lang.Get("OK", new object[0]);
+            string text = this.playerIsAttacker ? this.lang.Get("PVP_YOU_ATTACKED_TITLE", new object[0]) : this.lang.Get("PVP_ATTACKED_TITLE", new object[0]);
+            string text2 = this.playerIsAttacker ? this.lang.Get("PVP_YOU_ATTACKED_DESC", new object[]
+            {
+                this.attackerData.Count
+            }) : this.lang.Get("PVP_ATTACK_DESC", new object[]
+            {
+                this.attackerData.Count
+            });
+            base.GetElement<UXLabel>("LabelTitle").Text = text;
+            base.GetElement<UXLabel>("LabelBody").Text = text2;
+            UXLabel uxlabel = base.GetElement<UXLabel>("LabelMedalResult");
+            // A total of zero counts as gained. A loss is shown as a positive number.
+            if (this.totalPvpRatingDelta >= 0)
+            {
+                uxlabel.Text = this.lang.Get("PVP_MEDALS_GAINED", new object[]
+                {
+                    this.totalPvpRatingDelta
+                });
+            }
+            else
+            {
+                uxlabel.Text = this.lang.Get("PVP_MEDALS_LOST", new object[]
+                {
+                    -this.totalPvpRatingDelta
+                });
+            }
+            bool flag = this.totalTournamentRatingDelta != 0;
+            base.GetElement<UXElement>("CampaignPointResult").Visible = flag;
+            if (flag)
+            {
+                string deltaString = LangUtils.GetDeltaString(this.totalTournamentRatingDelta);
+                base.GetElement<UXLabel>("LabelCampaignPointResult").Text = this.lang.Get("TOURNAMENT_RATING_DELTA", new object[]
+                {
+                    deltaString
+                });
+            }
+            this.grid = base.GetElement<UXGrid>("GridBattleList");
+            this.grid.SetTemplateItem("ItemBattleResult");
+            TournamentController tournamentController = Service.Get<TournamentController>();
+            for (int i = 0; i < this.attackerData.Count; i++)
+            {
+                BattleEntry battleEntry = this.attackerData[i];
+                // The opponent id plus the row index makes the item name, so two rows against the
+                // same opponent still get different names.
+                string text3 = (this.playerIsAttacker ? battleEntry.DefenderID : battleEntry.AttackerID) + i;
+                UXElement uxelement = this.grid.CloneTemplateItem(text3);
+                BattleParticipant battleParticipant = this.playerIsAttacker ? battleEntry.Attacker : battleEntry.Defender;
+                int num = GameUtils.CalcuateMedals(battleParticipant.AttackRating, battleParticipant.DefenseRating);
+                int num2 = GameUtils.CalcuateMedals(battleParticipant.AttackRating + battleParticipant.AttackRatingDelta, battleParticipant.DefenseRating + battleParticipant.DefenseRatingDelta);
+                int num3 = num2 - num;
+                string deltaString2 = LangUtils.GetDeltaString(num3);
+                // The level column always uses the attacker's medals after the battle, whichever
+                // side the player was on.
+                int num4 = GameUtils.CalcuateMedals(battleEntry.Attacker.AttackRating + battleEntry.Attacker.AttackRatingDelta, battleEntry.Attacker.DefenseRating + battleEntry.Attacker.DefenseRatingDelta);
+                this.grid.GetSubElement<UXLabel>(text3, "LabelOpponentLevel").Text = num4.ToString();
+                this.grid.GetSubElement<UXLabel>(text3, "LabelOpponentName").Text = (this.playerIsAttacker ? battleEntry.Defender.PlayerName : battleEntry.Attacker.PlayerName);
+                this.grid.GetSubElement<UXLabel>(text3, "LabelMedalCount").Text = deltaString2;
+                // The time shown is how long ago the battle started, from server time.
+                string timeLabelFromSeconds = GameUtils.GetTimeLabelFromSeconds((int)(ServerTime.Time - battleEntry.StartServerTime));
+                this.grid.GetSubElement<UXLabel>(text3, "LabelBattleTime").Text = this.lang.Get("TIME_AGO", new object[]
+                {
+                    timeLabelFromSeconds
+                });
+                bool flag2 = battleParticipant.TournamentRatingDelta != 0 && tournamentController.IsBattleInCurrentTournament(battleEntry);
+                this.grid.GetSubElement<UXElement>(text3, "CampaignPoints").Visible = flag2;
+                if (flag2)
+                {
+                    string deltaString3 = LangUtils.GetDeltaString(battleParticipant.TournamentRatingDelta);
+                    this.grid.GetSubElement<UXLabel>(text3, "LabelCampaignPoints").Text = deltaString3;
+                }
+                this.grid.AddItem(uxelement, i);
+            }
+            this.grid.RepositionItems();
+        }
+    }
+}
