@@ -1,4 +1,3 @@
-using MNShare.FBShare;
 
 namespace NativeDialogModes
 {

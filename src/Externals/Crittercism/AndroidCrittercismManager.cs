@@ -1,7 +1,5 @@
 using ICSharpCode.SharpZipLib;
-using JsonFx.Json;
 using Net.RichardLord.Ash.Core;
-using ngs.AssetLibraries;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;

@@ -1,7 +1,5 @@
 using ICSharpCode.SharpZipLib;
-using JsonFx.Json;
 using Net.RichardLord.Ash.Core;
-using ngs.AssetLibraries;
 using StaRTS.Main.Controllers.GameStates;
 using StaRTS.Main.Models.Player;
 using StaRTS.Main.Utils.Events;

@@ -17,12 +17,13 @@ namespace StaRTS.Utils.IO
             ZipInputStream zipInputStream = new ZipInputStream(baseInputStream);
             ZipEntry nextEntry = zipInputStream.GetNextEntry();
             // This needs the entry size to be stored in the header. A single Read may return fewer
-            // bytes, and then a mismatch is logged and the rest of the array stays zero.
+            // bytes, and then a mismatch is logged with the count read and the rest of the array
+            // stays zero.
             byte[] array = new byte[nextEntry.Size];
             int num = zipInputStream.Read(array, 0, array.Length);
             if (num != nextEntry.Size)
             {
-                Service.Get<Logger>().ErrorFormat("Read mismatch on decompressed zip: {0}", new object[0]);
+                Service.Get<Logger>().ErrorFormat("Read mismatch on decompressed zip: {0}", new object[] { num });
             }
             zipInputStream.Close();
             baseInputStream.Close();

@@ -1,4 +1,3 @@
-using StaRTS.Externals.Chat;
 
 namespace StaRTS.Main.Models.Chat
 {

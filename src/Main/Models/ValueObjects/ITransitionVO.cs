@@ -1,4 +1,3 @@
-using StaRTS.Main.Configs;
 
 namespace StaRTS.Main.Models.ValueObjects
 {

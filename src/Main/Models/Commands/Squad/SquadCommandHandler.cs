@@ -2,7 +2,6 @@ using StaRTS.Externals.BI;
 using StaRTS.Externals.Manimal;
 using StaRTS.Externals.Manimal.TransferObjects.Request;
 using StaRTS.Externals.Manimal.TransferObjects.Response;
-using StaRTS.Main.Configs;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Models.Commands.Squad.Requests;
 using StaRTS.Main.Models.Commands.Squad.Responses;

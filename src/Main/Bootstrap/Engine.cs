@@ -1,0 +1,38 @@
+using StaRTS.Main.Utils.Events;
+using StaRTS.Utils.Core;
+using StaRTS.Utils.Diagnostics;
+using StaRTS.Utils.Scheduling;
+using UnityEngine;
+
+namespace StaRTS.Main.Bootstrap
+{
+    /// <summary>
+    /// The game's start: the one behaviour of the first scene. It creates the services and sets
+    /// them going, and each frame it advances view time.
+    /// </summary>
+    public class Engine : MonoBehaviour
+    {
+        private const string LOCALE = "en-US";
+        private ViewTimeEngine viewTimeEngine;
+
+        private void Awake()
+        {
+            Service.Set<Engine>(this);
+        }
+
+        private void Start()
+        {
+            new Logger();
+            new EventManager();
+            this.viewTimeEngine = new ViewTimeEngine();
+            new ViewTimerManager();
+            new Lang(LOCALE);
+            Service.Get<Logger>().Debug("Engine started");
+        }
+
+        private void Update()
+        {
+            this.viewTimeEngine.OnUpdate(Time.deltaTime);
+        }
+    }
+}

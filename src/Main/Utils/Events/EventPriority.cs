@@ -1,0 +1,7 @@
+namespace StaRTS.Main.Utils.Events
+{
+    public enum EventPriority
+    {
+        Default
+    }
+}

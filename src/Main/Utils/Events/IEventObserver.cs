@@ -1,0 +1,7 @@
+namespace StaRTS.Main.Utils.Events
+{
+    public interface IEventObserver
+    {
+        EatResponse OnEvent(EventId id, object cookie);
+    }
+}

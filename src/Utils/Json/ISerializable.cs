@@ -1,0 +1,9 @@
+namespace StaRTS.Utils.Json
+{
+    public interface ISerializable
+    {
+        string ToJson();
+
+        ISerializable FromObject(object obj);
+    }
+}

@@ -1,0 +1,7 @@
+namespace StaRTS.Utils.Scheduling
+{
+    public interface IViewClockTimeObserver
+    {
+        void OnViewClockTime(float dt);
+    }
+}

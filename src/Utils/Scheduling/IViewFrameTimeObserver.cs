@@ -1,0 +1,7 @@
+namespace StaRTS.Utils.Scheduling
+{
+    public interface IViewFrameTimeObserver
+    {
+        void OnViewFrameTime(float dt);
+    }
+}

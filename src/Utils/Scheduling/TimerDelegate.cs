@@ -1,0 +1,4 @@
+namespace StaRTS.Utils.Scheduling
+{
+    public delegate void TimerDelegate(uint id, object cookie);
+}

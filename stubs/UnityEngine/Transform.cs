@@ -1,0 +1,62 @@
+// Stand-in for the Unity engine's Transform: position and the parent/child tree of game objects.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component
+    {
+        private readonly List<Transform> children = new List<Transform>();
+        private Transform parentTransform;
+
+        public Transform parent
+        {
+            get { return this.parentTransform; }
+            set
+            {
+                if (this.parentTransform != null)
+                {
+                    this.parentTransform.children.Remove(this);
+                }
+                this.parentTransform = value;
+                if (value != null)
+                {
+                    value.children.Add(this);
+                }
+            }
+        }
+
+        public int childCount
+        {
+            get { return this.children.Count; }
+        }
+
+        public Transform GetChild(int index)
+        {
+            return this.children[index];
+        }
+
+        /// <summary>Finds a child by name, or by a path of names separated by '/'.</summary>
+        public Transform Find(string name)
+        {
+            Transform current = this;
+            foreach (string part in name.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform child in current.children)
+                {
+                    if (child.gameObject.name == part)
+                    {
+                        next = child;
+                        break;
+                    }
+                }
+                if (next == null)
+                {
+                    return null;
+                }
+                current = next;
+            }
+            return current;
+        }
+    }
+}
