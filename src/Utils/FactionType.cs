@@ -1,0 +1,9 @@
+namespace StaRTS.Utils
+{
+    public enum FactionType
+    {
+        Empire,
+        Rebel,
+        Neutral
+    }
+}
