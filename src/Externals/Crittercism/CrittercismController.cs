@@ -63,9 +63,8 @@ namespace StaRTS.Externals.Crittercism
 			{
 				return;
 			}
-			// Only objects whose runtime type is exactly Exception are reported. Subclasses return
-			// here.
-			if (args.ExceptionObject.GetType() != typeof(Exception))
+			// Every exception is reported, whatever its subclass.
+			if (!(args.ExceptionObject is Exception))
 			{
 				return;
 			}

@@ -1,0 +1,6 @@
+namespace StaRTS.Utils.State
+{
+    public interface IState
+    {
+    }
+}
