@@ -1,3 +1,4 @@
+using StaRTS.Main.Controllers;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
@@ -27,6 +28,7 @@ namespace StaRTS.Main.Bootstrap
             this.viewTimeEngine = new ViewTimeEngine();
             new ViewTimerManager();
             new Lang(LOCALE);
+            new StaticDataController();
             Service.Get<Logger>().Debug("Engine started");
         }
 

@@ -1,0 +1,44 @@
+using StaRTS.Utils;
+using StaRTS.Utils.MetaData;
+
+namespace StaRTS.Main.Models.ValueObjects
+{
+	/// <summary>
+	/// One level of a troop, with its kind, health and speed.
+	/// </summary>
+	public class TroopTypeVO : DeployableTypeVO
+	{
+		public string TroopID
+		{
+			get;
+			set;
+		}
+
+		public TroopType Type
+		{
+			get;
+			set;
+		}
+
+		public int Health
+		{
+			get;
+			set;
+		}
+
+		public int MaxSpeed
+		{
+			get;
+			set;
+		}
+
+		public override void ReadRow(Row row)
+		{
+			base.ReadRow(row);
+			this.TroopID = row.TryGetString("troopID");
+			this.Type = StringUtils.ParseEnum<TroopType>(row.TryGetString("type"));
+			this.Health = row.TryGetInt("health");
+			this.MaxSpeed = row.TryGetInt("maxSpeed");
+		}
+	}
+}

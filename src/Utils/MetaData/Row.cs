@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace StaRTS.Utils.MetaData
+{
+    /// <summary>
+    /// One row of a static data sheet: column name to value, as the JSON parser read it. A column
+    /// the row lacks gives null, 0 or false.
+    /// </summary>
+    public class Row
+    {
+        private readonly Dictionary<string, object> columns;
+
+        public Row(Dictionary<string, object> columns)
+        {
+            this.columns = columns;
+        }
+
+        public string TryGetString(string column)
+        {
+            object value;
+            return this.columns.TryGetValue(column, out value) && value != null ? Convert.ToString(value, CultureInfo.InvariantCulture) : null;
+        }
+
+        public int TryGetInt(string column)
+        {
+            object value;
+            return this.columns.TryGetValue(column, out value) && value != null ? Convert.ToInt32(value, CultureInfo.InvariantCulture) : 0;
+        }
+
+        public bool TryGetBool(string column)
+        {
+            object value;
+            return this.columns.TryGetValue(column, out value) && value != null && Convert.ToBoolean(value, CultureInfo.InvariantCulture);
+        }
+
+        public string[] TryGetStringArray(string column)
+        {
+            object value;
+            List<object> list = this.columns.TryGetValue(column, out value) ? value as List<object> : null;
+            if (list == null)
+            {
+                return null;
+            }
+            string[] array = new string[list.Count];
+            for (int i = 0; i < array.Length; i++)
+            {
+                array[i] = Convert.ToString(list[i], CultureInfo.InvariantCulture);
+            }
+            return array;
+        }
+    }
+}
