@@ -1,3 +1,6 @@
+using StaRTS.Main.Controllers;
+using StaRTS.Main.Controllers.Entities;
+using StaRTS.Main.Controllers.Entities.Systems;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
@@ -27,6 +30,10 @@ namespace StaRTS.Main.Bootstrap
             this.viewTimeEngine = new ViewTimeEngine();
             new ViewTimerManager();
             new Lang(LOCALE);
+            new EntityController();
+            new EntityFactory();
+            new CompanionController();
+            Service.Get<EntityController>().AddSimSystem(new CompanionSystem());
             Service.Get<Logger>().Debug("Engine started");
         }
 

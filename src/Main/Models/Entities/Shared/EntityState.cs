@@ -1,0 +1,8 @@
+namespace StaRTS.Main.Models.Entities.Shared
+{
+	public enum EntityState
+	{
+		Idle,
+		Moving
+	}
+}
