@@ -18,6 +18,11 @@ namespace StaRTS.Tests
     {
         private static readonly BoardCell A = new BoardCell(0, 0), B = new BoardCell(0, 1), C = new BoardCell(1, 1);
 
+        private static TroopTypeVO Troop(string uid)
+        {
+            return Service.Get<IDataController>().Get<TroopTypeVO>(uid);
+        }
+
         private static SmartEntity Add(params object[] components)
         {
             SmartEntity entity = new SmartEntity();
@@ -31,7 +36,7 @@ namespace StaRTS.Tests
 
         private static SmartEntity Follower(SmartEntity leader)
         {
-            SmartEntity follower = Add(new CompanionComponent(leader), new WalkerComponent(new TroopTypeVO { MaxSpeed = 7 }), new StateComponent { CurState = EntityState.Moving });
+            SmartEntity follower = Add(new CompanionComponent(leader), new WalkerComponent(Troop("troopRebelScout1")), new StateComponent { CurState = EntityState.Moving });
             leader.Add(new FollowerComponent(follower));
             return follower;
         }
@@ -56,7 +61,7 @@ namespace StaRTS.Tests
             Game.Run(0.2f);
             PathingComponent pathing = follower.Get<PathingComponent>();
             Assert.Same(path, pathing.CurrentPath);
-            Assert.Equal(7, pathing.MaxSpeed);
+            Assert.Equal(5, pathing.MaxSpeed);
             Assert.Same(A, pathing.GetNextTile());
             Assert.Equal(EntityState.Moving, follower.Get<StateComponent>().CurState);
             Assert.Empty(companion.Paths);
@@ -118,7 +123,7 @@ namespace StaRTS.Tests
         public void ActivateStateLocksForTheArmingDelayAndNotAttackingNeverLocks()
         {
             Game.Start();
-            AttackFSM fsm = new AttackFSM(Add(new ShooterComponent(new TroopTypeVO { ArmingDelay = 400 }), new StateComponent { CurState = EntityState.Moving }));
+            AttackFSM fsm = new AttackFSM(Add(new ShooterComponent(Troop("heroEmpireSiegeTank1")), new StateComponent { CurState = EntityState.Moving }));
             ActivateState activate = new ActivateState(fsm);
             Assert.Equal(400u, activate.GetDuration());
             activate.OnEnter();

@@ -30,6 +30,7 @@ namespace StaRTS.Main.Bootstrap
             this.viewTimeEngine = new ViewTimeEngine();
             new ViewTimerManager();
             new Lang(LOCALE);
+            new StaticDataController();
             new EntityController();
             new EntityFactory();
             new CompanionController();

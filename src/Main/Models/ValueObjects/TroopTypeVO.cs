@@ -1,12 +1,54 @@
+using StaRTS.Utils;
+using StaRTS.Utils.MetaData;
+
 namespace StaRTS.Main.Models.ValueObjects
 {
-	public class TroopTypeVO
+	/// <summary>
+	/// One level of a troop, with its kind, health and speed.
+	/// </summary>
+	public class TroopTypeVO : DeployableTypeVO
 	{
-		public int MaxSpeed { get; set; }
+		public string TroopID
+		{
+			get;
+			set;
+		}
+
+		public TroopType Type
+		{
+			get;
+			set;
+		}
+
+		public int Health
+		{
+			get;
+			set;
+		}
+
+		public int MaxSpeed
+		{
+			get;
+			set;
+		}
 
 		/// <summary>
-		/// Milliseconds a shooter of this type takes to arm before it attacks.
+		/// Milliseconds a unit of this type takes to arm before it attacks.
 		/// </summary>
-		public uint ArmingDelay { get; set; }
+		public uint ArmingDelay
+		{
+			get;
+			set;
+		}
+
+		public override void ReadRow(Row row)
+		{
+			base.ReadRow(row);
+			this.TroopID = row.TryGetString("troopID");
+			this.Type = StringUtils.ParseEnum<TroopType>(row.TryGetString("type"));
+			this.Health = row.TryGetInt("health");
+			this.MaxSpeed = row.TryGetInt("maxSpeed");
+			this.ArmingDelay = (uint)row.TryGetInt("armingDelay");
+		}
 	}
 }
