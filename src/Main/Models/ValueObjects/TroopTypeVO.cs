@@ -32,6 +32,15 @@ namespace StaRTS.Main.Models.ValueObjects
 			set;
 		}
 
+		/// <summary>
+		/// Milliseconds a unit of this type takes to arm before it attacks.
+		/// </summary>
+		public uint ArmingDelay
+		{
+			get;
+			set;
+		}
+
 		public override void ReadRow(Row row)
 		{
 			base.ReadRow(row);
@@ -39,6 +48,7 @@ namespace StaRTS.Main.Models.ValueObjects
 			this.Type = StringUtils.ParseEnum<TroopType>(row.TryGetString("type"));
 			this.Health = row.TryGetInt("health");
 			this.MaxSpeed = row.TryGetInt("maxSpeed");
+			this.ArmingDelay = (uint)row.TryGetInt("armingDelay");
 		}
 	}
 }
