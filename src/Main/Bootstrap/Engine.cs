@@ -1,7 +1,11 @@
+using StaRTS.Externals.Manimal;
+using StaRTS.Main.Controllers;
+using StaRTS.Main.Models.Player;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
 using StaRTS.Utils.Scheduling;
+using System;
 using UnityEngine;
 
 namespace StaRTS.Main.Bootstrap
@@ -13,6 +17,8 @@ namespace StaRTS.Main.Bootstrap
     public class Engine : MonoBehaviour
     {
         private const string LOCALE = "en-US";
+        private const string SERVER_SETTING = "STARTS_SERVER_URL";
+        private const string SERVER_DEFAULT = "http://127.0.0.1:8700/";
         private ViewTimeEngine viewTimeEngine;
 
         private void Awake()
@@ -27,6 +33,9 @@ namespace StaRTS.Main.Bootstrap
             this.viewTimeEngine = new ViewTimeEngine();
             new ViewTimerManager();
             new Lang(LOCALE);
+            new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
+            new CurrentPlayer();
+            new PvpManager();
             Service.Get<Logger>().Debug("Engine started");
         }
 
