@@ -1,5 +1,7 @@
 using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
+using StaRTS.Main.Controllers.Entities;
+using StaRTS.Main.Controllers.Entities.Systems;
 using StaRTS.Main.Models.Player;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils.Core;
@@ -33,6 +35,11 @@ namespace StaRTS.Main.Bootstrap
             this.viewTimeEngine = new ViewTimeEngine();
             new ViewTimerManager();
             new Lang(LOCALE);
+            new StaticDataController();
+            new EntityController();
+            new EntityFactory();
+            new CompanionController();
+            Service.Get<EntityController>().AddSimSystem(new CompanionSystem());
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
             new PvpManager();
