@@ -170,9 +170,14 @@ namespace StaRTS.Tests
             command.AddSuccessCallback((response, cookie) =>
             {
                 Assert.Same(command.ResponseResult, response);
-                answer = cookie == (object)"cookie" ? 0u : 1u;
+                Assert.Equal("cookie", cookie);
+                answer = 0u;
             });
-            command.AddFailureCallback((status, cookie) => answer = cookie == (object)"cookie" ? status : 1u);
+            command.AddFailureCallback((status, cookie) =>
+            {
+                Assert.Equal("cookie", cookie);
+                answer = status;
+            });
             Service.Get<ServerAPI>().Sync(command);
             Game.RunUntil(() => answer.HasValue);
             return answer.Value;

@@ -2,7 +2,6 @@ using StaRTS.Main.Models.Player.Store;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Json;
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,7 +21,7 @@ namespace StaRTS.Main.Models.Player
 			Dictionary<string, object> player = (Dictionary<string, object>)new JsonParser(Resources.Load<TextAsset>(PLAYER_ASSET).text).Parse();
 			this.PlayerId = (string)player["playerId"];
 			this.PlayerName = (string)player["name"];
-			this.Faction = (FactionType)Enum.Parse(typeof(FactionType), (string)player["faction"]);
+			this.Faction = StringUtils.ParseEnum<FactionType>((string)player["faction"]);
 			this.Inventory = new Inventory(player["inventory"]);
 		}
 
