@@ -1,7 +1,9 @@
 using StaRTS.Main.Models.Player.Store;
+using StaRTS.Main.Utils.Events;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Json;
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,7 +11,7 @@ namespace StaRTS.Main.Models.Player
 {
 	/// <summary>
 	/// The player of this game, read from the player file of the resources:
-	/// {"playerId", "name", "faction", "inventory":{"storage":{...}}}.
+	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}}.
 	/// </summary>
 	public class CurrentPlayer
 	{
@@ -23,6 +25,8 @@ namespace StaRTS.Main.Models.Player
 			this.PlayerName = (string)player["name"];
 			this.Faction = StringUtils.ParseEnum<FactionType>((string)player["faction"]);
 			this.Inventory = new Inventory(player["inventory"]);
+			this.CurrentXPAmount = Convert.ToInt32(player["xp"]);
+			Service.Get<EventManager>().SendEvent(EventId.PlayerIdSet, this.PlayerId);
 		}
 
 		public string PlayerId { get; private set; }
@@ -32,6 +36,8 @@ namespace StaRTS.Main.Models.Player
 		public FactionType Faction { get; private set; }
 
 		public Inventory Inventory { get; private set; }
+
+		public int CurrentXPAmount { get; private set; }
 
 		public int CurrentCreditsAmount
 		{
