@@ -1,6 +1,8 @@
+using StaRTS.Externals.Crittercism;
 using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Controllers.Entities;
+using StaRTS.Main.Controllers.GameStates;
 using StaRTS.Main.Controllers.Entities.Systems;
 using StaRTS.Main.Models.Player;
 using StaRTS.Main.Utils.Events;
@@ -40,6 +42,8 @@ namespace StaRTS.Main.Bootstrap
             new EntityFactory();
             new CompanionController();
             Service.Get<EntityController>().AddSimSystem(new CompanionSystem());
+            new GameStateMachine().SetState(new HomeState());
+            new CrittercismController().Init();
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
             new PvpManager();

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class CrashReportPlugin
     {
-        private static CrashReportPlugin instance;
+        private static readonly CrashReportPlugin instance = new CrashReportPlugin();
 
         public static string UserName { get; private set; }
 
@@ -15,17 +15,8 @@ namespace UnityEngine
 
         public object Context { get; private set; }
 
-        public string AppId { get; private set; }
-
         public static CrashReportPlugin getInstance()
         {
-            if (instance == null)
-            {
-                instance = new CrashReportPlugin();
-                UserName = null;
-                MetaData = new Dictionary<string, string>();
-                Reports = new List<string>();
-            }
             return instance;
         }
 
@@ -34,9 +25,12 @@ namespace UnityEngine
             this.Context = context;
         }
 
+        /// <summary>Starts a new reporting session: no user, no metadata, no reports yet.</summary>
         public void Init(string appId)
         {
-            this.AppId = appId;
+            UserName = null;
+            MetaData = new Dictionary<string, string>();
+            Reports = new List<string>();
         }
 
         public static void SetUserName(string userName)
@@ -54,7 +48,7 @@ namespace UnityEngine
 
         public static void LogHandledException(string source, string message, string stackTrace)
         {
-            string report = "Crash report for " + UserName + " " + string.Join(",", MetaData) + ": " + source + ": " + message;
+            string report = "Crash report (user " + UserName + "; " + string.Join(", ", MetaData) + "): " + source + ": " + message;
             Reports.Add(report);
             Debug.Log(report);
         }
