@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's GameObject: a named node with a transform, components and an active flag.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -18,6 +19,8 @@ namespace UnityEngine
         }
 
         public bool Destroyed { get; private set; }
+
+        public int layer;
 
         public GameObject() : this("New Game Object")
         {
@@ -43,7 +46,11 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            Component component = (Component)Activator.CreateInstance(type);
+            return this.Add((Component)Activator.CreateInstance(type));
+        }
+
+        private Component Add(Component component)
+        {
             this.Attach(component);
             MonoBehaviour behaviour = component as MonoBehaviour;
             if (behaviour != null)
@@ -75,6 +82,49 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+
+        /// <summary>Calls the named method, if it has one, on each script of this object.</summary>
+        public void SendMessage(string methodName)
+        {
+            foreach (Component component in this.components.ToArray())
+            {
+                MonoBehaviour behaviour = component as MonoBehaviour;
+                if (behaviour != null)
+                {
+                    PlayerLoop.SendMessage(behaviour, methodName);
+                }
+            }
+        }
+
+        /// <summary>A copy of this object and its children; a component keeps its public plain fields, as Unity's serialisation would.</summary>
+        internal override Object Clone()
+        {
+            GameObject copy = new GameObject(this.name);
+            copy.activeSelf = this.activeSelf;
+            copy.layer = this.layer;
+            copy.transform.localPosition = this.transform.localPosition;
+            foreach (Component component in this.components)
+            {
+                if (component is Transform)
+                {
+                    continue;
+                }
+                Component part = (Component)Activator.CreateInstance(component.GetType());
+                foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    if (field.FieldType.IsValueType || field.FieldType == typeof(string))
+                    {
+                        field.SetValue(part, field.GetValue(component));
+                    }
+                }
+                copy.Add(part);
+            }
+            for (int i = 0; i < this.transform.childCount; i++)
+            {
+                ((GameObject)this.transform.GetChild(i).gameObject.Clone()).transform.parent = copy.transform;
+            }
+            return copy;
         }
 
         internal override void OnDestroyed()

@@ -13,6 +13,16 @@ namespace UnityEngine
             }
         }
 
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)original.Clone();
+        }
+
+        internal virtual Object Clone()
+        {
+            return (Object)this.MemberwiseClone();
+        }
+
         internal virtual void OnDestroyed()
         {
         }

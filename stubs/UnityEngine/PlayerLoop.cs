@@ -83,7 +83,7 @@ namespace UnityEngine
             }
         }
 
-        private static void SendMessage(MonoBehaviour behaviour, string message)
+        internal static void SendMessage(MonoBehaviour behaviour, string message)
         {
             MethodInfo method = behaviour.GetType().GetMethod(message, MessageFlags, null, System.Type.EmptyTypes, null);
             if (method != null)

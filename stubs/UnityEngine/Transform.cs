@@ -8,6 +8,14 @@ namespace UnityEngine
         private readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
 
+        public Vector3 localPosition;
+
+        /// <summary>The position in the scene: the local positions summed up the parent chain.</summary>
+        public Vector3 position
+        {
+            get { return this.parentTransform == null ? this.localPosition : this.parentTransform.position + this.localPosition; }
+        }
+
         public Transform parent
         {
             get { return this.parentTransform; }
@@ -28,6 +36,12 @@ namespace UnityEngine
         public int childCount
         {
             get { return this.children.Count; }
+        }
+
+        public void SetSiblingIndex(int index)
+        {
+            this.parentTransform.children.Remove(this);
+            this.parentTransform.children.Insert(index, this);
         }
 
         public Transform GetChild(int index)

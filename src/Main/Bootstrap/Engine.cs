@@ -1,7 +1,10 @@
+using StaRTS.Assets;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Controllers.Entities;
 using StaRTS.Main.Controllers.Entities.Systems;
 using StaRTS.Main.Utils.Events;
+using StaRTS.Main.Views.Cameras;
+using StaRTS.Main.Views.UserInput;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
 using StaRTS.Utils.Scheduling;
@@ -35,6 +38,12 @@ namespace StaRTS.Main.Bootstrap
             new EntityFactory();
             new CompanionController();
             Service.Get<EntityController>().AddSimSystem(new CompanionSystem());
+            new AssetManager();
+            new CameraManager();
+            new UserInputInhibitor();
+            new ScreenController();
+            new UXController();
+            new TournamentController();
             Service.Get<Logger>().Debug("Engine started");
         }
 

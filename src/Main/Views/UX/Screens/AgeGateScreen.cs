@@ -2,7 +2,6 @@ using StaRTS.Main.Controllers;
 using StaRTS.Main.Models;
 using StaRTS.Main.Utils;
 using StaRTS.Main.Views.UX.Elements;
-using StaRTS.Main.Views.UX.Screens.Base;
 using StaRTS.Utils.Core;
 using UnityEngine;
 
@@ -92,8 +91,8 @@ namespace StaRTS.Main.Views.UX.Screens
 				if (this.selectedAge != num)
 				{
 					this.selectedAge = num;
-					this.agePrimaryButton.Enabled = (this.selectedAge > 0);
 				}
+				this.agePrimaryButton.Enabled = (this.selectedAge > 0);
 			}
 		}
 
