@@ -1,11 +1,15 @@
+using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Models;
+using StaRTS.Main.Models.Player;
+using StaRTS.Main.Models.Player.Misc;
 using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Views.Cameras;
 using StaRTS.Main.Views.UX.Elements;
 using StaRTS.Main.Views.UX.Screens;
 using StaRTS.Main.Views.UX.Screens.ScreenHelpers;
 using StaRTS.Utils.Core;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -84,6 +88,37 @@ namespace StaRTS.Tests
             Assert.Equal("Please enter your age.", Text(screen, "LabelResultGoal"));
             Tap(screen, "ButtonContinue");
             Assert.True(continued);
+            Assert.False(screen.IsLoaded());
+        }
+
+        private static BattleParticipant Side(string name, int attackDelta, int defenseDelta, int tournamentDelta)
+        {
+            return new BattleParticipant { PlayerName = name, AttackRating = 100, DefenseRating = 50, AttackRatingDelta = attackDelta, DefenseRatingDelta = defenseDelta, TournamentRatingDelta = tournamentDelta };
+        }
+
+        [Fact]
+        public void BattleReportShowsTheNetChangesAndOneRowPerBattleFromThePlayersSide()
+        {
+            Game.Start();
+            string me = Service.Get<CurrentPlayer>().PlayerId;
+            uint now = ServerTime.Time;
+            BattleEntry attack = new BattleEntry { AttackerID = me, DefenderID = "rival1", Attacker = Side("Me", 12, 0, 4), Defender = Side("Rival One", 0, -12, 0), StartServerTime = now - 7200u, TournamentEndServerTime = now + 3600u };
+            BattleEntry defence = new BattleEntry { AttackerID = "rival2", DefenderID = me, Attacker = Side("Rival Two", 5, 0, 0), Defender = Side("Me", 0, -5, -2), StartServerTime = now - 90u };
+            PvpNotificationScreen screen = Open(new PvpNotificationScreen(new List<BattleEntry> { attack, defence }));
+            Assert.Equal("Medals gained: 7", Text(screen, "LabelMedalResult"));
+            Assert.Equal("Tournament rating: +4", Text(screen, "LabelCampaignPointResult"));
+            UXGrid grid = screen.GetElement<UXGrid>("GridBattleList");
+            Assert.Equal(2, grid.Count);
+            Assert.Equal("Rival One", grid.GetSubElement<UXLabel>("rival10", "LabelOpponentName").Text);
+            Assert.Equal("138", grid.GetSubElement<UXLabel>("rival10", "LabelOpponentLevel").Text);
+            Assert.Equal("+12", grid.GetSubElement<UXLabel>("rival10", "LabelMedalCount").Text);
+            Assert.Equal("2h 0m ago", grid.GetSubElement<UXLabel>("rival10", "LabelBattleTime").Text);
+            Assert.Equal("+4", grid.GetSubElement<UXLabel>("rival10", "LabelCampaignPoints").Text);
+            Assert.Equal("Rival Two", grid.GetSubElement<UXLabel>("rival21", "LabelOpponentName").Text);
+            Assert.Equal("155", grid.GetSubElement<UXLabel>("rival21", "LabelOpponentLevel").Text);
+            Assert.Equal("-5", grid.GetSubElement<UXLabel>("rival21", "LabelMedalCount").Text);
+            Assert.False(grid.GetSubElement<UXElement>("rival21", "CampaignPoints").Visible);
+            Tap(screen, "BtnPrimary");
             Assert.False(screen.IsLoaded());
         }
 

@@ -2,6 +2,7 @@ using StaRTS.Assets;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Controllers.Entities;
 using StaRTS.Main.Controllers.Entities.Systems;
+using StaRTS.Main.Models.Player;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Main.Views.Cameras;
 using StaRTS.Main.Views.UserInput;
@@ -44,6 +45,7 @@ namespace StaRTS.Main.Bootstrap
             new ScreenController();
             new UXController();
             new TournamentController();
+            new CurrentPlayer();
             Service.Get<Logger>().Debug("Engine started");
         }
 

@@ -64,8 +64,8 @@ namespace StaRTS.Main.Views.UX.Screens
             for (int i = 0; i < this.attackerData.Count; i++)
             {
                 BattleEntry battleEntry = this.attackerData[i];
-                // This flag is overwritten on each pass, so the title and the side chosen for each
-                // row follow the last battle's value only.
+                // This flag is overwritten on each pass, so the title follows the last battle's
+                // value only; each row sets it again for its own battle.
                 this.playerIsAttacker = (battleEntry.AttackerID == currentPlayer.PlayerId);
                 BattleParticipant battleParticipant = this.playerIsAttacker ? battleEntry.Attacker : battleEntry.Defender;
                 int num = GameUtils.CalcuateMedals(battleParticipant.AttackRating, battleParticipant.DefenseRating);
@@ -144,6 +144,7 @@ namespace StaRTS.Main.Views.UX.Screens
             for (int i = 0; i < this.attackerData.Count; i++)
             {
                 BattleEntry battleEntry = this.attackerData[i];
+                this.playerIsAttacker = (battleEntry.AttackerID == Service.Get<CurrentPlayer>().PlayerId);
                 // The opponent id plus the row index makes the item name, so two rows against the
                 // same opponent still get different names.
                 string text3 = (this.playerIsAttacker ? battleEntry.DefenderID : battleEntry.AttackerID) + i;
@@ -153,9 +154,9 @@ namespace StaRTS.Main.Views.UX.Screens
                 int num2 = GameUtils.CalcuateMedals(battleParticipant.AttackRating + battleParticipant.AttackRatingDelta, battleParticipant.DefenseRating + battleParticipant.DefenseRatingDelta);
                 int num3 = num2 - num;
                 string deltaString2 = LangUtils.GetDeltaString(num3);
-                // The level column always uses the attacker's medals after the battle, whichever
-                // side the player was on.
-                int num4 = GameUtils.CalcuateMedals(battleEntry.Attacker.AttackRating + battleEntry.Attacker.AttackRatingDelta, battleEntry.Attacker.DefenseRating + battleEntry.Attacker.DefenseRatingDelta);
+                // The level column uses the opponent's medals after the battle.
+                BattleParticipant opponent = this.playerIsAttacker ? battleEntry.Defender : battleEntry.Attacker;
+                int num4 = GameUtils.CalcuateMedals(opponent.AttackRating + opponent.AttackRatingDelta, opponent.DefenseRating + opponent.DefenseRatingDelta);
                 this.grid.GetSubElement<UXLabel>(text3, "LabelOpponentLevel").Text = num4.ToString();
                 this.grid.GetSubElement<UXLabel>(text3, "LabelOpponentName").Text = (this.playerIsAttacker ? battleEntry.Defender.PlayerName : battleEntry.Attacker.PlayerName);
                 this.grid.GetSubElement<UXLabel>(text3, "LabelMedalCount").Text = deltaString2;
