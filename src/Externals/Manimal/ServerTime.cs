@@ -1,9 +1,9 @@
-using System;
+using StaRTS.Utils.Core;
 
 namespace StaRTS.Externals.Manimal
 {
 	/// <summary>
-	/// The server's clock, in seconds since 1970 (UTC).
+	/// The server's clock as ServerAPI knows it, in seconds.
 	/// </summary>
 	public static class ServerTime
 	{
@@ -11,7 +11,7 @@ namespace StaRTS.Externals.Manimal
 		{
 			get
 			{
-				return (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				return Service.Get<ServerAPI>().ServerTime;
 			}
 		}
 	}

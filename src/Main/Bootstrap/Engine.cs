@@ -1,4 +1,5 @@
 using StaRTS.Assets;
+using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Controllers.Entities;
 using StaRTS.Main.Controllers.Entities.Systems;
@@ -9,6 +10,7 @@ using StaRTS.Main.Views.UserInput;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
 using StaRTS.Utils.Scheduling;
+using System;
 using UnityEngine;
 
 namespace StaRTS.Main.Bootstrap
@@ -20,6 +22,8 @@ namespace StaRTS.Main.Bootstrap
     public class Engine : MonoBehaviour
     {
         private const string LOCALE = "en-US";
+        private const string SERVER_SETTING = "STARTS_SERVER_URL";
+        private const string SERVER_DEFAULT = "http://127.0.0.1:8700/";
         private ViewTimeEngine viewTimeEngine;
 
         private void Awake()
@@ -39,13 +43,15 @@ namespace StaRTS.Main.Bootstrap
             new EntityFactory();
             new CompanionController();
             Service.Get<EntityController>().AddSimSystem(new CompanionSystem());
+            new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
+            new CurrentPlayer();
+            new PvpManager();
             new AssetManager();
             new CameraManager();
             new UserInputInhibitor();
             new ScreenController();
             new UXController();
             new TournamentController();
-            new CurrentPlayer();
             Service.Get<Logger>().Debug("Engine started");
         }
 
