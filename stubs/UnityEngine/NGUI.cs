@@ -129,7 +129,7 @@ public class UICenterOnChild : MonoBehaviour
         this.scrollView.onDragFinished += new UIScrollView.OnDragFinished(this.Recenter);
     }
 
-    public void Recenter()
+    private void Recenter()
     {
         Transform view = this.scrollView.transform.parent;
         Vector3 centre = view == null ? Vector3.zero : view.position;
