@@ -1,11 +1,14 @@
+using StaRTS.Assets;
 using StaRTS.Externals.Crittercism;
 using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Controllers.Entities;
-using StaRTS.Main.Controllers.GameStates;
 using StaRTS.Main.Controllers.Entities.Systems;
+using StaRTS.Main.Controllers.GameStates;
 using StaRTS.Main.Models.Player;
 using StaRTS.Main.Utils.Events;
+using StaRTS.Main.Views.Cameras;
+using StaRTS.Main.Views.UserInput;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
 using StaRTS.Utils.Scheduling;
@@ -47,6 +50,12 @@ namespace StaRTS.Main.Bootstrap
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
             new PvpManager();
+            new AssetManager();
+            new CameraManager();
+            new UserInputInhibitor();
+            new ScreenController();
+            new UXController();
+            new TournamentController();
             Service.Get<Logger>().Debug("Engine started");
         }
 
