@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace StaRTS.Utils
 {
@@ -13,6 +14,12 @@ namespace StaRTS.Utils
         public static int GetSecondsFromEpoch(DateTime date)
         {
             return (int)(date - Epoch).TotalSeconds;
+        }
+
+        /// <summary>Seconds from 1970-01-01 of a static data date "HH:mm,dd-MM-yyyy" read as UTC.</summary>
+        public static int GetSecondsFromEpoch(string date)
+        {
+            return GetSecondsFromEpoch(DateTime.ParseExact(date, "HH:mm,dd-MM-yyyy", CultureInfo.InvariantCulture));
         }
     }
 }

@@ -29,6 +29,7 @@ namespace StandIn
         {
             this.Routes["/batch"] = this.RunBatch;
             Cheats.Register(this);
+            Tournaments.Register(this);
             this.listener.Prefixes.Add(url);
             this.listener.Start();
             Task.Run(this.Listen);

@@ -19,6 +19,7 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
+    public Texture mainTexture;
 }
 
 public class UISlider : MonoBehaviour

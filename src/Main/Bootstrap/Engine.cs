@@ -56,6 +56,8 @@ namespace StaRTS.Main.Bootstrap
             new ScreenController();
             new UXController();
             new TournamentController();
+            new CampaignController();
+            new RewardManager();
             Service.Get<Logger>().Debug("Engine started");
         }
 

@@ -29,6 +29,8 @@ namespace StaRTS.Main.Controllers
 			this.Load<TournamentVO>("tournaments");
 			this.Load<TournamentTierVO>("tournamenttiers");
 			this.Load<CampaignStoreVO>("campaignstore");
+			this.Load<RewardVO>("rewards");
+			this.Load<StoryChainVO>("storychains");
 		}
 
 		private void Load<T>(string sheet) where T : IValueObject, new()

@@ -18,6 +18,25 @@ namespace StaRTS.Main.Utils
 			return Service.Get<Lang>().Get(mission.GoalString, new object[0]);
 		}
 
+		public static string GetTournamentTitle(TournamentVO tournament)
+		{
+			return Service.Get<Lang>().Get(tournament.Title, new object[0]);
+		}
+
+		public static string GetCampaignTitle(CampaignVO campaign)
+		{
+			return Service.Get<Lang>().Get(campaign.Title, new object[0]);
+		}
+
+		/// <summary>
+		/// A countdown: "02:03:04", or "1d 02:03:04" from a day up.
+		/// </summary>
+		public static string FormatTime(int seconds)
+		{
+			string clock = string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600 % 24, seconds / 60 % 60, seconds % 60);
+			return (seconds < 86400) ? clock : (seconds / 86400 + "d " + clock);
+		}
+
 		/// <summary>
 		/// A change with its sign: "+12", "-3", "0".
 		/// </summary>

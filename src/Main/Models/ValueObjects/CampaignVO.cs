@@ -3,19 +3,20 @@ using StaRTS.Utils.MetaData;
 namespace StaRTS.Main.Models.ValueObjects
 {
 	/// <summary>
-	/// A timed campaign event.
+	/// A timed campaign event (spec ops) with the story chain that introduces it.
 	/// </summary>
-	public class CampaignVO : IValueObject, ITimedEventVO
+	public class CampaignVO : TimedEventVO
 	{
-		public string Uid
+		public string IntroStory
 		{
 			get;
 			set;
 		}
 
-		public void ReadRow(Row row)
+		public override void ReadRow(Row row)
 		{
-			this.Uid = row.TryGetString("uid");
+			base.ReadRow(row);
+			this.IntroStory = row.TryGetString("introStory");
 		}
 	}
 }

@@ -3,7 +3,8 @@ using StaRTS.Utils.MetaData;
 namespace StaRTS.Main.Models.ValueObjects
 {
 	/// <summary>
-	/// A tournament prize tier; RankName is a language key.
+	/// A tournament prize tier; RankName is a language key. The tier holds the players ranked within its
+	/// Percentage of the tournament.
 	/// </summary>
 	public class TournamentTierVO : IValueObject
 	{
@@ -19,10 +20,17 @@ namespace StaRTS.Main.Models.ValueObjects
 			set;
 		}
 
+		public int Percentage
+		{
+			get;
+			set;
+		}
+
 		public void ReadRow(Row row)
 		{
 			this.Uid = row.TryGetString("uid");
 			this.RankName = row.TryGetString("rankName");
+			this.Percentage = row.TryGetInt("percentage");
 		}
 	}
 }

@@ -5,14 +5,8 @@ namespace StaRTS.Main.Models.ValueObjects
 	/// <summary>
 	/// A timed tournament event and the textures that show it.
 	/// </summary>
-	public class TournamentVO : IValueObject, ITimedEventVO
+	public class TournamentVO : TimedEventVO
 	{
-		public string Uid
-		{
-			get;
-			set;
-		}
-
 		public string PvpTextureName
 		{
 			get;
@@ -37,9 +31,9 @@ namespace StaRTS.Main.Models.ValueObjects
 			set;
 		}
 
-		public void ReadRow(Row row)
+		public override void ReadRow(Row row)
 		{
-			this.Uid = row.TryGetString("uid");
+			base.ReadRow(row);
 			this.PvpTextureName = row.TryGetString("pvpTextureName");
 			this.BackgroundTextureName = row.TryGetString("backgroundTextureName");
 			this.ForegroundEmpireTextureName = row.TryGetString("foregroundEmpireTextureName");

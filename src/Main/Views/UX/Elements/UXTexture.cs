@@ -11,5 +11,13 @@ namespace StaRTS.Main.Views.UX.Elements
 		public UXTexture(UXCamera uxCamera, GameObject root, UXFactory uxFactory) : base(uxCamera, root, uxFactory)
 		{
 		}
+
+		/// <summary>
+		/// Shows the texture of that name. Textures are art: each is a blank one named for its asset.
+		/// </summary>
+		public void LoadTexture(string textureName)
+		{
+			base.Root.GetComponent<UITexture>().mainTexture = new Texture { name = textureName };
+		}
 	}
 }

@@ -197,7 +197,10 @@ namespace StaRTS.Main.Views.UX.Screens
             // Every piece of state is recomputed from the active event on each refresh. When there
             // is no event, the state is set to Invalid rather than Hidden, which the clock
             // comparison in OnViewClockTime compares against.
+            ITimedEventVO shownEventVO = this.currentEventVO;
             this.currentEventVO = TimedEventUtils.GetActiveTimedEvent();
+            // A newly featured event has its own reward slots, which are filled again.
+            this.rewardItemsInited = this.rewardItemsInited && (this.currentEventVO == shownEventVO);
             if (this.currentEventVO != null)
             {
                 this.currentEventState = TimedEventUtils.GetState(this.currentEventVO);
@@ -477,9 +480,9 @@ namespace StaRTS.Main.Views.UX.Screens
         }
 
         /// <summary>
-        /// The rewardItemsInited guard is shared by the spec-ops and tournament paths and is never
-        /// reset. After the first call fills the slots, later refreshes never rewrite the costs or
-        /// icons, even when the state changes or a different event becomes active.
+        /// The rewardItemsInited guard is shared by the spec-ops and tournament paths and is reset
+        /// by RefreshView when a different event becomes active. Once the slots are filled for an
+        /// event, later refreshes of that event don't rewrite the costs or icons.
         /// </summary>
         private void InitRewardItems(int numItems, string costLabelPrefix, string iconPrefix)
         {
