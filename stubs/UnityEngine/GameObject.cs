@@ -85,6 +85,19 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method, if it has one, on each script of this object.</summary>
+        public T[] GetComponents<T>() where T : class
+        {
+            List<T> found = new List<T>();
+            foreach (Component component in this.components)
+            {
+                if (component is T)
+                {
+                    found.Add(component as T);
+                }
+            }
+            return found.ToArray();
+        }
+
         public void SendMessage(string methodName)
         {
             foreach (Component component in this.components.ToArray())

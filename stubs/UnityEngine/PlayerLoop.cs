@@ -41,6 +41,7 @@ namespace UnityEngine
                 coroutine.Step();
             }
             coroutines.RemoveAll(c => c.Done);
+            Camera.RenderAll();
         }
 
         /// <summary>Runs frames in real time, at about frameRate a second, until the token is cancelled.</summary>
@@ -62,6 +63,7 @@ namespace UnityEngine
         {
             behaviours.Clear();
             coroutines.Clear();
+            Camera.Reset();
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -83,12 +85,16 @@ namespace UnityEngine
             }
         }
 
-        internal static void SendMessage(MonoBehaviour behaviour, string message)
+        /// <summary>Calls the behaviour's method of that name taking as many arguments, if it has one.</summary>
+        internal static void SendMessage(MonoBehaviour behaviour, string message, params object[] args)
         {
-            MethodInfo method = behaviour.GetType().GetMethod(message, MessageFlags, null, System.Type.EmptyTypes, null);
-            if (method != null)
+            foreach (MethodInfo method in behaviour.GetType().GetMethods(MessageFlags))
             {
-                method.Invoke(behaviour, null);
+                if (method.Name == message && method.GetParameters().Length == args.Length)
+                {
+                    method.Invoke(behaviour, args);
+                    return;
+                }
             }
         }
     }

@@ -51,6 +51,7 @@ namespace StaRTS.Main.Bootstrap
             new CurrentPlayer();
             new PvpManager();
             new AssetManager();
+            new HoloController();
             new CameraManager();
             new UserInputInhibitor();
             new ScreenController();
