@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Application: the log callback hook.
+// Stand-in for the Unity engine's Application: the log callback hook, and opening a URL (written to the log).
 namespace UnityEngine
 {
     public static class Application
@@ -10,6 +10,12 @@ namespace UnityEngine
         public static void RegisterLogCallback(LogCallback handler)
         {
             logCallback = handler;
+        }
+
+        /// <summary>There is no browser here: the URL is written to the log.</summary>
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL " + url);
         }
 
         internal static void OnLog(string condition, string stackTrace, LogType type)

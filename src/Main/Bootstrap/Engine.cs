@@ -1,6 +1,9 @@
 using StaRTS.Assets;
+using StaRTS.Externals.AdColony;
 using StaRTS.Externals.Crittercism;
+using StaRTS.Externals.EnvironmentManager;
 using StaRTS.Externals.Manimal;
+using StaRTS.Externals.Tapjoy;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Controllers.Entities;
 using StaRTS.Main.Controllers.Entities.Systems;
@@ -59,6 +62,9 @@ namespace StaRTS.Main.Bootstrap
             new TournamentController();
             new CampaignController();
             new RewardManager();
+            new EnvironmentController();
+            new AdColonyController();
+            new TapjoyManager();
             Service.Get<Logger>().Debug("Engine started");
         }
 

@@ -31,6 +31,7 @@ namespace StaRTS.Main.Controllers
 			this.Load<CampaignStoreVO>("campaignstore");
 			this.Load<RewardVO>("rewards");
 			this.Load<StoryChainVO>("storychains");
+			this.Load<NewspaperEntryVO>("newspaper");
 		}
 
 		private void Load<T>(string sheet) where T : IValueObject, new()

@@ -10,5 +10,7 @@ namespace StaRTS.Main.Models
 		public const int AGE_GATE_MAX_AGE = 99;
 
 		public const int AGE_GATE_DEFAULT_AGE = 18;
+
+		public static bool ADCOLONY_ENABLED = true;
 	}
 }

@@ -1,4 +1,5 @@
 using System.Text;
+using UnityEngine;
 
 namespace StaRTS.Main.Utils
 {
@@ -17,6 +18,11 @@ namespace StaRTS.Main.Utils
 		public static int CalcuateMedals(int attackRating, int defenseRating)
 		{
 			return attackRating + defenseRating;
+		}
+
+		public static void OpenURL(string url)
+		{
+			Application.OpenURL(url);
 		}
 
 		/// <summary>

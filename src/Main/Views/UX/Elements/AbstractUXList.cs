@@ -5,8 +5,8 @@ using UnityEngine;
 namespace StaRTS.Main.Views.UX.Elements
 {
 	/// <summary>
-	/// A list of items cloned from a hidden template item under its root. Added items are kept in
-	/// ascending order of the order key given with them.
+	/// A list of items cloned from a hidden template item under its root (a check box item is a
+	/// UXCheckbox). Added items are kept in ascending order of the order key given with them.
 	/// </summary>
 	public abstract class AbstractUXList : UXElement
 	{
@@ -66,7 +66,7 @@ namespace StaRTS.Main.Views.UX.Elements
 			gameObject.name = name;
 			gameObject.transform.parent = base.Root.transform;
 			gameObject.SetActive(true);
-			UXElement item = this.uxFactory.Wrap<UXElement>(gameObject);
+			UXElement item = (gameObject.GetComponent<UIToggle>() != null) ? this.uxFactory.Wrap<UXCheckbox>(gameObject) : this.uxFactory.Wrap<UXElement>(gameObject);
 			this.clones[name] = item;
 			return item;
 		}
