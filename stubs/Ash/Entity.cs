@@ -6,7 +6,12 @@ namespace Net.RichardLord.Ash.Core
 {
     public class Entity
     {
+        private static uint lastId;
+
         private readonly Dictionary<Type, object> components = new Dictionary<Type, object>();
+
+        /// <summary>A number of its own, given in the order entities are made.</summary>
+        public uint ID { get; } = ++lastId;
 
         /// <summary>Raised after a component is added, replaced or removed.</summary>
         public event Action<Entity> ComponentsChanged;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Transform: position and the parent/child tree of game objects.
+// Stand-in for the Unity engine's Transform: position, rotation and the parent/child tree of game objects.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +9,8 @@ namespace UnityEngine
         private Transform parentTransform;
 
         public Vector3 localPosition;
+
+        public Vector3 localEulerAngles;
 
         /// <summary>The position in the scene: the local positions summed up the parent chain.</summary>
         public Vector3 position

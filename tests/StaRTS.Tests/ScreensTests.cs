@@ -17,14 +17,14 @@ namespace StaRTS.Tests
 {
     public class ScreensTests
     {
-        private static T Open<T>(T screen) where T : ScreenBase
+        internal static T Open<T>(T screen) where T : ScreenBase
         {
             Service.Get<ScreenController>().AddScreen(screen);
             Game.Run(Game.Frame);
             return screen;
         }
 
-        private static void Tap(UXFactory layout, string name)
+        internal static void Tap(UXFactory layout, string name)
         {
             UICamera.Notify(layout.GetElement<UXElement>(name).Root, "OnClick");
         }

@@ -6,6 +6,7 @@ using StaRTS.Main.Controllers.Entities;
 using StaRTS.Main.Controllers.Entities.Systems;
 using StaRTS.Main.Controllers.GameStates;
 using StaRTS.Main.Models.Player;
+using StaRTS.Main.Models.Static;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Main.Views.Cameras;
 using StaRTS.Main.Views.UserInput;
@@ -49,6 +50,10 @@ namespace StaRTS.Main.Bootstrap
             new CrittercismController().Init();
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
+            new BuildingUpgradeCatalog();
+            new BuildingLookupController();
+            new BuildingController();
+            new SupportController();
             new PvpManager();
             new AssetManager();
             new HoloController();

@@ -14,10 +14,17 @@ namespace StaRTS.Main.Controllers
 			private set;
 		}
 
+		public HUD HUD
+		{
+			get;
+			private set;
+		}
+
 		public UXController()
 		{
 			Service.Set<UXController>(this);
 			this.MiscElementsManager = new MiscElementsManager();
+			this.HUD = new HUD();
 		}
 	}
 }

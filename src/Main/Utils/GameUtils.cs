@@ -1,3 +1,5 @@
+using StaRTS.Main.Models.Player;
+using StaRTS.Utils.Core;
 using System.Text;
 
 namespace StaRTS.Main.Utils
@@ -37,6 +39,19 @@ namespace StaRTS.Main.Utils
 				}
 			}
 			return stringBuilder.ToString();
+		}
+
+		/// <summary>
+		/// Finishing a wait with crystals costs one crystal for each minute begun.
+		/// </summary>
+		public static int SecondsToCrystals(int seconds)
+		{
+			return (seconds <= 0) ? 0 : ((seconds + 59) / 60);
+		}
+
+		public static bool CanAffordCrystals(int crystals)
+		{
+			return Service.Get<CurrentPlayer>().CurrentCrystalsAmount >= crystals;
 		}
 	}
 }

@@ -25,5 +25,10 @@ namespace StaRTS.Main.Utils
 		{
 			return (delta > 0) ? ("+" + delta) : delta.ToString();
 		}
+
+		public static string GetBuildingDisplayName(BuildingTypeVO building)
+		{
+			return Service.Get<Lang>().Get("bld_title_" + building.UpgradeGroup, new object[0]);
+		}
 	}
 }

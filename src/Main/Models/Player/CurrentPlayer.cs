@@ -11,7 +11,7 @@ namespace StaRTS.Main.Models.Player
 {
 	/// <summary>
 	/// The player of this game, read from the player file of the resources:
-	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}}.
+	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}, "buildings":[...]}.
 	/// </summary>
 	public class CurrentPlayer
 	{
@@ -26,6 +26,7 @@ namespace StaRTS.Main.Models.Player
 			this.Faction = StringUtils.ParseEnum<FactionType>((string)player["faction"]);
 			this.Inventory = new Inventory(player["inventory"]);
 			this.CurrentXPAmount = Convert.ToInt32(player["xp"]);
+			this.Buildings = ((List<object>)player["buildings"]).ConvertAll(building => new Building(building));
 			Service.Get<EventManager>().SendEvent(EventId.PlayerIdSet, this.PlayerId);
 		}
 
@@ -38,6 +39,8 @@ namespace StaRTS.Main.Models.Player
 		public Inventory Inventory { get; private set; }
 
 		public int CurrentXPAmount { get; private set; }
+
+		public List<Building> Buildings { get; private set; }
 
 		public int CurrentCreditsAmount
 		{

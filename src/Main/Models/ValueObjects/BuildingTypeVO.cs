@@ -6,7 +6,7 @@ namespace StaRTS.Main.Models.ValueObjects
 	/// <summary>
 	/// One level of a building: its looks, health, storage and what upgrading to it costs and needs.
 	/// </summary>
-	public class BuildingTypeVO : IValueObject
+	public class BuildingTypeVO : IUpgradeableVO
 	{
 		public string Uid
 		{

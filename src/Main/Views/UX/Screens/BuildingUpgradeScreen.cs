@@ -8,7 +8,6 @@ using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Utils;
 using StaRTS.Main.Views.UX.Controls;
 using StaRTS.Main.Views.UX.Elements;
-using StaRTS.Main.Views.UX.Screens.Base;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
 using System;
