@@ -11,7 +11,8 @@ namespace StaRTS.Main.Models.Player
 {
 	/// <summary>
 	/// The player of this game, read from the player file of the resources:
-	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}, "campaignProgress"}.
+	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}, "campaignProgress",
+	/// "buildings":[...]}.
 	/// </summary>
 	public class CurrentPlayer
 	{
@@ -27,6 +28,7 @@ namespace StaRTS.Main.Models.Player
 			this.Inventory = new Inventory(player["inventory"]);
 			this.CurrentXPAmount = Convert.ToInt32(player["xp"]);
 			this.CampaignProgress = new CampaignProgress(player["campaignProgress"]);
+			this.Buildings = ((List<object>)player["buildings"]).ConvertAll(building => new Building(building));
 			Service.Get<EventManager>().SendEvent(EventId.PlayerIdSet, this.PlayerId);
 		}
 
@@ -41,6 +43,7 @@ namespace StaRTS.Main.Models.Player
 		public int CurrentXPAmount { get; private set; }
 
 		public CampaignProgress CampaignProgress { get; private set; }
+		public List<Building> Buildings { get; private set; }
 
 		public int CurrentCreditsAmount
 		{
