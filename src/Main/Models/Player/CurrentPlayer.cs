@@ -42,6 +42,10 @@ namespace StaRTS.Main.Models.Player
 
 		public int CurrentXPAmount { get; private set; }
 
+		public StaRTS.Main.Models.Squad.SquadEntities.SquadEntity Squad { get; set; }
+
+		public uint SquadJoinDate { get; set; }
+
 		public CampaignProgress CampaignProgress { get; private set; }
 		public List<Building> Buildings { get; private set; }
 
