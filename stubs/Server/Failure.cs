@@ -1,5 +1,6 @@
 // Stand-in for the game server: the failure of one action, with the status its reply entry carries.
 using System;
+using System.Text.Json.Nodes;
 
 namespace StandIn
 {
@@ -11,6 +12,14 @@ namespace StandIn
             this.Status = status;
         }
 
+        /// <summary>Ends an action with a non-zero status and a result that tells the failure's details.</summary>
+        public Failure(uint status, JsonNode result) : this(status)
+        {
+            this.Result = result;
+        }
+
         public uint Status { get; private set; }
+
+        public JsonNode Result { get; private set; }
     }
 }

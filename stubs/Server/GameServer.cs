@@ -31,6 +31,7 @@ namespace StandIn
             Cheats.Register(this);
             Tournaments.Register(this);
             Prefs.Register(this);
+            Accounts.Register(this);
             this.listener.Prefixes.Add(url);
             this.listener.Start();
             Task.Run(this.Listen);
@@ -114,6 +115,7 @@ namespace StandIn
             catch (Failure failure)
             {
                 entry["status"] = failure.Status;
+                entry["result"] = failure.Result;
             }
             return entry;
         }

@@ -1,4 +1,5 @@
 using StaRTS.Assets;
+using StaRTS.Audio;
 using StaRTS.Externals.AdColony;
 using StaRTS.Externals.Crittercism;
 using StaRTS.Externals.EnvironmentManager;
@@ -71,6 +72,8 @@ namespace StaRTS.Main.Bootstrap
             new EnvironmentController();
             new AdColonyController();
             new TapjoyManager();
+            new AudioManager();
+            new AccountSyncController();
             Service.Get<Logger>().Debug("Engine started");
         }
 

@@ -1,4 +1,5 @@
 using StaRTS.Main.Models.Player.Store;
+using StaRTS.Main.Utils;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
@@ -11,22 +12,28 @@ namespace StaRTS.Main.Models.Player
 {
 	/// <summary>
 	/// The player of this game, read from the player file of the resources:
-	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}, "campaignProgress",
-	/// "buildings":[...]}.
+	/// {"playerId", "name", "faction", "xp", "scalars":{"attackRating", "defenseRating"},
+	/// "inventory":{"storage":{...}}, "campaignProgress", "buildings":[...]}.
 	/// </summary>
 	public class CurrentPlayer
 	{
 		private const string PLAYER_ASSET = "player";
 
-		public CurrentPlayer()
+		public CurrentPlayer() : this((Dictionary<string, object>)new JsonParser(Resources.Load<TextAsset>(PLAYER_ASSET).text).Parse())
+		{
+		}
+
+		/// <summary>The player of a saved game in the shape of the player file, as the server also gives it.</summary>
+		public CurrentPlayer(Dictionary<string, object> player)
 		{
 			Service.Set<CurrentPlayer>(this);
-			Dictionary<string, object> player = (Dictionary<string, object>)new JsonParser(Resources.Load<TextAsset>(PLAYER_ASSET).text).Parse();
 			this.PlayerId = (string)player["playerId"];
 			this.PlayerName = (string)player["name"];
 			this.Faction = StringUtils.ParseEnum<FactionType>((string)player["faction"]);
 			this.Inventory = new Inventory(player["inventory"]);
 			this.CurrentXPAmount = Convert.ToInt32(player["xp"]);
+			Dictionary<string, object> scalars = (Dictionary<string, object>)player["scalars"];
+			this.PlayerMedals = GameUtils.CalcuateMedals(Convert.ToInt32(scalars["attackRating"]), Convert.ToInt32(scalars["defenseRating"]));
 			this.CampaignProgress = new CampaignProgress(player["campaignProgress"]);
 			this.Buildings = ((List<object>)player["buildings"]).ConvertAll(building => new Building(building));
 			Service.Get<EventManager>().SendEvent(EventId.PlayerIdSet, this.PlayerId);
@@ -41,6 +48,8 @@ namespace StaRTS.Main.Models.Player
 		public Inventory Inventory { get; private set; }
 
 		public int CurrentXPAmount { get; private set; }
+
+		public int PlayerMedals { get; private set; }
 
 		public StaRTS.Main.Models.Squad.SquadEntities.SquadEntity Squad { get; set; }
 

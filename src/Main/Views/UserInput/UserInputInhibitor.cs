@@ -12,6 +12,8 @@ namespace StaRTS.Main.Views.UserInput
 	{
 		private List<UXElement> allowed = new List<UXElement>();
 
+		private List<UXElement> alwaysAllowed = new List<UXElement>();
+
 		public UserInputInhibitor()
 		{
 			Service.Set<UserInputInhibitor>(this);
@@ -22,10 +24,17 @@ namespace StaRTS.Main.Views.UserInput
 			this.allowed.Add(element);
 		}
 
+		/// <summary>The element takes taps however input is narrowed, until its object is destroyed.</summary>
+		public void AlwaysAllowElement(UXElement element)
+		{
+			this.alwaysAllowed.Add(element);
+		}
+
 		public bool IsAllowable(UXElement element)
 		{
 			this.allowed.RemoveAll((UXElement e) => e.Root.Destroyed);
-			return this.allowed.Count == 0 || this.allowed.Contains(element);
+			this.alwaysAllowed.RemoveAll((UXElement e) => e.Root.Destroyed);
+			return this.allowed.Count == 0 || this.allowed.Contains(element) || this.alwaysAllowed.Contains(element);
 		}
 	}
 }

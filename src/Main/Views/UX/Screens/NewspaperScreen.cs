@@ -298,7 +298,7 @@ namespace StaRTS.Main.Views.UX.Screens
 
         /// <summary>
         /// An Adcolony or Tapjoy action that cannot run shows a no-inventory alert instead. Every
-        /// action ends by reporting the selected item and closing with a null result.
+        /// action ends by reporting the entry's image and closing with a null result.
         /// </summary>
         private void HandleActionButton(NewspaperEntryVO entry, NewspaperAction action)
         {
@@ -349,7 +349,7 @@ namespace StaRTS.Main.Views.UX.Screens
             {
                 AlertScreen.ShowModal(false, this.lang.Get("offers_noinventory_title", new object[0]), this.lang.Get("offers_noinventory_desc", new object[0]), null, null);
             }
-            Service.Get<EventManager>().SendEvent(EventId.NewspaperItemSelected, this.selectedItem.ImageName);
+            Service.Get<EventManager>().SendEvent(EventId.NewspaperItemSelected, entry.ImageName);
             this.Close(null);
         }
 
@@ -408,9 +408,7 @@ namespace StaRTS.Main.Views.UX.Screens
             {
                 return 0;
             }
-            // Subtraction can overflow when SortOrder values are far apart, such as int.MaxValue
-            // against a negative value.
-            int result = a.SortOrder - b.SortOrder;
+            int result = a.SortOrder.CompareTo(b.SortOrder);
             return result;
         }
     }

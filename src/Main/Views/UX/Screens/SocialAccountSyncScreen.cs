@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Models;
+using StaRTS.Main.Models.Commands.Player;
 using StaRTS.Main.Models.Commands.Player.Account.External;
 using StaRTS.Main.Models.Player;
 using StaRTS.Main.Models.Squad.SquadEntities;
