@@ -30,7 +30,6 @@ namespace StandIn
             this.Routes["/batch"] = this.RunBatch;
             Cheats.Register(this);
             Tournaments.Register(this);
-            Prefs.Register(this);
             Accounts.Register(this);
             this.listener.Prefixes.Add(url);
             this.listener.Start();

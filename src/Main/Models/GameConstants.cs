@@ -11,8 +11,6 @@ namespace StaRTS.Main.Models
 
 		public const int AGE_GATE_DEFAULT_AGE = 18;
 
-		public const int SQUAD_MEMBER_LIMIT = 50;
-
 		public static bool ADCOLONY_ENABLED = true;
 	}
 }

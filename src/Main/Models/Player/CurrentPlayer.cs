@@ -51,10 +51,6 @@ namespace StaRTS.Main.Models.Player
 
 		public int PlayerMedals { get; private set; }
 
-		public StaRTS.Main.Models.Squad.SquadEntities.SquadEntity Squad { get; set; }
-
-		public uint SquadJoinDate { get; set; }
-
 		public CampaignProgress CampaignProgress { get; private set; }
 		public List<Building> Buildings { get; private set; }
 
