@@ -45,7 +45,7 @@ namespace StaRTS.Tests
             Assert.Null(data.GetOptional<TroopTypeVO>("noSuchTroop"));
             Assert.Throws<KeyNotFoundException>(() => data.Get<TroopTypeVO>("noSuchTroop"));
             List<SpecialAttackTypeVO> ships = data.GetAll<SpecialAttackTypeVO>();
-            Assert.Equal(4, ships.Count);
+            Assert.Equal(8, ships.Count);
             Assert.Contains(ships, s => s.Faction == FactionType.Rebel && s.ProjectileType.SplashRadius == 2);
             Assert.Equal(FactionType.Rebel, data.Get<CampaignStoreVO>("storeOutpostRaidRebel1").Faction);
         }

@@ -51,6 +51,8 @@ namespace StaRTS.Main.Bootstrap
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
             new BuildingUpgradeCatalog();
+            new TroopUpgradeCatalog();
+            new StarshipUpgradeCatalog();
             new BuildingLookupController();
             new BuildingController();
             new SupportController();

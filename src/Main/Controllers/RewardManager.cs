@@ -1,4 +1,5 @@
 using StaRTS.Main.Models;
+using StaRTS.Main.Models.Player;
 using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Utils.Core;
 
@@ -39,6 +40,14 @@ namespace StaRTS.Main.Controllers
 				type = RewardType.Currency;
 				assetName = CRYSTALS_ICON;
 			}
+		}
+
+		/// <summary>
+		/// Whether a reward has unlocked the starship, whatever its building requirement.
+		/// </summary>
+		public bool HasUnlockedSpecialAttack(string uid)
+		{
+			return Service.Get<CurrentPlayer>().UnlockedSpecialAttacks.Contains(uid);
 		}
 	}
 }

@@ -5,6 +5,7 @@ using StaRTS.Main.Models.Player;
 using StaRTS.Main.Models.Player.Store;
 using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Utils;
+using StaRTS.Main.Utils.Events;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Scheduling;
 using System.Collections.Generic;
@@ -12,9 +13,10 @@ using System.Collections.Generic;
 namespace StaRTS.Main.Controllers
 {
 	/// <summary>
-	/// The contracts of the player's buildings, kept by the client: upgrades, each done by a droid.
-	/// Each second of view time is taken off every contract; a finished contract delivers its
-	/// product.
+	/// The contracts of the player's buildings, kept by the client: upgrades, each done by a droid,
+	/// and hero and starship training, queued a building at a time. Each second of view time is
+	/// taken off every upgrade and off the first contract of each training queue; a finished
+	/// contract delivers its product.
 	/// </summary>
 	public class SupportController : IViewClockTimeObserver
 	{
@@ -52,6 +54,36 @@ namespace StaRTS.Main.Controllers
 			}
 		}
 
+		public void StartHeroMobilization(TroopTypeVO hero, Entity building)
+		{
+			this.Charge(hero.Credits, hero.Materials);
+			this.AddContract(hero.Uid, building, DeliveryType.Hero, hero.TrainingTime);
+		}
+
+		public void StartStarshipMobilization(SpecialAttackTypeVO starship, Entity building)
+		{
+			this.Charge(starship.Credits, starship.Materials);
+			this.AddContract(starship.Uid, building, DeliveryType.Starship, starship.TrainingTime);
+		}
+
+		/// <summary>
+		/// Takes the last queued contract for that product off the building's queue and gives back
+		/// what it cost.
+		/// </summary>
+		public void CancelTroopTrainContract(string productUid, Entity building)
+		{
+			Contract contract = this.FindAllTroopContractsForBuilding(SupportController.Key(building)).FindLast(c => c.ProductUid == productUid);
+			this.contracts.Remove(contract);
+			IDataController data = Service.Get<IDataController>();
+			DeployableTypeVO product = (contract.DeliveryType == DeliveryType.Hero) ? (DeployableTypeVO)data.Get<TroopTypeVO>(productUid) : data.Get<SpecialAttackTypeVO>(productUid);
+			this.Charge(-product.Credits, -product.Materials);
+		}
+
+		public void BuyoutAllTroopTrainContracts(Entity building)
+		{
+			this.Buyout(this.FindAllTroopContractsForBuilding(SupportController.Key(building)));
+		}
+
 		/// <summary>
 		/// Finishes the contract at once for crystals; false, and nothing done, when the player
 		/// lacks them.
@@ -77,15 +109,29 @@ namespace StaRTS.Main.Controllers
 			return soonest;
 		}
 
+		/// <summary>
+		/// The building's hero or starship contracts in queue order; only the first is running.
+		/// </summary>
+		public List<Contract> FindAllTroopContractsForBuilding(string buildingKey)
+		{
+			return this.contracts.FindAll(c => c.BuildingKey == buildingKey && c.DeliveryType != DeliveryType.Building);
+		}
+
 		public void OnViewClockTime(float dt)
 		{
+			HashSet<string> training = new HashSet<string>();
 			foreach (Contract contract in this.contracts.ToArray())
 			{
-				if (--contract.RemainingTime <= 0)
+				if ((contract.DeliveryType == DeliveryType.Building || training.Add(contract.BuildingKey)) && --contract.RemainingTime <= 0)
 				{
 					this.Finish(contract);
 				}
 			}
+		}
+
+		private static string Key(Entity building)
+		{
+			return building.Get<BuildingComponent>().BuildingTO.Key;
 		}
 
 		private void Charge(int credits, int materials)
@@ -97,7 +143,7 @@ namespace StaRTS.Main.Controllers
 
 		private Contract AddContract(string productUid, Entity building, DeliveryType deliveryType, int seconds)
 		{
-			string key = building.Get<BuildingComponent>().BuildingTO.Key;
+			string key = SupportController.Key(building);
 			this.buildings[key] = building;
 			Contract contract = new Contract(productUid, key, deliveryType, seconds);
 			this.contracts.Add(contract);
@@ -119,14 +165,31 @@ namespace StaRTS.Main.Controllers
 		}
 
 		/// <summary>
-		/// An upgrade sets the building to its new level.
+		/// An upgrade sets the building to its new level; a hero or starship goes to the player's
+		/// storage, and the building is named in HeroMobilized / StarshipMobilized.
 		/// </summary>
 		private void Finish(Contract contract)
 		{
 			this.contracts.Remove(contract);
-			BuildingComponent component = this.buildings[contract.BuildingKey].Get<BuildingComponent>();
-			component.BuildingType = Service.Get<IDataController>().Get<BuildingTypeVO>(contract.ProductUid);
-			component.BuildingTO.Uid = contract.ProductUid;
+			Entity building = this.buildings[contract.BuildingKey];
+			IDataController data = Service.Get<IDataController>();
+			Inventory inventory = Service.Get<CurrentPlayer>().Inventory;
+			if (contract.DeliveryType == DeliveryType.Building)
+			{
+				BuildingComponent component = building.Get<BuildingComponent>();
+				component.BuildingType = data.Get<BuildingTypeVO>(contract.ProductUid);
+				component.BuildingTO.Uid = contract.ProductUid;
+			}
+			else if (contract.DeliveryType == DeliveryType.Hero)
+			{
+				inventory.Hero.ModifyItemAmount(contract.ProductUid, 1, data.Get<TroopTypeVO>(contract.ProductUid).Size);
+				Service.Get<EventManager>().SendEvent(EventId.HeroMobilized, new ContractEventData(contract, building));
+			}
+			else
+			{
+				inventory.SpecialAttack.ModifyItemAmount(contract.ProductUid, 1, data.Get<SpecialAttackTypeVO>(contract.ProductUid).Size);
+				Service.Get<EventManager>().SendEvent(EventId.StarshipMobilized, new ContractEventData(contract, building));
+			}
 		}
 	}
 }

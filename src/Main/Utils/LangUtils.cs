@@ -49,5 +49,25 @@ namespace StaRTS.Main.Utils
 		{
 			return Service.Get<Lang>().Get("bld_title_" + building.UpgradeGroup, new object[0]);
 		}
+
+		public static string GetTroopDisplayName(TroopTypeVO troop)
+		{
+			return Service.Get<Lang>().Get("trp_title_" + troop.UpgradeGroup, new object[0]);
+		}
+
+		public static string GetTroopDescription(TroopTypeVO troop)
+		{
+			return Service.Get<Lang>().Get("trp_desc_" + troop.UpgradeGroup, new object[0]);
+		}
+
+		public static string GetStarshipDisplayName(SpecialAttackTypeVO starship)
+		{
+			return Service.Get<Lang>().Get("shp_title_" + starship.UpgradeGroup, new object[0]);
+		}
+
+		public static string GetStarshipDescription(SpecialAttackTypeVO starship)
+		{
+			return Service.Get<Lang>().Get("shp_desc_" + starship.UpgradeGroup, new object[0]);
+		}
 	}
 }

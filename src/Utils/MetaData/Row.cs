@@ -50,5 +50,24 @@ namespace StaRTS.Utils.MetaData
             }
             return array;
         }
+
+        /// <summary>
+        /// A column holding an object of whole numbers by name; null when absent.
+        /// </summary>
+        public Dictionary<string, int> TryGetIntDictionary(string column)
+        {
+            object value;
+            Dictionary<string, object> map = this.columns.TryGetValue(column, out value) ? value as Dictionary<string, object> : null;
+            if (map == null)
+            {
+                return null;
+            }
+            Dictionary<string, int> result = new Dictionary<string, int>();
+            foreach (KeyValuePair<string, object> entry in map)
+            {
+                result[entry.Key] = Convert.ToInt32(entry.Value, CultureInfo.InvariantCulture);
+            }
+            return result;
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace StaRTS.Main.Models.Player
 	/// <summary>
 	/// The player of this game, read from the player file of the resources:
 	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}, "campaignProgress",
-	/// "buildings":[...]}.
+	/// "buildings":[...], "upgrades":{...}, "unlockedSpecialAttacks":[uid, ...]}.
 	/// </summary>
 	public class CurrentPlayer
 	{
@@ -29,6 +29,8 @@ namespace StaRTS.Main.Models.Player
 			this.CurrentXPAmount = Convert.ToInt32(player["xp"]);
 			this.CampaignProgress = new CampaignProgress(player["campaignProgress"]);
 			this.Buildings = ((List<object>)player["buildings"]).ConvertAll(building => new Building(building));
+			this.Upgrades = new Upgrades(player["upgrades"]);
+			this.UnlockedSpecialAttacks = ((List<object>)player["unlockedSpecialAttacks"]).ConvertAll(uid => (string)uid);
 			Service.Get<EventManager>().SendEvent(EventId.PlayerIdSet, this.PlayerId);
 		}
 
@@ -44,6 +46,21 @@ namespace StaRTS.Main.Models.Player
 
 		public CampaignProgress CampaignProgress { get; private set; }
 		public List<Building> Buildings { get; private set; }
+
+		public Upgrades Upgrades { get; private set; }
+
+		/// <summary>The starships that rewards have unlocked, by uid.</summary>
+		public List<string> UnlockedSpecialAttacks { get; private set; }
+
+		public IEnumerable<KeyValuePair<string, InventoryEntry>> GetAllHeroes()
+		{
+			return this.Inventory.Hero.GetAllItems();
+		}
+
+		public int GetSpecialAttackCount(string uid)
+		{
+			return this.Inventory.SpecialAttack.GetItemAmount(uid);
+		}
 
 		public int CurrentCreditsAmount
 		{

@@ -9,7 +9,7 @@ namespace StaRTS.Main.Models.ValueObjects
 	/// One level of a deployable, a troop or a starship: what training it costs, the space it
 	/// takes, how it hits and the building it needs.
 	/// </summary>
-	public abstract class DeployableTypeVO : IValueObject, IGeometryVO
+	public abstract class DeployableTypeVO : IUpgradeableVO, IGeometryVO
 	{
 		public string Uid
 		{

@@ -1,5 +1,6 @@
 using StaRTS.Utils;
 using StaRTS.Utils.MetaData;
+using System.Collections.Generic;
 
 namespace StaRTS.Main.Models.ValueObjects
 {
@@ -41,6 +42,15 @@ namespace StaRTS.Main.Models.ValueObjects
 			set;
 		}
 
+		/// <summary>
+		/// How strongly this troop goes for each kind of target, by kind; the highest weight wins.
+		/// </summary>
+		public Dictionary<string, int> TargetPreferences
+		{
+			get;
+			set;
+		}
+
 		public override void ReadRow(Row row)
 		{
 			base.ReadRow(row);
@@ -49,6 +59,7 @@ namespace StaRTS.Main.Models.ValueObjects
 			this.Health = row.TryGetInt("health");
 			this.MaxSpeed = row.TryGetInt("maxSpeed");
 			this.ArmingDelay = (uint)row.TryGetInt("armingDelay");
+			this.TargetPreferences = row.TryGetIntDictionary("targetPreferences");
 		}
 	}
 }

@@ -1,18 +1,40 @@
+using System;
 using System.Collections.Generic;
 
 namespace StaRTS.Main.Models.Player.Store
 {
 	/// <summary>
 	/// The player's stored items by key ("credits", "materials", ...), read from
-	/// {"storage":{"key":{"amount":n}}}. A key not held counts as 0.
+	/// {"storage":{"key":{"amount":n}}}. A key not held counts as 0. The heroes and starships are
+	/// stores of their own, {"hero":{"capacity":n,"storage":{...}}, "specialAttack":{...}}, keyed by uid.
 	/// </summary>
 	public class Inventory
 	{
 		private readonly Dictionary<string, InventoryEntry> storage = new Dictionary<string, InventoryEntry>();
 
+		private readonly int capacity = -1;
+
+		public Inventory Hero { get; private set; }
+
+		public Inventory SpecialAttack { get; private set; }
+
 		public Inventory(object obj)
 		{
-			Dictionary<string, object> items = (Dictionary<string, object>)((Dictionary<string, object>)obj)["storage"];
+			Dictionary<string, object> inventory = (Dictionary<string, object>)obj;
+			Dictionary<string, object> items = (Dictionary<string, object>)inventory["storage"];
+			object value;
+			if (inventory.TryGetValue("capacity", out value))
+			{
+				this.capacity = Convert.ToInt32(value);
+			}
+			if (inventory.TryGetValue("hero", out value))
+			{
+				this.Hero = new Inventory(value);
+			}
+			if (inventory.TryGetValue("specialAttack", out value))
+			{
+				this.SpecialAttack = new Inventory(value);
+			}
 			foreach (KeyValuePair<string, object> item in items)
 			{
 				InventoryEntry entry = new InventoryEntry();
@@ -34,6 +56,37 @@ namespace StaRTS.Main.Models.Player.Store
 				this.storage[key] = new InventoryEntry();
 			}
 			this.storage[key].Amount += delta;
+		}
+
+		/// <summary>
+		/// Changes the amount of a unit that takes scale places of the storage.
+		/// </summary>
+		public void ModifyItemAmount(string key, int delta, int scale)
+		{
+			this.ModifyItemAmount(key, delta);
+			this.storage[key].Scale = scale;
+		}
+
+		public IEnumerable<KeyValuePair<string, InventoryEntry>> GetAllItems()
+		{
+			return this.storage;
+		}
+
+		/// <summary>The places taken: each amount times the places one item takes.</summary>
+		public int GetTotalStorageAmount()
+		{
+			int amount = 0;
+			foreach (InventoryEntry entry in this.storage.Values)
+			{
+				amount += entry.Amount * entry.Scale;
+			}
+			return amount;
+		}
+
+		/// <summary>The places there are, -1 when unlimited.</summary>
+		public int GetTotalStorageCapacity()
+		{
+			return this.capacity;
 		}
 
 		/// <summary>The sum of all amounts, sent with actions that change the player.</summary>

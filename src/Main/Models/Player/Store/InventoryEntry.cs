@@ -4,11 +4,14 @@ using System.Collections.Generic;
 namespace StaRTS.Main.Models.Player.Store
 {
 	/// <summary>
-	/// One stored item: {"amount":n}. A missing amount leaves the one already held.
+	/// One stored item: {"amount":n, "scale":n}, scale being the places one of it takes (1 when
+	/// not given). A missing amount leaves the one already held.
 	/// </summary>
 	public class InventoryEntry
 	{
 		public int Amount { get; set; }
+
+		public int Scale { get; set; } = 1;
 
 		public void FromObject(object obj)
 		{
@@ -16,6 +19,10 @@ namespace StaRTS.Main.Models.Player.Store
 			if (((Dictionary<string, object>)obj).TryGetValue("amount", out amount))
 			{
 				this.Amount = Convert.ToInt32(amount);
+			}
+			if (((Dictionary<string, object>)obj).TryGetValue("scale", out amount))
+			{
+				this.Scale = Convert.ToInt32(amount);
 			}
 		}
 	}

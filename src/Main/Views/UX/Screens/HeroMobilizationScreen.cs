@@ -1,7 +1,6 @@
 using StaRTS.Main.Utils;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
-using StaRTS.Utils.Services;
 using StaRTS.Utils.Scheduling;
 using System;
 using System.Collections.Generic;
@@ -9,7 +8,6 @@ using System.Text;
 using Net.RichardLord.Ash.Core;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Models;
-using StaRTS.Main.Models.Contracts;
 using StaRTS.Main.Models.Entities.Components;
 using StaRTS.Main.Models.Player;
 using StaRTS.Main.Models.Static;
@@ -663,8 +661,10 @@ namespace StaRTS.Main.Views.UX.Screens
                 if (mobilizingTag.TimeLeft == 0 && finishedContract)
                 {
                     finishedContract = false;
-                    // -1 rewrites the slot without adding any time or space.
+                    // -1 rewrites the slot without adding any time or space; no longer queued,
+                    // the hero shows as in camp and the next queued slot counts down.
                     QueueHero(mobilizingTag, mobilizingTag.Hero, -1);
+                    mobilizingTag.Queued = false;
                     RefreshView();
                 }
             }

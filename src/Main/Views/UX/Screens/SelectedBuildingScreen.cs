@@ -12,7 +12,7 @@ namespace StaRTS.Main.Views.UX.Screens
 	/// <summary>
 	/// A screen about one of the player's buildings. The building's level is read before the
 	/// subclass's constructor runs, so it may use it; without a building there is none. The screen
-	/// redraws on each event it observes. While a sub-view is open, CurrentBackButton and
+	/// is drawn once loaded and redrawn on each event it observes. While a sub-view is open, CurrentBackButton and
 	/// CurrentBackDelegate name the way back; BackButtons are the buttons that lead back.
 	/// </summary>
 	public abstract class SelectedBuildingScreen : ClosableScreen, IEventObserver
@@ -44,6 +44,18 @@ namespace StaRTS.Main.Views.UX.Screens
 			this.selectedBuilding = selectedBuilding;
 			this.BackButtons = new List<UXButton>();
 			this.RefreshBuildingInfo();
+		}
+
+		/// <summary>
+		/// Once the subclass has set the screen up, the view is drawn.
+		/// </summary>
+		protected override void OnAssetLoaded(object asset, object cookie)
+		{
+			base.OnAssetLoaded(asset, cookie);
+			if (base.IsLoaded())
+			{
+				this.RefreshView();
+			}
 		}
 
 		private void RefreshBuildingInfo()

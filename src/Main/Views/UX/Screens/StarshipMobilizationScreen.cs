@@ -327,7 +327,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				}));
 				uXElement.Visible = false;
 				// Keys fall as i rises (slot 0 gets 99999999, slot 1 gets 99999998), so each slot
-				// has a distinct key and grid order follows the slot index.
+				// has a distinct key and the grid, in ascending key order, lists the last slot first.
 				this.starshipSlotGrid.AddItem(uXElement, 99999999 - i);
 			}
 			this.RepositionAndScroll();
@@ -676,8 +676,8 @@ namespace StaRTS.Main.Views.UX.Screens
 		}
 
 		/// <summary>
-		/// Runs once a second. When the current slot hits zero it is removed, and the next queued
-		/// slot becomes current on the following tick.
+		/// Runs once a second. When the current slot hits zero it is removed once the finished event
+		/// has also come, and the next queued slot becomes current on the following tick.
 		/// </summary>
 		public void OnViewClockTime(float dt)
 		{
@@ -696,13 +696,14 @@ namespace StaRTS.Main.Views.UX.Screens
 		}
 
 		/// <summary>
-		/// Removes the head entry either when the server reports a finished ship or when the local
-		/// countdown reaches zero. The flag is reset so one event removes only one entry.
+		/// Removes the head entry once both the server has reported a finished ship and the local
+		/// countdown has reached zero, whichever comes last. The flag is reset so one event removes
+		/// only one entry.
 		/// </summary>
 		private void CheckStarshipContract()
 		{
 			StarshipMobilizationTag starshipMobilizationTag = this.FindCurrentlyMobilizingSlot();
-			if (starshipMobilizationTag != null && (this.finishedContract || starshipMobilizationTag.TimeLeft == 0))
+			if (starshipMobilizationTag != null && (this.finishedContract && starshipMobilizationTag.TimeLeft == 0))
 			{
 				this.finishedContract = false;
 				this.DequeueStarship(0);
