@@ -29,6 +29,7 @@ namespace StandIn
         {
             this.Routes["/batch"] = this.RunBatch;
             Cheats.Register(this);
+            this.Chat = new ChatServer(this);
             this.listener.Prefixes.Add(url);
             this.listener.Start();
             Task.Run(this.Listen);
@@ -37,6 +38,8 @@ namespace StandIn
         public Dictionary<string, Func<HttpListenerRequest, string, string>> Routes { get; } = new Dictionary<string, Func<HttpListenerRequest, string, string>>();
 
         public Dictionary<string, Action> Actions { get; } = new Dictionary<string, Action>();
+
+        public ChatServer Chat { get; private set; }
 
         /// <summary>Player records by id, made on first sight.</summary>
         public Dictionary<string, JsonObject> Players { get; } = new Dictionary<string, JsonObject>();
@@ -70,7 +73,15 @@ namespace StandIn
             string reply = string.Empty;
             if (this.Routes.TryGetValue(context.Request.Url.AbsolutePath, out route))
             {
-                reply = route(context.Request, body);
+                try
+                {
+                    reply = route(context.Request, body);
+                }
+                catch (Failure failure)
+                {
+                    // A route fails with an HTTP status.
+                    context.Response.StatusCode = (int)failure.Status;
+                }
             }
             else
             {

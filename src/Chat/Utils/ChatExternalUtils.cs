@@ -1,5 +1,6 @@
 using StaRTS.Chat.Consts;
 using StaRTS.Chat.Responses;
+using StaRTS.Main.Bootstrap;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Models.Player;
 using StaRTS.Utils;
@@ -163,7 +164,8 @@ namespace StaRTS.Chat.Utils
             {
                 int num = this.sessionRetryCount;
                 this.sessionRetryCount = num + 1;
-                if (this.sessionRetryCount > this.retryMaxTry)
+                // The first retryMaxTry failures in a row are retried at once.
+                if (this.sessionRetryCount <= this.retryMaxTry)
                 {
                     Service.Get<Logger>().Warn("Chat: cannot start session: " + www.error);
                     this.SubscribeToChannel();
@@ -282,7 +284,9 @@ namespace StaRTS.Chat.Utils
             {
                 int num = this.publishRetryCount;
                 this.publishRetryCount = num + 1;
-                if (this.publishRetryCount > this.retryMaxTry)
+                // The post was already taken off the queue, so it is sent again here, up to
+                // retryMaxTry failures in a row.
+                if (this.publishRetryCount <= this.retryMaxTry)
                 {
                     Service.Get<Logger>().Warn("Chat: cannot publish: " + www.error);
                     this.engine.StartCoroutine(this.WaitForPublishInfo(url));

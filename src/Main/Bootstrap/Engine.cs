@@ -1,3 +1,5 @@
+using StaRTS.Chat;
+using StaRTS.Chat.Utils;
 using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Controllers.Entities;
@@ -43,6 +45,9 @@ namespace StaRTS.Main.Bootstrap
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
             new PvpManager();
+            new ChatExternalUtils();
+            new ChatServicesManager();
+            new U2UNotificationHandler();
             Service.Get<Logger>().Debug("Engine started");
         }
 

@@ -1,4 +1,5 @@
 using StaRTS.Main.Models.Player.Store;
+using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Json;
@@ -32,6 +33,21 @@ namespace StaRTS.Main.Models.Player
 		public FactionType Faction { get; private set; }
 
 		public Inventory Inventory { get; private set; }
+
+		/// <summary>
+		/// The player's squad, null outside one.
+		/// </summary>
+		public SquadEntity Squad { get; set; }
+
+		public uint SquadJoinDate { get; set; }
+
+		public int CurrentXPAmount
+		{
+			get
+			{
+				return this.Inventory.GetItemAmount("xp");
+			}
+		}
 
 		public int CurrentCreditsAmount
 		{
