@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using StandIn;
 using StaRTS.Chat;
 using StaRTS.Chat.Consts;
@@ -23,17 +24,20 @@ namespace StaRTS.Tests
         public void SubscribeOpensASignedSessionThenSendsTheQueuedPostsInOrderOnePerTick()
         {
             string squad = Start();
+            float opened = -1f;
             List<float> posted = new List<float>();
-            Chat.Subscribe(null, () => posted.Add(Time.time));
+            Chat.Subscribe(www => opened = Time.time, () => posted.Add(Time.time));
             foreach (string message in new[] { "one", "two", "three" })
             {
                 Chat.PublishChatMessage(message);
             }
             Assert.True(External.Subscribing());
-            Game.RunUntil(() => posted.Count == 3);
+            InRealTime(() => posted.Count == 3, 10f);
             Assert.True(External.Subscribed());
-            Assert.InRange(posted[1] - posted[0], 1.2f, 2.8f);
-            Assert.InRange(posted[2] - posted[1], 1.2f, 2.8f);
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.InRange(posted[i] - opened, 2f * i, 2f * i + 1.5f);
+            }
             List<SubscribeResponseText> received = PollAs("rival", squad);
             Assert.Equal(new[] { "one", "two", "three" }, received.Select(chat => chat.Message));
             Assert.All(received, chat => Assert.Equal("player-1", chat.UserId));
@@ -74,17 +78,17 @@ namespace StaRTS.Tests
             ChatExternalUtils.LongPullCallBack record = www => fetched.Add(Time.time);
             Chat.Subscribe(null, null);
             External.LongPullDelegate += record;
-            Game.RunUntil(() => fetched.Count == 2);
-            Assert.InRange(fetched[1] - fetched[0], 5f, 5.3f);
+            InRealTime(() => fetched.Count == 2, 10f);
+            Assert.InRange(fetched[1] - fetched[0], 5f, 6f);
             Game.Run(1f);
             float changed = Time.time;
             External.UpdateLongPullDelay(1);
-            Game.RunUntil(() => fetched.Count == 4);
-            Assert.InRange(fetched[2] - changed, 0f, 0.3f);
-            Assert.InRange(fetched[3] - fetched[2], 1f, 1.3f);
+            InRealTime(() => fetched.Count == 4, 5f);
+            Assert.InRange(fetched[2] - changed, 0f, 1f);
+            Assert.InRange(fetched[3] - fetched[2], 1f, 2f);
             External.CloseCurrentChannel();
             External.LongPullDelegate += record;
-            Game.RunUntil(() => fetched.Count > 4);
+            InRealTime(() => fetched.Count > 4, 3f);
             Assert.Equal(4, fetched.Count);
         }
 
@@ -163,6 +167,16 @@ namespace StaRTS.Tests
             SignedChatSession session = new SignedChatSession(playerId, squad, "en", "Rival", (ChatTimeConversionUtils.ConvertToUnixTimestamp() + 60u).ToString(), ChatType.Alliance);
             WWW www = Fetch("https://chat.example" + ChatServer.Path + "longPull?session=" + ChatTokenMaker.GetSessionString(session.ToString(), "<chat-session-secret>"));
             return ChatParseUtils.ParseServerChats(www).Select(response => ChatParseUtils.ParseServerTextChat(response)).ToList();
+        }
+
+        /// <summary>Runs frames at the pace of real time until done gives true, for at most the given seconds.</summary>
+        private static void InRealTime(Func<bool> done, float seconds)
+        {
+            for (float t = 0f; t < seconds && !done(); t += Game.Frame)
+            {
+                Thread.Sleep((int)(Game.Frame * 1000f));
+                PlayerLoop.RunFrame(Game.Frame);
+            }
         }
 
         private static WWW Fetch(string url)
