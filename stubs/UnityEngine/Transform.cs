@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Transform: position and the parent/child tree of game objects.
+// Stand-in for the Unity engine's Transform: position, rotation and the parent/child tree of game objects.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,6 +7,16 @@ namespace UnityEngine
     {
         private readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
+
+        public Vector3 localPosition;
+
+        public Vector3 localEulerAngles;
+
+        /// <summary>The position in the scene: the local positions summed up the parent chain.</summary>
+        public Vector3 position
+        {
+            get { return this.parentTransform == null ? this.localPosition : this.parentTransform.position + this.localPosition; }
+        }
 
         public Transform parent
         {
@@ -28,6 +38,12 @@ namespace UnityEngine
         public int childCount
         {
             get { return this.children.Count; }
+        }
+
+        public void SetSiblingIndex(int index)
+        {
+            this.parentTransform.children.Remove(this);
+            this.parentTransform.children.Insert(index, this);
         }
 
         public Transform GetChild(int index)

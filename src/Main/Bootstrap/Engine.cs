@@ -1,11 +1,17 @@
+using StaRTS.Assets;
 using StaRTS.Chat;
 using StaRTS.Chat.Utils;
+using StaRTS.Externals.Crittercism;
 using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Controllers.Entities;
 using StaRTS.Main.Controllers.Entities.Systems;
+using StaRTS.Main.Controllers.GameStates;
 using StaRTS.Main.Models.Player;
+using StaRTS.Main.Models.Static;
 using StaRTS.Main.Utils.Events;
+using StaRTS.Main.Views.Cameras;
+using StaRTS.Main.Views.UserInput;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
 using StaRTS.Utils.Scheduling;
@@ -42,12 +48,27 @@ namespace StaRTS.Main.Bootstrap
             new EntityFactory();
             new CompanionController();
             Service.Get<EntityController>().AddSimSystem(new CompanionSystem());
+            new GameStateMachine().SetState(new HomeState());
+            new CrittercismController().Init();
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
+            new BuildingUpgradeCatalog();
+            new BuildingLookupController();
+            new BuildingController();
+            new SupportController();
             new PvpManager();
             new ChatExternalUtils();
             new ChatServicesManager();
             new U2UNotificationHandler();
+            new AssetManager();
+            new HoloController();
+            new CameraManager();
+            new UserInputInhibitor();
+            new ScreenController();
+            new UXController();
+            new TournamentController();
+            new CampaignController();
+            new RewardManager();
             Service.Get<Logger>().Debug("Engine started");
         }
 

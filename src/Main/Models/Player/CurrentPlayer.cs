@@ -1,8 +1,10 @@
 using StaRTS.Main.Models.Player.Store;
 using StaRTS.Main.Models.Squad.SquadEntities;
+using StaRTS.Main.Utils.Events;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Json;
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +12,8 @@ namespace StaRTS.Main.Models.Player
 {
 	/// <summary>
 	/// The player of this game, read from the player file of the resources:
-	/// {"playerId", "name", "faction", "inventory":{"storage":{...}}}.
+	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}, "campaignProgress",
+	/// "buildings":[...]}.
 	/// </summary>
 	public class CurrentPlayer
 	{
@@ -24,6 +27,10 @@ namespace StaRTS.Main.Models.Player
 			this.PlayerName = (string)player["name"];
 			this.Faction = StringUtils.ParseEnum<FactionType>((string)player["faction"]);
 			this.Inventory = new Inventory(player["inventory"]);
+			this.CurrentXPAmount = Convert.ToInt32(player["xp"]);
+			this.CampaignProgress = new CampaignProgress(player["campaignProgress"]);
+			this.Buildings = ((List<object>)player["buildings"]).ConvertAll(building => new Building(building));
+			Service.Get<EventManager>().SendEvent(EventId.PlayerIdSet, this.PlayerId);
 		}
 
 		public string PlayerId { get; private set; }
@@ -34,20 +41,17 @@ namespace StaRTS.Main.Models.Player
 
 		public Inventory Inventory { get; private set; }
 
+		public int CurrentXPAmount { get; private set; }
+
+		public CampaignProgress CampaignProgress { get; private set; }
+		public List<Building> Buildings { get; private set; }
+
 		/// <summary>
 		/// The player's squad, null outside one.
 		/// </summary>
 		public SquadEntity Squad { get; set; }
 
 		public uint SquadJoinDate { get; set; }
-
-		public int CurrentXPAmount
-		{
-			get
-			{
-				return this.Inventory.GetItemAmount("xp");
-			}
-		}
 
 		public int CurrentCreditsAmount
 		{
