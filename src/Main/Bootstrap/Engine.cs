@@ -1,4 +1,6 @@
 using StaRTS.Assets;
+using StaRTS.Chat;
+using StaRTS.Chat.Utils;
 using StaRTS.Externals.Crittercism;
 using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
@@ -57,6 +59,9 @@ namespace StaRTS.Main.Bootstrap
             new BuildingController();
             new SupportController();
             new PvpManager();
+            new ChatExternalUtils();
+            new ChatServicesManager();
+            new U2UNotificationHandler();
             new AssetManager();
             new HoloController();
             new CameraManager();

@@ -1,4 +1,5 @@
 using StaRTS.Main.Models.Player.Store;
+using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
@@ -45,6 +46,7 @@ namespace StaRTS.Main.Models.Player
 		public int CurrentXPAmount { get; private set; }
 
 		public CampaignProgress CampaignProgress { get; private set; }
+
 		public List<Building> Buildings { get; private set; }
 
 		public Upgrades Upgrades { get; private set; }
@@ -61,6 +63,13 @@ namespace StaRTS.Main.Models.Player
 		{
 			return this.Inventory.SpecialAttack.GetItemAmount(uid);
 		}
+
+		/// <summary>
+		/// The player's squad, null outside one.
+		/// </summary>
+		public SquadEntity Squad { get; set; }
+
+		public uint SquadJoinDate { get; set; }
 
 		public int CurrentCreditsAmount
 		{
