@@ -1,5 +1,7 @@
 using StaRTS.Assets;
 using StaRTS.Audio;
+using StaRTS.Chat;
+using StaRTS.Chat.Utils;
 using StaRTS.Externals.AdColony;
 using StaRTS.Externals.Crittercism;
 using StaRTS.Externals.EnvironmentManager;
@@ -55,10 +57,15 @@ namespace StaRTS.Main.Bootstrap
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
             new BuildingUpgradeCatalog();
+            new TroopUpgradeCatalog();
+            new StarshipUpgradeCatalog();
             new BuildingLookupController();
             new BuildingController();
             new SupportController();
             new PvpManager();
+            new ChatExternalUtils();
+            new ChatServicesManager();
+            new U2UNotificationHandler();
             new AssetManager();
             new HoloController();
             new CameraManager();

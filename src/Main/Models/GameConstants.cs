@@ -11,6 +11,12 @@ namespace StaRTS.Main.Models
 
 		public const int AGE_GATE_DEFAULT_AGE = 18;
 
+		public const int SQUAD_MEMBER_LIMIT = 50;
+
+		public const int MAX_PER_USER_TROOP_DONATION = 5;
+
+		public const int SQUAD_TROOP_REQUEST_THROTTLE_MINUTES = 20;
+
 		public static bool ADCOLONY_ENABLED = true;
 	}
 }

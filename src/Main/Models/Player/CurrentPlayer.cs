@@ -1,4 +1,5 @@
 using StaRTS.Main.Models.Player.Store;
+using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Main.Utils;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils;
@@ -13,7 +14,8 @@ namespace StaRTS.Main.Models.Player
 	/// <summary>
 	/// The player of this game, read from the player file of the resources:
 	/// {"playerId", "name", "faction", "xp", "scalars":{"attackRating", "defenseRating"},
-	/// "inventory":{"storage":{...}}, "campaignProgress", "buildings":[...]}.
+	/// "inventory":{"storage":{...}}, "campaignProgress", "buildings":[...], "upgrades":{...},
+	/// "unlockedSpecialAttacks":[uid, ...]}.
 	/// </summary>
 	public class CurrentPlayer
 	{
@@ -36,6 +38,8 @@ namespace StaRTS.Main.Models.Player
 			this.PlayerMedals = GameUtils.CalcuateMedals(Convert.ToInt32(scalars["attackRating"]), Convert.ToInt32(scalars["defenseRating"]));
 			this.CampaignProgress = new CampaignProgress(player["campaignProgress"]);
 			this.Buildings = ((List<object>)player["buildings"]).ConvertAll(building => new Building(building));
+			this.Upgrades = new Upgrades(player["upgrades"]);
+			this.UnlockedSpecialAttacks = ((List<object>)player["unlockedSpecialAttacks"]).ConvertAll(uid => (string)uid);
 			Service.Get<EventManager>().SendEvent(EventId.PlayerIdSet, this.PlayerId);
 		}
 
@@ -52,7 +56,30 @@ namespace StaRTS.Main.Models.Player
 		public int PlayerMedals { get; private set; }
 
 		public CampaignProgress CampaignProgress { get; private set; }
+
 		public List<Building> Buildings { get; private set; }
+
+		public Upgrades Upgrades { get; private set; }
+
+		/// <summary>The starships that rewards have unlocked, by uid.</summary>
+		public List<string> UnlockedSpecialAttacks { get; private set; }
+
+		public IEnumerable<KeyValuePair<string, InventoryEntry>> GetAllHeroes()
+		{
+			return this.Inventory.Hero.GetAllItems();
+		}
+
+		public int GetSpecialAttackCount(string uid)
+		{
+			return this.Inventory.SpecialAttack.GetItemAmount(uid);
+		}
+
+		/// <summary>
+		/// The player's squad, null outside one.
+		/// </summary>
+		public SquadEntity Squad { get; set; }
+
+		public uint SquadJoinDate { get; set; }
 
 		public int CurrentCreditsAmount
 		{
