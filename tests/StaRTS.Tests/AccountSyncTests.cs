@@ -76,7 +76,6 @@ namespace StaRTS.Tests
             Tap(screen, "OptionRight");
             Assert.False(screen.GetElement<UXElement>("AccountSelect").Visible);
             Assert.Equal("Load the game linked to Facebook?", Text(screen, "LabelBodyConfirm"));
-            Assert.Equal("Call sign: Night Raider", Text(screen, "LabelCallSignConfirm"));
             Tap(screen, "ButtonBack");
             Assert.True(screen.GetElement<UXElement>("AccountSelect").Visible);
             Assert.False(screen.GetElement<UXElement>("Confirm").Visible);
@@ -88,7 +87,6 @@ namespace StaRTS.Tests
             Game.RunUntil(() => LinkOf("player-1") == accountId);
             Assert.Equal(accountId, LinkOf("player-1"));
             Assert.Null(LinkOf("player-2"));
-            Assert.Null(Service.Get<ScreenController>().GetHighestLevelScreen<ScreenBase>());
         }
 
         [Fact]

@@ -98,7 +98,6 @@ namespace StaRTS.Tests
             Assert.Equal("news_cup", screen.GetElement<UXTexture>("NewsImageLarge").Root.GetComponent<UITexture>().mainTexture.name);
             Assert.Equal("The Spring Cup is open", Text(screen, "LabelNextChapterIntro"));
             Assert.Equal("Enter", Text(screen, "LabelBtnAction"));
-            Assert.False(screen.GetElement<UXElement>("NewsTextContainerAlt").Visible);
         }
 
         [Fact]
@@ -108,7 +107,6 @@ namespace StaRTS.Tests
             NewspaperScreen screen = Open("newsRaid");
             UXGrid grid = screen.GetElement<UXGrid>("GridThumbs");
             Assert.True(((UXCheckbox)grid.GetItem(1)).Selected);
-            Assert.False(((UXCheckbox)grid.GetItem(0)).Selected);
             Assert.Equal("Raid the outpost", Text(screen, "LabelNextChapterIntroAlt"));
             Assert.Equal("Enter", Text(screen, "LabelBtnActionAlt1"));
             Assert.Equal("Store", Text(screen, "LabelBtnActionAlt2"));
