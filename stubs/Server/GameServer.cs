@@ -30,7 +30,6 @@ namespace StandIn
             this.Routes["/batch"] = this.RunBatch;
             Cheats.Register(this);
             Tournaments.Register(this);
-            Prefs.Register(this);
             this.Chat = new ChatServer(this);
             Accounts.Register(this);
             this.listener.Prefixes.Add(url);

@@ -56,7 +56,6 @@ namespace StaRTS.Main.Bootstrap
             new CrittercismController().Init();
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
-            new ServerPlayerPrefs();
             new BuildingUpgradeCatalog();
             new TroopUpgradeCatalog();
             new StarshipUpgradeCatalog();
