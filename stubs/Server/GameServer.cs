@@ -10,9 +10,10 @@ using System.Threading.Tasks;
 namespace StandIn
 {
     /// <summary>
-    /// POST /batch takes {"commands":[{"action","requestId","args"}]} and answers
-    /// {"serverTime":s,"data":[{"requestId","status","result"}]}, one entry a command, status 0 on
-    /// success. Actions and Routes are open for further actions and paths.
+    /// POST /batch takes {"playerId","commands":[{"action","requestId","args"}]} and answers
+    /// {"serverTime":s,"data":[{"requestId","status","result"}],"messages":[...]}, one entry a
+    /// command, status 0 on success, with the squad events left for the batch's player. Actions
+    /// and Routes are open for further actions and paths.
     /// </summary>
     public class GameServer : IDisposable
     {
@@ -29,6 +30,9 @@ namespace StandIn
         {
             this.Routes["/batch"] = this.RunBatch;
             Cheats.Register(this);
+            this.Guilds = new Guilds(this);
+            Leaderboards.Register(this);
+            Prefs.Register(this);
             this.listener.Prefixes.Add(url);
             this.listener.Start();
             Task.Run(this.Listen);
@@ -40,6 +44,11 @@ namespace StandIn
 
         /// <summary>Player records by id, made on first sight.</summary>
         public Dictionary<string, JsonObject> Players { get; } = new Dictionary<string, JsonObject>();
+
+        public Guilds Guilds { get; private set; }
+
+        /// <summary>The record of the player whose batch is running: the batch's "playerId".</summary>
+        public JsonObject Caller { get; private set; }
 
         public void Dispose()
         {
@@ -85,14 +94,23 @@ namespace StandIn
         private string RunBatch(HttpListenerRequest request, string body)
         {
             JsonArray data = new JsonArray();
+            JsonObject reply = new JsonObject { ["serverTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["data"] = data };
             lock (this.Players)
             {
-                foreach (JsonNode command in JsonNode.Parse(body)["commands"].AsArray())
+                JsonNode batch = JsonNode.Parse(body);
+                this.Caller = this.Player(Text(batch.AsObject(), "playerId"));
+                foreach (JsonNode command in batch["commands"].AsArray())
                 {
                     data.Add(this.Run(command.AsObject()));
                 }
+                // The squad events left for the caller go back with this reply, once.
+                if (this.Caller["messages"] != null)
+                {
+                    reply["messages"] = this.Caller["messages"].DeepClone();
+                    this.Caller.Remove("messages");
+                }
             }
-            return new JsonObject { ["serverTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["data"] = data }.ToJsonString();
+            return reply.ToJsonString();
         }
 
         private JsonObject Run(JsonObject command)

@@ -1,6 +1,8 @@
 using StaRTS.Externals.Manimal.TransferObjects.Request;
 using StaRTS.Externals.Manimal.TransferObjects.Response;
 using StaRTS.Main.Bootstrap;
+using StaRTS.Main.Controllers.ServerMessages;
+using StaRTS.Main.Utils.Events;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
 using StaRTS.Utils.Json;
@@ -17,7 +19,8 @@ namespace StaRTS.Externals.Manimal
 	/// Sends commands to the game server and hands each reply entry to the command with its
 	/// request id. Sync sends one command at once; Enqueue holds commands in the Queue, which is
 	/// sent from the frame once it is ready. ServerTime is the clock of the last reply, run on
-	/// by play time since.
+	/// by play time since. The squad events a reply carries for the player are sent as
+	/// EventId.SquadMessage.
 	/// </summary>
 	public class ServerAPI : IViewFrameTimeObserver
 	{
@@ -103,6 +106,14 @@ namespace StaRTS.Externals.Manimal
 				if (command.OnComplete(data) == OnCompleteAction.Ok && data.Status != 0u)
 				{
 					Service.Get<Logger>().Warn(command.Action + " failed with status " + data.Status);
+				}
+			}
+			object messages;
+			if (reply.TryGetValue("messages", out messages))
+			{
+				foreach (object message in (List<object>)messages)
+				{
+					Service.Get<EventManager>().SendEvent(EventId.SquadMessage, new GuildMessage().FromObject(message));
 				}
 			}
 		}

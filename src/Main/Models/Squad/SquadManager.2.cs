@@ -5,19 +5,11 @@ using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils;
+using OnFailureCallback = StaRTS.Main.Models.Commands.Squad.SquadCommandHandler.OnFailureCallback;
+using OnSuccessCallback = StaRTS.Main.Models.Commands.Squad.SquadCommandHandler.OnSuccessCallback;
 
 namespace StaRTS.Main.Models.Squad
 {
-	/// <summary>
-	/// Gets the failure status and the cookie passed with the request.
-	/// </summary>
-	public delegate void OnFailureCallback(uint status, object cookie);
-
-	/// <summary>
-	/// Gets the parsed response and the request cookie.
-	/// </summary>
-	public delegate void OnSuccessCallback(AbstractResponse response, object cookie);
-
 	public delegate void SquadsDetailCallBack();
 
 	/// <summary>

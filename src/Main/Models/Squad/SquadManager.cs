@@ -22,6 +22,8 @@ using StaRTS.Utils.Diagnostics;
 using StaRTS.Utils.Scheduling;
 using System;
 using System.Collections.Generic;
+using OnFailureCallback = StaRTS.Main.Models.Commands.Squad.SquadCommandHandler.OnFailureCallback;
+using OnSuccessCallback = StaRTS.Main.Models.Commands.Squad.SquadCommandHandler.OnSuccessCallback;
 
 namespace StaRTS.Main.Models.Squad
 {
@@ -599,13 +601,13 @@ namespace StaRTS.Main.Models.Squad
 		{
 			// Success and failure both unregister the handlers and mark featured details as in, so
 			// waiting callers are always notified.
-			SquadCommandHandler.RemoveDelegates(new OnSuccessCallback(this.OnFeaturedSquadSuccess), new OnFailureCallback(this.OnFeaturedSquadFailure), CommandType.Details);
+			SquadCommandHandler.RemoveDelegates(new OnSuccessCallback(this.OnFeaturedSquadSuccess), new OnFailureCallback(this.OnFeaturedSquadFailure), CommandType.Featured);
 			this.SquadManagerReady();
 		}
 
 		private void OnFeaturedSquadFailure(uint status, object cookie)
 		{
-			SquadCommandHandler.RemoveDelegates(new OnSuccessCallback(this.OnFeaturedSquadSuccess), new OnFailureCallback(this.OnFeaturedSquadFailure), CommandType.Details);
+			SquadCommandHandler.RemoveDelegates(new OnSuccessCallback(this.OnFeaturedSquadSuccess), new OnFailureCallback(this.OnFeaturedSquadFailure), CommandType.Featured);
 			this.SquadManagerReady();
 		}
 
@@ -681,8 +683,9 @@ namespace StaRTS.Main.Models.Squad
 			this.TroopRequestCostUpdateEvent -= updateCB;
 			if (this.TroopRequestCostUpdateEvent == null && this.troopTimerID != 0u)
 			{
-				// The timer id is not reset here, so a later check will not create a new timer.
+				// The timer id is reset, so a later check creates a new timer.
 				Service.Get<ViewTimerManager>().KillViewTimer(this.troopTimerID);
+				this.troopTimerID = 0u;
 			}
 		}
 
@@ -692,9 +695,10 @@ namespace StaRTS.Main.Models.Squad
 			{
 				if (this.troopTimerID != 0u)
 				{
-					// troopTimerID keeps its value after the kill, so the repeating check is not
-					// restarted afterwards.
+					// troopTimerID is reset after the kill, so the repeating check restarts once a
+					// request is sent again.
 					Service.Get<ViewTimerManager>().KillViewTimer(this.troopTimerID);
+					this.troopTimerID = 0u;
 				}
 				if (this.TroopRequestCostUpdateEvent != null)
 				{

@@ -74,6 +74,16 @@ namespace StaRTS.Main.Models.Commands.Squad
 
 		private const string STRING_NOT_IN_SAME_GUILD = "NOT_IN_SAME_GUILD";
 
+		/// <summary>
+		/// Gets the parsed response and the request cookie; the one success callback of all squad callers.
+		/// </summary>
+		public delegate void OnSuccessCallback(AbstractResponse response, object cookie);
+
+		/// <summary>
+		/// Gets the failure status and the cookie passed with the request.
+		/// </summary>
+		public delegate void OnFailureCallback(uint status, object cookie);
+
 		public static event OnSuccessCallback JoinSuccessEvent;
 
 		public static event OnSuccessCallback ApplySuccessEvent;

@@ -46,7 +46,6 @@ namespace StaRTS.Main.Models.Commands.Squad.Responses
 
         public override ISerializable FromObject(object obj)
         {
-            string id = null;
             List<object> squadArray = obj as List<object>;
 
             // A reply that is not an array is ignored, which leaves the list empty. The list is
@@ -56,6 +55,9 @@ namespace StaRTS.Main.Models.Commands.Squad.Responses
                 for (int i = 0; i < squadArray.Count; i++)
                 {
                     Dictionary<string, object> squad = squadArray[i] as Dictionary<string, object>;
+                    // Each entry starts without an id, so one lacking "_id" never takes the
+                    // previous entry's.
+                    string id = null;
 
                     if (squad.ContainsKey("_id"))
                     {

@@ -1,0 +1,11 @@
+namespace StaRTS.Main.Models.Player
+{
+	/// <summary>
+	/// The player preferences kept on the server.
+	/// </summary>
+	public enum ServerPref
+	{
+		SquadIntroViewed,
+		NewspaperArticlesViewed
+	}
+}
