@@ -5,6 +5,15 @@ namespace StaRTS.Main.Models.Player.Misc
 	/// </summary>
 	public class BattleEntry
 	{
+		/// <summary>
+		/// The server's id of the battle's record, as a shared replay names it.
+		/// </summary>
+		public string RecordID
+		{
+			get;
+			set;
+		}
+
 		public string AttackerID
 		{
 			get;
