@@ -33,6 +33,8 @@ namespace StandIn
             this.Guilds = new Guilds(this);
             Leaderboards.Register(this);
             Prefs.Register(this);
+            Tournaments.Register(this);
+            this.Chat = new ChatServer(this);
             this.listener.Prefixes.Add(url);
             this.listener.Start();
             Task.Run(this.Listen);
@@ -41,6 +43,8 @@ namespace StandIn
         public Dictionary<string, Func<HttpListenerRequest, string, string>> Routes { get; } = new Dictionary<string, Func<HttpListenerRequest, string, string>>();
 
         public Dictionary<string, Action> Actions { get; } = new Dictionary<string, Action>();
+
+        public ChatServer Chat { get; private set; }
 
         /// <summary>Player records by id, made on first sight.</summary>
         public Dictionary<string, JsonObject> Players { get; } = new Dictionary<string, JsonObject>();
@@ -79,7 +83,15 @@ namespace StandIn
             string reply = string.Empty;
             if (this.Routes.TryGetValue(context.Request.Url.AbsolutePath, out route))
             {
-                reply = route(context.Request, body);
+                try
+                {
+                    reply = route(context.Request, body);
+                }
+                catch (Failure failure)
+                {
+                    // A route fails with an HTTP status.
+                    context.Response.StatusCode = (int)failure.Status;
+                }
             }
             else
             {

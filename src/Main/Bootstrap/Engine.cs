@@ -1,4 +1,6 @@
 using StaRTS.Assets;
+using StaRTS.Chat;
+using StaRTS.Chat.Utils;
 using StaRTS.Externals.Crittercism;
 using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
@@ -6,6 +8,7 @@ using StaRTS.Main.Controllers.Entities;
 using StaRTS.Main.Controllers.Entities.Systems;
 using StaRTS.Main.Controllers.GameStates;
 using StaRTS.Main.Models.Player;
+using StaRTS.Main.Models.Static;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Main.Views.Cameras;
 using StaRTS.Main.Views.UserInput;
@@ -49,7 +52,16 @@ namespace StaRTS.Main.Bootstrap
             new CrittercismController().Init();
             new ServerAPI((Environment.GetEnvironmentVariable(SERVER_SETTING) ?? SERVER_DEFAULT).TrimEnd('/') + "/batch");
             new CurrentPlayer();
+            new BuildingUpgradeCatalog();
+            new TroopUpgradeCatalog();
+            new StarshipUpgradeCatalog();
+            new BuildingLookupController();
+            new BuildingController();
+            new SupportController();
             new PvpManager();
+            new ChatExternalUtils();
+            new ChatServicesManager();
+            new U2UNotificationHandler();
             new AssetManager();
             new HoloController();
             new CameraManager();
@@ -57,6 +69,8 @@ namespace StaRTS.Main.Bootstrap
             new ScreenController();
             new UXController();
             new TournamentController();
+            new CampaignController();
+            new RewardManager();
             Service.Get<Logger>().Debug("Engine started");
         }
 

@@ -10,5 +10,11 @@ namespace StaRTS.Main.Models
 		public const int AGE_GATE_MAX_AGE = 99;
 
 		public const int AGE_GATE_DEFAULT_AGE = 18;
+
+		public const int SQUAD_MEMBER_LIMIT = 50;
+
+		public const int MAX_PER_USER_TROOP_DONATION = 5;
+
+		public const int SQUAD_TROOP_REQUEST_THROTTLE_MINUTES = 20;
 	}
 }

@@ -1,4 +1,5 @@
 using StaRTS.Main.Models.Player.Store;
+using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
@@ -11,7 +12,8 @@ namespace StaRTS.Main.Models.Player
 {
 	/// <summary>
 	/// The player of this game, read from the player file of the resources:
-	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}}.
+	/// {"playerId", "name", "faction", "xp", "inventory":{"storage":{...}}, "campaignProgress",
+	/// "buildings":[...], "upgrades":{...}, "unlockedSpecialAttacks":[uid, ...]}.
 	/// </summary>
 	public class CurrentPlayer
 	{
@@ -26,6 +28,10 @@ namespace StaRTS.Main.Models.Player
 			this.Faction = StringUtils.ParseEnum<FactionType>((string)player["faction"]);
 			this.Inventory = new Inventory(player["inventory"]);
 			this.CurrentXPAmount = Convert.ToInt32(player["xp"]);
+			this.CampaignProgress = new CampaignProgress(player["campaignProgress"]);
+			this.Buildings = ((List<object>)player["buildings"]).ConvertAll(building => new Building(building));
+			this.Upgrades = new Upgrades(player["upgrades"]);
+			this.UnlockedSpecialAttacks = ((List<object>)player["unlockedSpecialAttacks"]).ConvertAll(uid => (string)uid);
 			Service.Get<EventManager>().SendEvent(EventId.PlayerIdSet, this.PlayerId);
 		}
 
@@ -38,6 +44,32 @@ namespace StaRTS.Main.Models.Player
 		public Inventory Inventory { get; private set; }
 
 		public int CurrentXPAmount { get; private set; }
+
+		public CampaignProgress CampaignProgress { get; private set; }
+
+		public List<Building> Buildings { get; private set; }
+
+		public Upgrades Upgrades { get; private set; }
+
+		/// <summary>The starships that rewards have unlocked, by uid.</summary>
+		public List<string> UnlockedSpecialAttacks { get; private set; }
+
+		public IEnumerable<KeyValuePair<string, InventoryEntry>> GetAllHeroes()
+		{
+			return this.Inventory.Hero.GetAllItems();
+		}
+
+		public int GetSpecialAttackCount(string uid)
+		{
+			return this.Inventory.SpecialAttack.GetItemAmount(uid);
+		}
+
+		/// <summary>
+		/// The player's squad, null outside one.
+		/// </summary>
+		public SquadEntity Squad { get; set; }
+
+		public uint SquadJoinDate { get; set; }
 
 		public int CurrentCreditsAmount
 		{
