@@ -1,5 +1,6 @@
 using StaRTS.Chat.Responses;
 using StaRTS.Chat.Utils;
+using StaRTS.Main.Models.Player;
 using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Json;
@@ -42,7 +43,8 @@ namespace StaRTS.Chat
             chat.LongPullDelegate += this.OnLongPull;
             chat.SubscribeDelegate += onSubscribed;
             chat.PublishDelegate += onPublished;
-            if (!chat.Subscribed() && !chat.Subscribing())
+            // A player outside a squad has no channel to open.
+            if (!chat.Subscribed() && !chat.Subscribing() && Service.Get<CurrentPlayer>().Squad != null)
             {
                 chat.SubscribeToChannel();
             }

@@ -146,7 +146,8 @@ namespace StandIn
             return entry;
         }
 
-        private JsonObject Player(string id)
+        /// <summary>The record of the player, made on first sight.</summary>
+        public JsonObject Player(string id)
         {
             JsonObject player;
             if (!this.Players.TryGetValue(id, out player))

@@ -1,6 +1,7 @@
 using StaRTS.Assets;
 using StaRTS.Chat;
 using StaRTS.Chat.Utils;
+using StaRTS.Externals.BI;
 using StaRTS.Externals.Crittercism;
 using StaRTS.Externals.Manimal;
 using StaRTS.Main.Controllers;
@@ -8,6 +9,7 @@ using StaRTS.Main.Controllers.Entities;
 using StaRTS.Main.Controllers.Entities.Systems;
 using StaRTS.Main.Controllers.GameStates;
 using StaRTS.Main.Models.Player;
+using StaRTS.Main.Models.Squad;
 using StaRTS.Main.Models.Static;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Main.Views.Cameras;
@@ -71,6 +73,10 @@ namespace StaRTS.Main.Bootstrap
             new TournamentController();
             new CampaignController();
             new RewardManager();
+            new ServerPlayerPrefs();
+            new BILoggingController();
+            new LeaderboardController();
+            new SquadManager().Init();
             Service.Get<Logger>().Debug("Engine started");
         }
 

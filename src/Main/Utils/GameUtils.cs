@@ -22,15 +22,6 @@ namespace StaRTS.Main.Utils
 		}
 
 		/// <summary>
-		/// The crystals that skip a wait: one for each minute or part of a minute left, none when
-		/// nothing is left.
-		/// </summary>
-		public static int SecondsToCrystals(int seconds)
-		{
-			return (seconds <= 0) ? 0 : (seconds + 59) / 60;
-		}
-
-		/// <summary>
 		/// The two largest units of a length of time, for example "2d 5h", "3m 20s" or "45s".
 		/// </summary>
 		public static string GetTimeLabelFromSeconds(int totalSeconds)

@@ -71,6 +71,11 @@ namespace StaRTS.Main.Models.Player
 
 		public uint SquadJoinDate { get; set; }
 
+		/// <summary>
+		/// Server time of the player's last troop request to its squad.
+		/// </summary>
+		public uint LastTroopRequestTime { get; set; }
+
 		public int CurrentCreditsAmount
 		{
 			get

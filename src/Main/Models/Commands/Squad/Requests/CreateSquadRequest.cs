@@ -1,38 +1,26 @@
-using StaRTS.Externals.Manimal.TransferObjects.Request;
 using StaRTS.Utils.Json;
 
 namespace StaRTS.Main.Models.Commands.Squad.Requests
 {
-    public class CreateSquadRequest : PlayerIdRequest
+    /// <summary>
+    /// An edit's settings with the new squad's name.
+    /// </summary>
+    public class CreateSquadRequest : EditSquadRequest
     {
         private string squadName;
-        private string squadDesc;
-        private string icon;
-        private int minTrophy;
-        private bool openSquad;
 
         public CreateSquadRequest(string squadName, string squadDesc, string icon, int minTrophy, bool openSquad)
         {
             this.squadName = squadName;
-            this.squadDesc = squadDesc;
-            this.icon = icon;
-            this.minTrophy = minTrophy;
-            this.openSquad = openSquad;
+            Desc = squadDesc;
+            Icon = icon;
+            MinTrophy = minTrophy;
+            OpenSquad = openSquad;
         }
 
-        /// <summary>
-        /// The keys are those of the squad details the server answers with.
-        /// </summary>
-        public override string ToJson()
+        protected override Serializer StartSerializer()
         {
-            Serializer serializer = Serializer.Start();
-            serializer.AddString("playerId", PlayerId);
-            serializer.AddString("name", squadName);
-            serializer.AddString("description", squadDesc);
-            serializer.AddString("icon", icon);
-            serializer.Add("minScoreAtEnrollment", minTrophy);
-            serializer.AddBool("openEnrollment", openSquad);
-            return serializer.End().ToString();
+            return base.StartSerializer().AddString("name", squadName);
         }
     }
 }

@@ -30,17 +30,21 @@ namespace StaRTS.Main.Models.Commands.Squad.Requests
         }
 
         /// <summary>
-        /// The same keys as CreateSquadRequest, less the name, which an edit keeps.
+        /// The keys are those of the squad details the server answers with.
         /// </summary>
         public override string ToJson()
         {
-            Serializer serializer = Serializer.Start();
-            serializer.AddString("playerId", PlayerId);
+            Serializer serializer = StartSerializer();
             serializer.AddString("description", Desc);
             serializer.AddString("icon", Icon);
             serializer.Add("minScoreAtEnrollment", MinTrophy);
             serializer.AddBool("openEnrollment", OpenSquad);
             return serializer.End().ToString();
+        }
+
+        protected virtual Serializer StartSerializer()
+        {
+            return Serializer.Start().AddString("playerId", PlayerId);
         }
     }
 }
