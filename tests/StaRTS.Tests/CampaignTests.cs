@@ -3,7 +3,6 @@ using StaRTS.Main.Controllers;
 using StaRTS.Main.Models;
 using StaRTS.Main.Models.Commands.Cheats;
 using StaRTS.Main.Models.Player;
-using StaRTS.Main.Models.Squad;
 using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Utils;
 using StaRTS.Main.Utils.Events;
@@ -48,9 +47,6 @@ namespace StaRTS.Tests
                 Service.Get<ServerAPI>().Sync(cheat);
             }
             Game.RunUntil(() => answered == points.Length);
-            // The squad manager's delayed load gets a server reply; past it, the server clock holds still.
-            Game.Run(1.1f);
-            Game.RunUntil(() => ((SquadManager)Service.Get<ISquadManager>()).FeaturedSquadDetailsIn);
         }
 
         private static CampaignScreen Open()
@@ -151,7 +147,7 @@ namespace StaRTS.Tests
         [Fact]
         public void TheFeaturedPanelFollowsStateChangesCountsDownToAStartAndShowsComingSoonWithoutEvents()
         {
-            StartWithCupPoints();
+            Game.Start();
             Timed<TournamentVO>(CUP, -3, -2, -1);
             Timed<CampaignVO>(RAID, -10, 2, 2);
             CampaignVO convoy = Timed<CampaignVO>(CONVOY, 4, 3600, 7200);

@@ -211,7 +211,7 @@ namespace StaRTS.Tests
             api.Sync(new GetLeaderboardPlayersCommand(me));
             api.Sync(new GetTournamentLeaderboardPlayersCommand(me));
             api.Sync(new GetLeaderboardFriendsCommand(new FriendLBIDRequest { PlayerId = Me.PlayerId, FriendIDs = "c,b" }));
-            Game.RunUntil(() => boards.Leaders.List.Count == 4 && boards.Friends.List.Count == 3 && boards.TournamentLeaders.List.Count == 1);
+            Game.RunUntil(() => boards.Squads.List.Count == 2 && boards.Leaders.List.Count == 4 && boards.Friends.List.Count == 3 && boards.TournamentLeaders.List.Count == 1);
             Assert.Equal(new[] { "Bravo", "Alpha" }, boards.Squads.List.ConvertAll(s => s.SquadName));
             Assert.Equal("b player-1 a c|b player-1 c|c", string.Join("|", new[] { boards.Leaders, boards.Friends, boards.TournamentLeaders }.Select(b => string.Join(" ", b.List.ConvertAll(p => p.PlayerID)))));
             Send(Join, (o, f) => JoinSquad(o, f, alpha));

@@ -18,9 +18,9 @@ namespace StaRTS.Externals.Manimal
 	/// <summary>
 	/// Sends commands to the game server and hands each reply entry to the command with its
 	/// request id. Sync sends one command at once; Enqueue holds commands in the Queue, which is
-	/// sent from the frame once it is ready. ServerTime is the clock of the last reply, run on
-	/// by play time since. The squad events a reply carries for the player are sent as
-	/// EventId.SquadMessage.
+	/// sent from the frame once it is ready. ServerTime is the clock of the last reply (the
+	/// device's before the first), run on by play time since. The squad events a reply carries
+	/// for the player are sent as EventId.SquadMessage.
 	/// </summary>
 	public class ServerAPI : IViewFrameTimeObserver
 	{
@@ -38,6 +38,8 @@ namespace StaRTS.Externals.Manimal
 		{
 			Service.Set<ServerAPI>(this);
 			this.url = url;
+			// Until the server first answers, its clock is taken to be the device's.
+			this.replyServerTime = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			this.replyPlayTime = Time.time;
 			Service.Get<ViewTimeEngine>().RegisterFrameTimeObserver(this);
 		}
