@@ -3,6 +3,7 @@ using StaRTS.Main.Controllers;
 using StaRTS.Main.Models;
 using StaRTS.Main.Models.Commands.Cheats;
 using StaRTS.Main.Models.Player;
+using StaRTS.Main.Models.Squad;
 using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Utils;
 using StaRTS.Main.Utils.Events;
@@ -47,6 +48,9 @@ namespace StaRTS.Tests
                 Service.Get<ServerAPI>().Sync(cheat);
             }
             Game.RunUntil(() => answered == points.Length);
+            // Past the squad manager's first reply, which sets the server clock again.
+            Game.Run(1.1f);
+            Game.RunUntil(() => ((SquadManager)Service.Get<ISquadManager>()).FeaturedSquadDetailsIn);
         }
 
         private static CampaignScreen Open()
