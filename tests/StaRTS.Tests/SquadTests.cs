@@ -143,34 +143,26 @@ namespace StaRTS.Tests
         private static Action<Ok, Fail> Donate(string to, params object[] troops) => (o, f) => TroopDonate(o, f, Troops(troops), to);
 
         [Fact]
-        public void CreateAlertsOnATakenNameOrTooHighAScoreThenMakesAnOwner()
+        public void CreateAndEditAlertOnATakenNameOrTooHighAScoreAndPulledDetailsAreReused()
         {
             Reset("rival:Rebel:0");
-            NewSquad("rival", "Rogues", true);
+            string rivals = NewSquad("rival", "Rogues", false);
             Play(false);
             Fails(Guilds.NameTaken, "GUILD_NAME_ALREADY_TAKEN", Create, (o, f) => CreateSquad(o, f, true, "0", "i", "rogues", ""));
             Fails(Guilds.ScoreTooLow, "GUILD_SCORE_REQUIREMENT_NOT_MET", Create, (o, f) => CreateSquad(o, f, true, "900", "i", "Wolves", ""));
             Send(Create, (o, f) => CreateSquad(o, f, true, "100", "i", "Wolves & co", "Our words"));
-            SquadEntity squad = Me.Squad;
-            Assert.Equal(new object[] { "Wolves & co", "Our words", SquadRole.Owner, 1, 100, 1 }, new object[] { squad.SquadName, squad.Description, squad.CurrentPlayerRole, squad.InviteType, squad.RequiredTrophies, squad.UserList.Count });
-        }
-
-        [Fact]
-        public void EditReachesTheServerAndPulledDetailsAreReused()
-        {
-            Reset("rival:Rebel:0");
-            string rivals = NewSquad("rival", "Rogues", false);
-            Play();
+            SquadEntity own = Me.Squad;
+            Assert.Equal(new object[] { "Wolves & co", "Our words", SquadRole.Owner, 1, 100, 1 }, new object[] { own.SquadName, own.Description, own.CurrentPlayerRole, own.InviteType, own.RequiredTrophies, own.UserList.Count });
             Fails(Guilds.ScoreTooLow, "GUILD_SCORE_REQUIREMENT_NOT_MET", Edit, (o, f) => EditSquad(o, f, false, "800", "i2", "x"));
             Send(Edit, (o, f) => EditSquad(o, f, false, "200", "i2", "New words"));
             Send(Details, (o, f) => GetSquadDetails(o, f));
-            Assert.Equal(new object[] { "New words", "i2", 200, 0 }, new object[] { Me.Squad.Description, Me.Squad.Symbol, Me.Squad.RequiredTrophies, Me.Squad.InviteType });
+            Assert.Equal(new object[] { own, "New words", "i2", 200, 0 }, new object[] { Me.Squad, own.Description, own.Symbol, own.RequiredTrophies, own.InviteType });
             SquadEntity rogues = ((SquadDetailsResponse)Send(PublicDetails, (o, f) => Manager.PullSquadDetails(o, f, rivals, false))).SquadEnt;
             Assert.Equal("Rogues:rival", rogues.SquadName + ":" + rogues.UserList[0].MemberID);
             List<SquadEntity> heard = new List<SquadEntity>();
             Manager.PullSquadDetails((response, cookie) => heard.Add(((SquadDetailsResponse)response).SquadEnt), null, rivals, false);
-            Manager.PullSquadDetails((response, cookie) => heard.Add(((SquadDetailsResponse)response).SquadEnt), null, Me.Squad.SquadID, true);
-            Assert.Equal(new[] { rogues, Me.Squad }, heard);
+            Manager.PullSquadDetails((response, cookie) => heard.Add(((SquadDetailsResponse)response).SquadEnt), null, own.SquadID, true);
+            Assert.Equal(new[] { rogues, own }, heard);
         }
 
         [Fact]
