@@ -1,6 +1,8 @@
 using StaRTS.Externals.Manimal.TransferObjects.Request;
 using StaRTS.Externals.Manimal.TransferObjects.Response;
 using StaRTS.Main.Bootstrap;
+using StaRTS.Main.Controllers.ServerMessages;
+using StaRTS.Main.Utils.Events;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
 using StaRTS.Utils.Json;
@@ -16,8 +18,9 @@ namespace StaRTS.Externals.Manimal
 	/// <summary>
 	/// Sends commands to the game server and hands each reply entry to the command with its
 	/// request id. Sync sends one command at once; Enqueue holds commands in the Queue, which is
-	/// sent from the frame once it is ready. ServerTime is the clock of the last reply, run on
-	/// by play time since.
+	/// sent from the frame once it is ready. ServerTime is the clock of the last reply (the
+	/// device's before the first), run on by play time since. The squad events a reply carries
+	/// for the player are sent as EventId.SquadMessage.
 	/// </summary>
 	public class ServerAPI : IViewFrameTimeObserver
 	{
@@ -35,6 +38,8 @@ namespace StaRTS.Externals.Manimal
 		{
 			Service.Set<ServerAPI>(this);
 			this.url = url;
+			// Until the server first answers, its clock is taken to be the device's.
+			this.replyServerTime = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			this.replyPlayTime = Time.time;
 			Service.Get<ViewTimeEngine>().RegisterFrameTimeObserver(this);
 		}
@@ -103,6 +108,14 @@ namespace StaRTS.Externals.Manimal
 				if (command.OnComplete(data) == OnCompleteAction.Ok && data.Status != 0u)
 				{
 					Service.Get<Logger>().Warn(command.Action + " failed with status " + data.Status);
+				}
+			}
+			object messages;
+			if (reply.TryGetValue("messages", out messages))
+			{
+				foreach (object message in (List<object>)messages)
+				{
+					Service.Get<EventManager>().SendEvent(EventId.SquadMessage, new GuildMessage().FromObject(message));
 				}
 			}
 		}
