@@ -7,13 +7,15 @@ namespace StaRTS.Audio
 {
     /// <summary>
     /// Plays sounds by id on one audio source a category: ids starting "music_" are music, the rest
-    /// effects. Sounds are art: each is a blank clip named for its id. A source's volume is the
+    /// effects. Sounds are art: each is a blank clip of a second named for its id. A source's volume is the
     /// overall volume times its category's; sounds switched off, or music while the game's music is
     /// off, are muted.
     /// </summary>
     public class AudioManager : IAudioManager
     {
         private const string MUSIC_PREFIX = "music_";
+
+        private const float BLANK_CLIP_LENGTH = 1f;
 
         private readonly Dictionary<AudioCategory, AudioSource> sources = new Dictionary<AudioCategory, AudioSource>();
 
@@ -64,7 +66,7 @@ namespace StaRTS.Audio
         public float PlayAudio(string id)
         {
             AudioSource source = this.sources[id.StartsWith(MUSIC_PREFIX) ? AudioCategory.Music : AudioCategory.Effect];
-            source.clip = new AudioClip { name = id };
+            source.clip = new AudioClip { name = id, length = BLANK_CLIP_LENGTH };
             source.Play();
             return source.clip.length;
         }

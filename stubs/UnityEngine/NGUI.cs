@@ -41,10 +41,16 @@ public class UIButton : MonoBehaviour
     }
 }
 
-/// <summary>A check box: a tap flips its value; onChange follows every change.</summary>
+/// <summary>
+/// A check box: a tap flips its value; onChange follows every change. Toggles of one group
+/// (not 0) under the same parent are radio buttons: turning one on turns the others off, and a
+/// tap does not turn the one that is on off.
+/// </summary>
 public class UIToggle : MonoBehaviour
 {
     public bool value;
+
+    public int group;
 
     public Action onChange;
 
@@ -53,6 +59,18 @@ public class UIToggle : MonoBehaviour
         if (this.value != state)
         {
             this.value = state;
+            if (state && this.group != 0)
+            {
+                Transform parent = this.transform.parent;
+                for (int i = 0; i < parent.childCount; i++)
+                {
+                    UIToggle other = parent.GetChild(i).gameObject.GetComponent<UIToggle>();
+                    if (other != null && other != this && other.group == this.group)
+                    {
+                        other.Set(false);
+                    }
+                }
+            }
             if (this.onChange != null)
             {
                 this.onChange();
@@ -62,11 +80,17 @@ public class UIToggle : MonoBehaviour
 
     protected virtual void OnClick()
     {
-        if (this.enabled)
+        if (this.enabled && !(this.value && this.group != 0))
         {
             this.Set(!this.value);
         }
     }
+}
+
+/// <summary>A text field: value is the text typed in it.</summary>
+public class UIInput : MonoBehaviour
+{
+    public string value = string.Empty;
 }
 
 /// <summary>Lays its active children out in a row, one cell apart, in their sibling order.</summary>

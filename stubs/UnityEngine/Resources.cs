@@ -14,7 +14,8 @@ namespace UnityEngine
     {
         /// <summary>
         /// Loads Resources/&lt;path&gt;.* as text, or gives null when no such file exists. A GameObject
-        /// is read from a layout: a JSON tree of nodes {"name", "ui": NGUI component, "active", "children"}.
+        /// is read from a layout: a JSON tree of nodes {"name", "ui": NGUI component, "active", "children"};
+        /// "group" puts a toggle in a radio group.
         /// </summary>
         public static T Load<T>(string path) where T : Object
         {
@@ -45,6 +46,10 @@ namespace UnityEngine
             if (node.TryGetProperty("ui", out value))
             {
                 gameObject.AddComponent(typeof(GameObject).Assembly.GetType(value.GetString(), true));
+            }
+            if (node.TryGetProperty("group", out value))
+            {
+                gameObject.GetComponent<UIToggle>().group = value.GetInt32();
             }
             if (node.TryGetProperty("active", out value))
             {

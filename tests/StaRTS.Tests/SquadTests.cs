@@ -34,15 +34,15 @@ namespace StaRTS.Tests
 {
     public class SquadTests
     {
-        private static GameServer Server => Game.Server;
+        internal static GameServer Server => Game.Server;
 
-        private static CurrentPlayer Me => Service.Get<CurrentPlayer>();
+        internal static CurrentPlayer Me => Service.Get<CurrentPlayer>();
 
-        private static SquadManager Manager => (SquadManager)Service.Get<ISquadManager>();
+        internal static SquadManager Manager => (SquadManager)Service.Get<ISquadManager>();
 
         private static List<SquadNotificationEntity> Notifs => Manager.NotificationList;
 
-        private static void Reset(params string[] players)
+        internal static void Reset(params string[] players)
         {
             lock (Server.Players)
             {
@@ -70,9 +70,9 @@ namespace StaRTS.Tests
             }
         }
 
-        private static string Q(string json) => json.Replace('\'', '"');
+        internal static string Q(string json) => json.Replace('\'', '"');
 
-        private static uint As(string id, string action, string args = "{}")
+        internal static uint As(string id, string action, string args = "{}")
         {
             JsonObject arguments = JsonNode.Parse(Q(args)).AsObject();
             arguments["playerId"] = (string)arguments["playerId"] ?? id;
@@ -84,7 +84,7 @@ namespace StaRTS.Tests
             }
         }
 
-        private static string NewSquad(string owner, string name, bool open)
+        internal static string NewSquad(string owner, string name, bool open)
         {
             Assert.Equal(0u, As(owner, "guild.create", "{'name':'" + name + "','minScoreAtEnrollment':0,'openEnrollment':" + (open ? "true}" : "false}")));
             return (string)Server.Guilds.Squad(Server.Players[owner])["id"];

@@ -1,5 +1,6 @@
 using StaRTS.Utils.Core;
 using System;
+using UnityEngine;
 
 namespace StaRTS.Externals.EnvironmentManager
 {
@@ -18,6 +19,13 @@ namespace StaRTS.Externals.EnvironmentManager
 		public int GetTimezoneOffsetSeconds()
 		{
 			return (int)TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow).TotalSeconds;
+		}
+
+		/// <summary>Whether the device user is a restricted profile, as the plug-in activity tells.</summary>
+		public bool IsRestrictedProfile()
+		{
+			AndroidJavaObject activity = new AndroidJavaClass("com.cytera.starts.PluginActivity").CallStatic<AndroidJavaObject>("getInstance", new object[0]);
+			return activity.Call<bool>("isRestrictedProfile", new object[0]);
 		}
 
 		public string GetLocale()

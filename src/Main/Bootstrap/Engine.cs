@@ -86,6 +86,8 @@ namespace StaRTS.Main.Bootstrap
             new TapjoyManager();
             new AudioManager();
             new AccountSyncController();
+            new SocialDataController();
+            new NeighborVisitManager();
             Service.Get<Logger>().Debug("Engine started");
         }
 

@@ -17,6 +17,8 @@ namespace StaRTS.Main.Models
 
 		public const int SQUAD_TROOP_REQUEST_THROTTLE_MINUTES = 20;
 
+		public const int FB_CONNECT_REWARD = 50;
+
 		public static bool ADCOLONY_ENABLED = true;
 	}
 }

@@ -22,6 +22,11 @@ namespace UnityEngine
             Invoke(this.javaType, this.instance, methodName, args, BindingFlags.Instance);
         }
 
+        public T Call<T>(string methodName, params object[] args)
+        {
+            return (T)Invoke(this.javaType, this.instance, methodName, args, BindingFlags.Instance);
+        }
+
         public void CallStatic(string methodName, params object[] args)
         {
             Invoke(this.javaType, null, methodName, args, BindingFlags.Static);

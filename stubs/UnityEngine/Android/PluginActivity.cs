@@ -5,9 +5,17 @@ namespace UnityEngine
     {
         private static readonly PluginActivity instance = new PluginActivity();
 
+        /// <summary>Whether the device user is a restricted profile: none is unless a test's own call says so.</summary>
+        public bool restrictedProfile;
+
         public static PluginActivity getInstance()
         {
             return instance;
+        }
+
+        public bool isRestrictedProfile()
+        {
+            return this.restrictedProfile;
         }
     }
 }

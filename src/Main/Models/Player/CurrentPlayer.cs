@@ -15,7 +15,7 @@ namespace StaRTS.Main.Models.Player
 	/// The player of this game, read from the player file of the resources:
 	/// {"playerId", "name", "faction", "xp", "scalars":{"attackRating", "defenseRating"},
 	/// "inventory":{"storage":{...}}, "campaignProgress", "buildings":[...], "upgrades":{...},
-	/// "unlockedSpecialAttacks":[uid, ...]}.
+	/// "unlockedSpecialAttacks":[uid, ...], "accounts":{provider: account id} when linked}.
 	/// </summary>
 	public class CurrentPlayer
 	{
@@ -40,6 +40,7 @@ namespace StaRTS.Main.Models.Player
 			this.Buildings = ((List<object>)player["buildings"]).ConvertAll(building => new Building(building));
 			this.Upgrades = new Upgrades(player["upgrades"]);
 			this.UnlockedSpecialAttacks = ((List<object>)player["unlockedSpecialAttacks"]).ConvertAll(uid => (string)uid);
+			this.IsConnectedAccount = player.ContainsKey("accounts") && ((Dictionary<string, object>)player["accounts"]).Count > 0;
 			Service.Get<EventManager>().SendEvent(EventId.PlayerIdSet, this.PlayerId);
 		}
 
@@ -78,6 +79,9 @@ namespace StaRTS.Main.Models.Player
 		/// The player's squad, null outside one.
 		/// </summary>
 		public SquadEntity Squad { get; set; }
+
+		/// <summary>Whether the game is linked to a sign-in provider's account.</summary>
+		public bool IsConnectedAccount { get; private set; }
 
 		public uint SquadJoinDate { get; set; }
 

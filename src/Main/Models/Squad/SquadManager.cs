@@ -10,6 +10,7 @@ using StaRTS.Main.Models.Commands;
 using StaRTS.Main.Models.Commands.Player;
 using StaRTS.Main.Models.Commands.Squad;
 using StaRTS.Main.Models.Commands.Squad.Responses;
+using StaRTS.Main.Models.Leaderboard;
 using StaRTS.Main.Models.Player;
 using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Main.Models.ValueObjects;
@@ -75,6 +76,30 @@ namespace StaRTS.Main.Models.Squad
 			set;
 		}
 
+		public List<SquadEntity> LBSquadsSquadList
+		{
+			get
+			{
+				return Service.Get<LeaderboardController>().Squads.List;
+			}
+		}
+
+		public List<PlayerLBEntity> LBLeadersPlayerList
+		{
+			get
+			{
+				return Service.Get<LeaderboardController>().Leaders.List;
+			}
+		}
+
+		public List<PlayerLBEntity> LBFriendsPlayerList
+		{
+			get
+			{
+				return Service.Get<LeaderboardController>().Friends.List;
+			}
+		}
+
 		public List<SquadNotificationEntity> NotificationList = new List<SquadNotificationEntity>();
 
 		public List<TroopDonateVO> SquadTroops
@@ -134,6 +159,7 @@ namespace StaRTS.Main.Models.Squad
 		public SquadManager()
 		{
 			Service.Set<ISquadManager>(this);
+			Service.Set<SquadManager>(this);
 			this.FullSquadList = new List<SquadEntity>();
 			this.FeaturedSquadList = new List<SquadEntity>();
 			this.SearchedSquadList = new List<SquadEntity>();

@@ -22,6 +22,16 @@ namespace StaRTS.Main.Views.UX.Elements
 
 		private UXDragFinishedDelegate onDragFinished;
 
+		/// <summary>
+		/// Whether an added item keeps the local position it was cloned with, rather than starting
+		/// at the list's origin until the list is repositioned.
+		/// </summary>
+		public bool BypassLocalPositionOnAdd
+		{
+			get;
+			set;
+		}
+
 		public int Count
 		{
 			get
@@ -62,7 +72,17 @@ namespace StaRTS.Main.Views.UX.Elements
 
 		public UXElement CloneTemplateItem(string name)
 		{
-			GameObject gameObject = Object.Instantiate<GameObject>(this.templateItem);
+			return this.Clone(name, this.templateItem);
+		}
+
+		public UXElement CloneItem(string name, UXElement template)
+		{
+			return this.Clone(name, template.Root);
+		}
+
+		private UXElement Clone(string name, GameObject template)
+		{
+			GameObject gameObject = Object.Instantiate<GameObject>(template);
 			gameObject.name = name;
 			gameObject.transform.parent = base.Root.transform;
 			gameObject.SetActive(true);
@@ -90,6 +110,21 @@ namespace StaRTS.Main.Views.UX.Elements
 			}
 			this.items.Insert(i, item);
 			this.orders.Insert(i, order);
+			if (!this.BypassLocalPositionOnAdd)
+			{
+				item.Root.transform.localPosition = Vector3.zero;
+			}
+		}
+
+		/// <summary>
+		/// Takes the item out of the list; the caller destroys it.
+		/// </summary>
+		public void RemoveItem(UXElement item)
+		{
+			int i = this.items.IndexOf(item);
+			this.items.RemoveAt(i);
+			this.orders.RemoveAt(i);
+			this.clones.Remove(item.Root.name);
 		}
 
 		public UXElement GetItem(int index)

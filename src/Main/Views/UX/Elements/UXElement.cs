@@ -51,6 +51,15 @@ namespace StaRTS.Main.Views.UX.Elements
 			}
 		}
 
+		/// <summary>
+		/// Called with the element's button, carrying the element's Tag, when the element is tapped.
+		/// </summary>
+		public UXButtonClickedDelegate OnElementClicked
+		{
+			get;
+			set;
+		}
+
 		public int WidgetDepth
 		{
 			get
@@ -68,6 +77,23 @@ namespace StaRTS.Main.Views.UX.Elements
 			this.uxCamera = uxCamera;
 			this.Root = root;
 			this.uxFactory = uxFactory;
+		}
+
+		/// <summary>
+		/// Makes the element tappable through the button on its root.
+		/// </summary>
+		public void AddUXButton(UXButton button)
+		{
+			button.OnClicked = new UXButtonClickedDelegate(this.OnButtonClicked);
+		}
+
+		private void OnButtonClicked(UXButton button)
+		{
+			button.Tag = this.Tag;
+			if (this.OnElementClicked != null)
+			{
+				this.OnElementClicked(button);
+			}
 		}
 	}
 }

@@ -1,4 +1,6 @@
 using StaRTS.Main.Views.Cameras;
+using StaRTS.Utils.Core;
+using StaRTS.Utils.Scheduling;
 using UnityEngine;
 
 namespace StaRTS.Main.Views.UX.Elements
@@ -6,7 +8,7 @@ namespace StaRTS.Main.Views.UX.Elements
 	/// <summary>
 	/// A list laid out by an NGUI grid, one cell per item in the list's order.
 	/// </summary>
-	public class UXGrid : AbstractUXList
+	public class UXGrid : AbstractUXList, IViewFrameTimeObserver
 	{
 		private UIGrid grid;
 
@@ -22,6 +24,20 @@ namespace StaRTS.Main.Views.UX.Elements
 				this.items[i].Root.transform.SetSiblingIndex(i);
 			}
 			this.grid.Reposition();
+		}
+
+		/// <summary>
+		/// Repositions on the next frame, once the items added now are in place.
+		/// </summary>
+		public void RepositionItemsFrameDelayed()
+		{
+			Service.Get<ViewTimeEngine>().RegisterFrameTimeObserver(this);
+		}
+
+		public void OnViewFrameTime(float dt)
+		{
+			Service.Get<ViewTimeEngine>().UnregisterFrameTimeObserver(this);
+			this.RepositionItems();
 		}
 
 		/// <summary>

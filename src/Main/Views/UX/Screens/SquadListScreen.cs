@@ -1,11 +1,13 @@
 using StaRTS.Assets;
 using StaRTS.Externals.EnvironmentManager;
 using StaRTS.Externals.Manimal;
+using StaRTS.Externals.Manimal.TransferObjects.Request;
 using StaRTS.Externals.Manimal.TransferObjects.Response;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Models;
 using StaRTS.Main.Models.Commands.Squad;
 using StaRTS.Main.Models.Commands.Squad.Responses;
+using StaRTS.Main.Models.Leaderboard;
 using StaRTS.Main.Models.Player;
 using StaRTS.Main.Models.Squad;
 using StaRTS.Main.Models.Squad.SquadEntities;
@@ -90,6 +92,8 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected SquadManager squadManager;
 
 		private UXElement squadTemplate;
+
+		private UXButton joinBtn;
 
 		protected int squadElementsCount;
 
@@ -216,6 +220,95 @@ namespace StaRTS.Main.Views.UX.Screens
 			this.LogLeaderboardFactionUpdate();
 		}
 
+		/// <summary>
+		/// For subclasses: reads the navigation, title and faction toggles (Both on) and wires a
+		/// toggle a tab, named "Tab" and the tab.
+		/// </summary>
+		protected void InitNavigation(params SocialTabs[] tabs)
+		{
+			this.navigation = base.GetElement<UXElement>("Navigation");
+			this.titleLabel = base.GetElement<UXLabel>("LabelTitle");
+			this.empireBtn = base.GetElement<UXCheckbox>("BtnEmpire");
+			this.rebelBtn = base.GetElement<UXCheckbox>("BtnRebel");
+			this.bothBtn = base.GetElement<UXCheckbox>("BtnBoth");
+			this.bothBtn.Selected = true;
+			this.empireBtn.OnSelected = new UXCheckboxSelectedDelegate(this.EmpireTabClicked);
+			this.rebelBtn.OnSelected = new UXCheckboxSelectedDelegate(this.RebelTabClicked);
+			this.bothBtn.OnSelected = new UXCheckboxSelectedDelegate(this.BothTabClicked);
+			foreach (SocialTabs tab in tabs)
+			{
+				UXCheckbox tabBtn = base.GetElement<UXCheckbox>("Tab" + tab);
+				tabBtn.Tag = tab;
+				tabBtn.OnSelected = new UXCheckboxSelectedDelegate(this.SocialTabClicked);
+			}
+		}
+
+		private void SocialTabClicked(UXCheckbox box, bool selected)
+		{
+			if (selected && (SocialTabs)box.Tag != this.curTab)
+			{
+				SquadAudioUtil.PlaySound(SquadSounds.Select);
+				this.ShowTab((SocialTabs)box.Tag);
+			}
+		}
+
+		/// <summary>
+		/// Shows the tab's list as it is, and again once the lists that the server keeps for the
+		/// tab are pulled.
+		/// </summary>
+		protected virtual void ShowTab(SocialTabs tab)
+		{
+			this.curTab = tab;
+			base.GetElement<UXCheckbox>("Tab" + tab).Selected = true;
+			if (this.searchOverlay != null)
+			{
+				this.searchOverlay.Visible = (tab == SocialTabs.Search);
+			}
+			PlayerIdRequest request = new PlayerIdRequest
+			{
+				PlayerId = this.player.PlayerId
+			};
+			switch (tab)
+			{
+			case SocialTabs.Squads:
+				this.PullThenReload(new GetLeaderboardSquadsCommand(request));
+				break;
+			case SocialTabs.Leaders:
+				this.PullThenReload(new GetLeaderboardPlayersCommand(request));
+				break;
+			case SocialTabs.Friends:
+			case SocialTabs.LBFriends:
+				this.PullThenReload(Service.Get<SocialDataController>().FriendsLeaderboardCommand());
+				break;
+			case SocialTabs.Featured:
+				this.squadManager.FeaturedDetailsCheck(new SquadsDetailCallBack(this.OnFeaturedDetailsIn));
+				break;
+			}
+			this.ReloadCurrentTab();
+		}
+
+		private void PullThenReload<TRequest, TResponse>(GameCommand<TRequest, TResponse> command) where TRequest : PlayerIdRequest where TResponse : AbstractResponse
+		{
+			this.ShowLoader();
+			command.AddSuccessCallback(delegate
+			{
+				if (this.IsLoaded())
+				{
+					this.ReloadCurrentTab();
+				}
+			});
+			Service.Get<ServerAPI>().Sync(command);
+		}
+
+		private void OnFeaturedDetailsIn()
+		{
+			this.squadManager.FeaturedDetailsDelegate -= new SquadsDetailCallBack(this.OnFeaturedDetailsIn);
+			if (this.IsLoaded())
+			{
+				this.ReloadCurrentTab();
+			}
+		}
+
 		protected void ReloadCurrentTab()
 		{
 			switch (this.curTab)
@@ -243,15 +336,15 @@ namespace StaRTS.Main.Views.UX.Screens
 		}
 
 		/// <summary>
-		/// Keeps only the last 100 entries by dropping from the front, so the oldest entries go
-		/// first. It changes the caller's list in place, so the manager's cached list is shortened
-		/// too. For example, 130 entries lose the first 30.
+		/// Keeps only the first 100 entries, the best of a list sorted best first, by dropping
+		/// from the end. It changes the caller's list in place, so the manager's cached list is
+		/// shortened too. For example, 130 entries lose the last 30.
 		/// </summary>
 		private void CullElementList<T>(List<T> elementList)
 		{
 			if (elementList.Count > 100)
 			{
-				elementList.RemoveRange(0, elementList.Count - 100);
+				elementList.RemoveRange(100, elementList.Count - 100);
 			}
 		}
 
@@ -675,6 +768,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				// Disabled first so a second tap cannot send another request while this one is
 				// pending.
 				btn.Enabled = false;
+				this.joinBtn = btn;
 				SquadAudioUtil.PlaySound(SquadSounds.Next);
 				// Must match the InviteType rule used for the labels. Value 1 joins at once;
 				// anything else opens the request screen instead.
@@ -713,6 +807,8 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected void OnJoinSquadFailure(uint status, object cookie)
 		{
 			SquadCommandHandler.RemoveDelegates(new SquadCommandHandler.OnSuccessCallback(this.OnJoinSquadSuccess), new SquadCommandHandler.OnFailureCallback(this.OnJoinSquadFailure), CommandType.Join);
+			// The join can be tried again.
+			this.joinBtn.Enabled = true;
 			SquadCommandHandler.ShowAlertByType(status, CommandType.Join);
 		}
 

@@ -1,4 +1,4 @@
-using StaRTS.Main.Models.Squads;
+using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Main.Views.UX.Elements;
 
 namespace StaRTS.Main.Views.UX.Tags
@@ -13,7 +13,19 @@ namespace StaRTS.Main.Views.UX.Tags
 		{
 		}
 
-		public SquadMember MemberData
+		public int Position
+		{
+			get;
+			set;
+		}
+
+		public string MemberItemName
+		{
+			get;
+			set;
+		}
+
+		public SquadMemberEntity MemberData
 		{
 			get;
 			set;

@@ -1,5 +1,5 @@
 using StaRTS.Main.Models.Leaderboard;
-using StaRTS.Main.Models.Squads;
+using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Main.Views.UX.Elements;
 
 namespace StaRTS.Main.Views.UX.Tags
@@ -10,11 +10,9 @@ namespace StaRTS.Main.Views.UX.Tags
 	/// </summary>
 	public class SocialSquadElementTag
 	{
-		public Squad SquadData;
+		public SquadEntity SquadData;
 
 		public PlayerLBEntity PlayerData;
-
-		public SquadInvite InviteData;
 
 		public UXElement FBContainer;
 
@@ -40,11 +38,17 @@ namespace StaRTS.Main.Views.UX.Tags
 
 		public UXLabel InfoBtnLabel;
 
+		public UXButton SoloBtn;
+
+		public UXLabel SoloBtnLabel;
+
 		public UXLabel SquadNameLabel;
 
 		public UXLabel SquadPlanetLabel;
 
 		public UXLabel SquadRankLabel;
+
+		public UXLabel SquadScoreLabel;
 
 		public UXLabel SquadTypeLabel;
 
@@ -68,6 +72,10 @@ namespace StaRTS.Main.Views.UX.Tags
 
 		public UXTexture FriendTexture;
 
+		public UXSprite CommunitySprite;
+
+		public UXSprite ScrollArrowSprite;
+
 		public UXLabel AttackLabel;
 
 		public UXLabel DefenseLabel;
@@ -82,6 +90,10 @@ namespace StaRTS.Main.Views.UX.Tags
 		public UXSprite ButtonArrow;
 
 		public UXSprite LeaderBoardBg;
+
+		public UXSprite SquadButtonsBGSprite;
+
+		public UXSprite SquadButtonsArrowSprite;
 
 		public UXTexture LeaderBoardPlanetBg;
 
