@@ -162,7 +162,7 @@ namespace StaRTS.Tests
         }
 
         /// <summary>One long poll of the squad channel by another player, parsed as the game parses it.</summary>
-        private static List<SubscribeResponseText> PollAs(string playerId, string squad)
+        internal static List<SubscribeResponseText> PollAs(string playerId, string squad)
         {
             SignedChatSession session = new SignedChatSession(playerId, squad, "en", "Rival", (ChatTimeConversionUtils.ConvertToUnixTimestamp() + 60u).ToString(), ChatType.Alliance);
             WWW www = Fetch("https://chat.example" + ChatServer.Path + "longPull?session=" + ChatTokenMaker.GetSessionString(session.ToString(), "<chat-session-secret>"));

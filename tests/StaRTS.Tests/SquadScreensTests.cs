@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using Net.RichardLord.Ash.Core;
 using StaRTS.Audio;
 using StaRTS.Main.Controllers;
+using StaRTS.Main.Models.Commands.Squad;
 using StaRTS.Main.Models.Squad;
+using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Views.UX.Elements;
 using StaRTS.Main.Views.UX.Screens;
 using StaRTS.Utils.Core;
@@ -149,6 +152,93 @@ namespace StaRTS.Tests
             Tap(request, "BtnSend");
             Game.RunUntil(() => !request.IsLoaded());
             Assert.Equal("let me in", (string)Server.Guilds.Squads[closed]["requests"]["player-1"]);
+        }
+    
+        [Fact]
+        public void InASquadThePanelOpensOnTheChatWhosePostsReachTheOthersAndTheLeaderboardTabsList()
+        {
+            Reset("ann:Rebel:900", "emp:Empire:100");
+            NewSquad("emp", "Empire", true);
+            Game.Start();
+            Game.Run(1.1f);
+            SquadCommandHandler.CreateSquad(null, null, true, "0", "i", "Wolves", "");
+            Game.RunUntil(() => Me.Squad != null);
+            As("ann", "guild.join", "{'guildId':'" + Me.Squad.SquadID + "'}");
+            Manager.OpenSquadPanel();
+            SquadScreen screen = Top<SquadScreen>();
+            Assert.True(screen.GetElement<UXCheckbox>("TabChat").Selected);
+            screen.GetElement<UXInput>("InputChat").Text = "hello squad";
+            Tap(screen, "BtnSend");
+            Assert.True(Playing("sfx_button_squad_chat"));
+            UXGrid chat = screen.GetElement<UXGrid>("ChatGrid");
+            Game.RunUntil(() => chat.Count == 2);
+            Assert.Equal(new[] { "ann", "Commander" }, new[] { chat.GetSubElement<UXLabel>("chat_0", "LabelChatName").Text, chat.GetSubElement<UXLabel>("chat_1", "LabelChatName").Text });
+            Assert.Equal("hello squad", chat.GetSubElement<UXLabel>("chat_1", "LabelChatMessage").Text);
+            Assert.Contains(ChatTests.PollAs("ann", Me.Squad.SquadID), c => c.Message == "hello squad");
+            Tap(screen, "TabSquads");
+            Game.RunUntil(() => Rows(screen).Count == 2);
+            Assert.Equal(new[] { "Wolves", "Empire" }, Rows(screen));
+            Tap(screen, "TabLeaders");
+            Game.RunUntil(() => Rows(screen).Count == 3);
+            Assert.Equal(new[] { "ann", "player-1", "emp" }, Rows(screen));
+            Tap(screen, "TabLBFriends");
+            Game.RunUntil(() => Rows(screen).Count == 1);
+            Assert.Equal(new[] { "player-1" }, Rows(screen));
+        }
+    
+        [Fact]
+        public void TheFirstSquadBuildingVisitWithoutASquadShowsTheIntroOnceThenTheBuildingLeadsToTheSquads()
+        {
+            Reset();
+            Game.Start();
+            Game.Run(1.1f);
+            Entity center = BuildingUpgradeTests.Building("rebelSquadCenter1");
+            Manager.OpenSquadBuildingInfoScreen(center);
+            SquadIntroScreen intro = Top<SquadIntroScreen>();
+            Assert.Equal("Squads", intro.GetElement<UXLabel>("LabelTitle").Text);
+            Game.RunUntil(() => Server.Players["player-1"]["prefs"] != null);
+            Assert.Equal("1", (string)Server.Players["player-1"]["prefs"]["SquadIntroViewed"]);
+            Tap(intro, "BtnClose");
+            Manager.OpenSquadBuildingInfoScreen(center);
+            SquadBuildingScreen screen = Top<SquadBuildingScreen>();
+            Assert.Equal("Squad Center (Level 1)", screen.GetElement<UXLabel>("LabelSquadBuildingHeader").Text);
+            Assert.Equal("0/10", screen.GetElement<UXLabel>("LabelpBar2Current").Text);
+            Assert.False(screen.GetElement<UXButton>("BtnRequestTroops").Visible);
+            Tap(screen, "BtnJoinSquad");
+            Assert.IsType<SquadJoinScreen>(Top<ScreenBase>());
+        }
+
+        [Fact]
+        public void RequestTroopsReachesTheSquadRestartsTheThrottleAndThenCostsCrystals()
+        {
+            Reset("ann:Rebel:0");
+            Game.Start();
+            Game.Run(1.1f);
+            SquadCommandHandler.CreateSquad(null, null, true, "0", "i", "Wolves", "");
+            Game.RunUntil(() => Me.Squad != null);
+            Manager.SquadTroops = new List<TroopDonateVO> { new TroopDonateVO { TroopID = "troopRebelScout1", Amount = 3 } };
+            Manager.OpenSquadBuildingInfoScreen(BuildingUpgradeTests.Building("rebelSquadCenter1"));
+            SquadBuildingScreen screen = Top<SquadBuildingScreen>();
+            Assert.Equal("3/10", screen.GetElement<UXLabel>("LabelpBar2Current").Text);
+            Assert.Equal("x3", screen.GetElement<UXGrid>("SquadDonationsGrid").GetSubElement<UXLabel>("troops_troopRebelScout1", "LabelSquadItemCount").Text);
+            Assert.False(screen.GetElement<UXElement>("Cost").Visible);
+            Tap(screen, "BtnRequestTroops");
+            SquadTroopRequestScreen request = Top<SquadTroopRequestScreen>();
+            request.GetElement<UXInput>("InputRequest").Text = "need troops";
+            Tap(request, "BtnSend");
+            Game.RunUntil(() => !request.IsLoaded());
+            Assert.NotNull(Server.Players["player-1"]["troopRequest"]);
+            Assert.Equal("need troops", Manager.NotificationList[Manager.NotificationList.Count - 1].Message);
+            Assert.False(Manager.CanSendTroopRequest());
+            Assert.True(screen.GetElement<UXElement>("Cost").Visible);
+            int crystals = Me.CurrentCrystalsAmount;
+            Tap(screen, "BtnRequestTroops");
+            request = Top<SquadTroopRequestScreen>();
+            Assert.Equal("20", request.GetElement<UXLabel>("CostLabel").Text);
+            Tap(request, "BtnSend");
+            Assert.True(Playing("sfx_button_usecredits"));
+            Game.RunUntil(() => !request.IsLoaded());
+            Assert.Equal(crystals - 20, Me.CurrentCrystalsAmount);
         }
     }
 }

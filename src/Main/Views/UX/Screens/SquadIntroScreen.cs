@@ -1,7 +1,10 @@
+using StaRTS.Main.Views.UX.Elements;
+
 namespace StaRTS.Main.Views.UX.Screens
 {
 	/// <summary>
-	/// Shown once, before the player first looks at the squad building without a squad.
+	/// Shown once, before the player first looks at the squad building without a squad: what
+	/// squads are.
 	/// </summary>
 	public class SquadIntroScreen : ClosableScreen
 	{
@@ -12,6 +15,8 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected override void OnScreenLoaded()
 		{
 			this.InitButtons();
+			base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get("SQUAD_INTRO_TITLE", new object[0]);
+			base.GetElement<UXLabel>("LabelBody").Text = this.lang.Get("SQUAD_INTRO_DESC", new object[0]);
 		}
 	}
 }
