@@ -4,9 +4,11 @@ using StaRTS.Audio;
 using StaRTS.Main.Controllers;
 using StaRTS.Main.Models.Commands.Squad;
 using StaRTS.Main.Models.Squad;
+using StaRTS.Main.Models.Squad.SquadEntities;
 using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Views.UX.Elements;
 using StaRTS.Main.Views.UX.Screens;
+using StaRTS.Utils;
 using StaRTS.Utils.Core;
 using UnityEngine;
 using Xunit;
@@ -83,8 +85,6 @@ namespace StaRTS.Tests
             Tap(screen, "BtnSearch");
             Game.RunUntil(() => Rows(screen).Count == 3);
             Assert.Equal(new[] { "Delta", "Alpha", "Closed" }, Rows(screen));
-            Tap(screen, "BtnEmpire");
-            Assert.Equal(new[] { "Delta" }, Rows(screen));
             Tap(screen, "BtnRebel");
             Assert.Equal(new[] { "Alpha", "Closed" }, Rows(screen));
         }
@@ -239,6 +239,39 @@ namespace StaRTS.Tests
             Assert.True(Playing("sfx_button_usecredits"));
             Game.RunUntil(() => !request.IsLoaded());
             Assert.Equal(crystals - 20, Me.CurrentCrystalsAmount);
+        }
+    
+        private static SquadEntity Squad(string name, int score, FactionType faction) => new SquadEntity { SquadID = name, SquadName = name, BattleScore = score, Faction = faction };
+
+        [Fact]
+        public void EachTabShowsItsListTheFactionTogglesFilterAndTheBest100AreKept()
+        {
+            Reset();
+            Game.Start();
+            Game.RunUntil(() => Manager.FeaturedSquadDetailsIn);
+            List<SquadEntity> featured = new List<SquadEntity>();
+            for (int i = 130; i > 0; i--)
+            {
+                featured.Add(Squad("f" + i, i, FactionType.Rebel));
+            }
+            Manager.FeaturedSquadList = featured;
+            Manager.SearchedSquadList = new List<SquadEntity> { Squad("e", 5, FactionType.Empire), Squad("r", 3, FactionType.Rebel), Squad("n", 1, FactionType.Neutral) };
+            Manager.OpenSquadPanel();
+            SquadJoinScreen screen = Top<SquadJoinScreen>();
+            List<string> rows = Rows(screen);
+            Assert.Equal(new object[] { 99, "f130", 100, "f130" }, new object[] { rows.Count, rows[0], featured.Count, featured[0].SquadName });
+            Tap(screen, "TabSearch");
+            Assert.Equal(new[] { "e", "r", "n" }, Rows(screen));
+            Tap(screen, "BtnEmpire");
+            Assert.Equal(new[] { "e" }, Rows(screen));
+            Tap(screen, "BtnRebel");
+            Assert.Equal(new[] { "r" }, Rows(screen));
+            Tap(screen, "BtnBoth");
+            Assert.Equal(3, Rows(screen).Count);
+            Tap(screen, "TabFriends");
+            Game.RunUntil(() => Rows(screen).Count == 1);
+            string me = Row(screen, "player-1");
+            Assert.Equal(Service.Get<Lang>().Get("context_Info"), Grid(screen).GetSubElement<UXLabel>(me, "LabelBtnPrimary").Text);
         }
     }
 }
