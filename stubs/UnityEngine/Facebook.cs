@@ -25,7 +25,7 @@ public static class FB
 
     public static bool IsLoggedIn { get; private set; }
 
-    /// <summary>Gives the device a Facebook account whose friends playing the game have these ids.</summary>
+    /// <summary>Gives the device a Facebook account whose friends playing the game have these ids; null takes it away and logs out.</summary>
     public static void SetDeviceAccount(string userId, params string[] friendIds)
     {
         account = userId;

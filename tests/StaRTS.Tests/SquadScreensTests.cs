@@ -273,5 +273,30 @@ namespace StaRTS.Tests
             string me = Row(screen, "player-1");
             Assert.Equal(Service.Get<Lang>().Get("context_Info"), Grid(screen).GetSubElement<UXLabel>(me, "LabelBtnPrimary").Text);
         }
+    
+        [Fact]
+        public void ConnectingToFacebookDropsTheConnectRowAndListsTheFriends()
+        {
+            Reset("ann:Rebel:700", "bob:Rebel:900");
+            Game.Start();
+            Game.RunUntil(() => Manager.FeaturedSquadDetailsIn);
+            Manager.OpenSquadPanel();
+            SquadJoinScreen screen = Top<SquadJoinScreen>();
+            Tap(screen, "TabFriends");
+            Game.RunUntil(() => Rows(screen).Count == 1);
+            FB.SetDeviceAccount("fb-1", "ann");
+            try
+            {
+                Tap(Grid(screen).GetSubElement<UXButton>("squad_1", "BtnConnect"));
+                Assert.True(Playing("sfx_button_facebook"));
+                Game.RunUntil(() => Rows(screen).Count == 2);
+                Assert.Equal(new[] { "ann", "player-1" }, Rows(screen));
+                Assert.Equal(2, Grid(screen).Count);
+            }
+            finally
+            {
+                FB.SetDeviceAccount(null);
+            }
+        }
     }
 }

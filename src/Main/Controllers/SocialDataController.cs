@@ -43,7 +43,7 @@ namespace StaRTS.Main.Controllers
 		}
 
 		/// <summary>
-		/// Logs in, then fetches the friends and their leaderboard entries; a cancelled login
+		/// Logs in and fetches the friends, then their leaderboard entries; a cancelled login
 		/// fetches nothing.
 		/// </summary>
 		public void Login(OnAllDataFetchedDelegate onAllDataFetched)
@@ -68,6 +68,7 @@ namespace StaRTS.Main.Controllers
 			{
 				this.FriendIds.Add((string)((Dictionary<string, object>)friend)["id"]);
 			}
+			onAllDataFetched();
 			GetLeaderboardFriendsCommand command = this.FriendsLeaderboardCommand();
 			command.AddSuccessCallback(delegate
 			{
@@ -75,7 +76,6 @@ namespace StaRTS.Main.Controllers
 				{
 					this.FriendsDetailsCB();
 				}
-				onAllDataFetched();
 			});
 			Service.Get<ServerAPI>().Sync(command);
 		}
