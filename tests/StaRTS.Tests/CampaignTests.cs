@@ -14,6 +14,7 @@ using StaRTS.Main.Views.UX.Screens;
 using StaRTS.Utils.Core;
 using UnityEngine;
 using Xunit;
+using System.Linq;
 
 namespace StaRTS.Tests
 {
@@ -98,9 +99,13 @@ namespace StaRTS.Tests
             Assert.Equal("Captain (top 50%)", Tick(screen, "LabelCurrentTierTitle"));
             Assert.Equal("tierTop50_rebel", screen.GetElement<UXSprite>("SpriteCurrentTierIcon").SpriteName);
             Assert.True(Shown(screen, "BtnViewTiers") && screen.GetElement<UXTexture>("TexturePvp").Enabled);
-            Assert.Equal("Ends in " + LangUtils.FormatTime(cup.End - (int)ServerTime.Time), Tick(screen, "LabelStoreTimeCount"));
-            int left = cup.End - (int)ServerTime.Time;
-            Assert.Equal("Ends in " + LangUtils.FormatTime(left - 1), Tick(screen, "LabelStoreTimeCount"));
+            for (int tick = 0; tick < 2; tick++)
+            {
+                // A server reply may set the clock back to the server's by up to a second.
+                string label = Tick(screen, "LabelStoreTimeCount");
+                int left = cup.End - (int)ServerTime.Time;
+                Assert.Contains(label, new[] { left - 1, left, left + 1 }.Select(seconds => "Ends in " + LangUtils.FormatTime(seconds)));
+            }
             Assert.Equal("500 points", Text(screen, "LabelTournamentRewardCost1"));
             Assert.Equal("icoCrystals", screen.GetElement<UXSprite>("SpriteTournamentRewardImageItem1").SpriteName);
             UXSprite hero = screen.GetElement<UXSprite>("SpriteTournamentRewardImageItem3");
