@@ -14,6 +14,7 @@ using StaRTS.Main.Views.UX.Screens;
 using StaRTS.Utils.Core;
 using UnityEngine;
 using Xunit;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace StaRTS.Tests
@@ -80,6 +81,13 @@ namespace StaRTS.Tests
         }
 
         /// <summary>Runs until the label changes and gives its new text.</summary>
+        /// <summary>The countdown label to a time; a server reply may have set the clock by a second since it was drawn.</summary>
+        private static IEnumerable<string> Countdown(string prefix, int time)
+        {
+            int left = time - (int)ServerTime.Time;
+            return new[] { left - 1, left, left + 1 }.Select(seconds => prefix + LangUtils.FormatTime(seconds));
+        }
+
         private static string Tick(UXFactory layout, string name)
         {
             string before = Text(layout, name);
@@ -101,10 +109,7 @@ namespace StaRTS.Tests
             Assert.True(Shown(screen, "BtnViewTiers") && screen.GetElement<UXTexture>("TexturePvp").Enabled);
             for (int tick = 0; tick < 2; tick++)
             {
-                // A server reply may set the clock back to the server's by up to a second.
-                string label = Tick(screen, "LabelStoreTimeCount");
-                int left = cup.End - (int)ServerTime.Time;
-                Assert.Contains(label, new[] { left - 1, left, left + 1 }.Select(seconds => "Ends in " + LangUtils.FormatTime(seconds)));
+                Assert.Contains(Tick(screen, "LabelStoreTimeCount"), Countdown("Ends in ", cup.End));
             }
             Assert.Equal("500 points", Text(screen, "LabelTournamentRewardCost1"));
             Assert.Equal("icoCrystals", screen.GetElement<UXSprite>("SpriteTournamentRewardImageItem1").SpriteName);
@@ -163,10 +168,10 @@ namespace StaRTS.Tests
             CampaignScreen screen = Open();
             Assert.Equal("300 points", Text(screen, "LabelRewardCost1"));
             Assert.Equal("Desert Convoy", Tick(screen, "LabelCampaignTitle"));
-            Assert.Equal("Begins in " + LangUtils.FormatTime(convoy.Start - (int)ServerTime.Time), Text(screen, "LabelTimeCount"));
+            Assert.Contains(Text(screen, "LabelTimeCount"), Countdown("Begins in ", convoy.Start));
             Assert.False(Shown(screen, "BtnEliteOpsAction"));
             Game.RunUntil(() => Shown(screen, "BtnEliteOpsAction"));
-            Assert.Equal("Ends in " + LangUtils.FormatTime(convoy.End - (int)ServerTime.Time), Text(screen, "LabelTimeCount"));
+            Assert.Contains(Text(screen, "LabelTimeCount"), Countdown("Ends in ", convoy.End));
             Assert.Equal("450 points", Text(screen, "LabelRewardCost1"));
             Timed<CampaignVO>(CONVOY, -3, -2, -1);
             Assert.Equal("Elite Ops", Tick(screen, "LabelCampaignTitle"));
@@ -182,7 +187,7 @@ namespace StaRTS.Tests
             Game.Run(1.1f);
             CampaignScreen screen = Open();
             Assert.Equal("40 points", Text(screen, "LabelCampaignPointsRewarded"));
-            Assert.Equal("Store closes in " + LangUtils.FormatTime(cup.StoreEnd - (int)ServerTime.Time), Text(screen, "LabelStoreTimeCount"));
+            Assert.Contains(Text(screen, "LabelStoreTimeCount"), Countdown("Store closes in ", cup.StoreEnd));
             Service.Get<EventManager>().SendEvent(EventId.TournamentRedeeming, null);
             Assert.Equal("Calculating...", Text(screen, "LabelCampaignPointsRewarded"));
             TournamentController tournaments = Service.Get<TournamentController>();
