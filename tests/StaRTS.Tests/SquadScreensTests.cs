@@ -69,13 +69,7 @@ namespace StaRTS.Tests
         [Fact]
         public void WithoutASquadThePanelListsFeaturedSquadsSearchesAndFiltersByFaction()
         {
-            Reset("a:Rebel:300", "b:Rebel:100", "c:Rebel:0", "e:Empire:900");
-            NewSquad("a", "Alpha", true);
-            NewSquad("b", "Bravo", true);
-            NewSquad("c", "Closed", false);
-            NewSquad("e", "Delta", true);
-            Game.Start();
-            Game.RunUntil(() => Manager.FeaturedSquadDetailsIn);
+            StartWithFeaturedSquads();
             Manager.OpenSquadPanel();
             SquadJoinScreen screen = Top<SquadJoinScreen>();
             Assert.Equal(new[] { "Alpha", "Bravo" }, Rows(screen));

@@ -84,6 +84,18 @@ namespace StaRTS.Tests
             }
         }
 
+        /// <summary>Three open squads (two rebel, one empire) and a closed one, then the game with its featured squads in.</summary>
+        internal static void StartWithFeaturedSquads()
+        {
+            Reset("a:Rebel:300", "b:Rebel:100", "c:Rebel:0", "e:Empire:900");
+            NewSquad("a", "Alpha", true);
+            NewSquad("b", "Bravo", true);
+            NewSquad("c", "Closed", false);
+            NewSquad("e", "Delta", true);
+            Game.Start();
+            Game.RunUntil(() => Manager.FeaturedSquadDetailsIn);
+        }
+
         internal static string NewSquad(string owner, string name, bool open)
         {
             Assert.Equal(0u, As(owner, "guild.create", "{'name':'" + name + "','minScoreAtEnrollment':0,'openEnrollment':" + (open ? "true}" : "false}")));
@@ -168,13 +180,7 @@ namespace StaRTS.Tests
         [Fact]
         public void FeaturedSquadsArriveOncePerPullAndSearchFindsByName()
         {
-            Reset("a:Rebel:300", "b:Rebel:100", "c:Rebel:0", "e:Empire:900");
-            NewSquad("a", "Alpha", true);
-            NewSquad("b", "Bravo", true);
-            NewSquad("c", "Closed", false);
-            NewSquad("e", "Delta", true);
-            Game.Start();
-            Game.RunUntil(() => Manager.FeaturedSquadDetailsIn);
+            StartWithFeaturedSquads();
             Assert.Equal(new[] { "Alpha", "Bravo" }, Manager.FeaturedSquadList.ConvertAll(s => s.SquadName));
             int ready = 0;
             Manager.FeaturedDetailsDelegate += () => ready++;
