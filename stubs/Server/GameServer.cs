@@ -26,6 +26,9 @@ namespace StandIn
 
         private readonly HttpListener listener = new HttpListener();
 
+        /// <summary>The game's own player, from the same player file the game reads.</summary>
+        private readonly JsonObject game = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "player.json"))).AsObject();
+
         public GameServer(string url)
         {
             this.Routes["/batch"] = this.RunBatch;
@@ -148,7 +151,7 @@ namespace StandIn
             return entry;
         }
 
-        /// <summary>The record of the player, made on first sight.</summary>
+        /// <summary>The record of the player, made on first sight; the game's own player starts as its player file says.</summary>
         public JsonObject Player(string id)
         {
             JsonObject player;
@@ -161,6 +164,18 @@ namespace StandIn
                 }
                 storage["crystals"] = new JsonObject { ["amount"] = 0 };
                 player = new JsonObject { ["playerId"] = id, ["inventory"] = new JsonObject { ["storage"] = storage } };
+                if (id == (string)this.game["playerId"])
+                {
+                    // Medals as the game counts them: attack rating + defense rating.
+                    player["name"] = (string)this.game["name"];
+                    player["faction"] = (string)this.game["faction"];
+                    player["score"] = (int)this.game["scalars"]["attackRating"] + (int)this.game["scalars"]["defenseRating"];
+                    player["buildings"] = this.Guilds.Levels(this.game["buildings"].AsArray());
+                    foreach (KeyValuePair<string, JsonNode> item in this.game["inventory"]["storage"].AsObject())
+                    {
+                        (storage[item.Key] ??= new JsonObject())["amount"] = (int)item.Value["amount"];
+                    }
+                }
                 this.Players[id] = player;
             }
             return player;

@@ -12,7 +12,7 @@ namespace StandIn
     /// Squads by id: {"id","name","description","icon","faction","minScore","open","maxSize","created",
     /// "requests":{playerId:message},"notifications":[...]}. A player's standing is kept in its record:
     /// "name", "faction", "score", and in a squad "guildId", "role" (Owner, Officer, Member), "joinDate",
-    /// "troopsDonated", "troopsReceived", "squadTroops" (donated troops held by uid) and "troopRequest";
+    /// "troopsDonated", "troopsReceived", "squadTroops" (donated troops held by uid), "troopRequest" and "lastTroopRequest";
     /// squad events meant for it wait in "messages" for its next reply. The acting player is the
     /// batch's caller; accept, reject, promote, demote and eject name their target in "playerId".
     /// Troop sizes and squad building storage come from the game's static data.
@@ -23,11 +23,15 @@ namespace StandIn
         public const uint NotInGuild = 20006, NotInSameGuild = 20015, NegativeAmount = 20016, OnlyTroops = 20018, NoCapacity = 20019;
         public const uint NotAllowed = 3;
         public const int MaxSize = 50;
+
+        /// <summary>The game's GameConstants.SQUAD_TROOP_REQUEST_THROTTLE_MINUTES.</summary>
+        public const int TroopRequestThrottleMinutes = 20;
         private static readonly string[] Roles = { "Member", "Officer", "Owner" };
 
         private readonly GameServer server;
         private readonly Dictionary<string, JsonObject> troops = new Dictionary<string, JsonObject>();
         private readonly Dictionary<string, int> squadStorage = new Dictionary<string, int>();
+        private readonly Dictionary<string, JsonObject> squadBuildings = new Dictionary<string, JsonObject>();
         private int lastId;
 
         public Guilds(GameServer server)
@@ -43,6 +47,7 @@ namespace StandIn
                 if ((string)row["type"] == "Squad")
                 {
                     this.squadStorage[(string)row["upgradeGroup"] + (int)row["lvl"]] = (int)row["storage"];
+                    this.squadBuildings[(string)row["uid"]] = row.AsObject();
                 }
             }
             Dictionary<string, Func<JsonObject, JsonObject, JsonNode>> actions = new Dictionary<string, Func<JsonObject, JsonObject, JsonNode>>
@@ -97,6 +102,21 @@ namespace StandIn
         public List<JsonObject> Ranked()
         {
             return this.Squads.Values.OrderByDescending(this.Score).ToList();
+        }
+
+        /// <summary>The levels of the squad buildings among a player file's buildings, by upgrade group, as a record's "buildings" holds them.</summary>
+        public JsonObject Levels(JsonArray buildings)
+        {
+            JsonObject levels = new JsonObject();
+            foreach (JsonNode building in buildings)
+            {
+                JsonObject row;
+                if (this.squadBuildings.TryGetValue((string)building["uid"], out row))
+                {
+                    levels[(string)row["upgradeGroup"]] = (int)row["lvl"];
+                }
+            }
+            return levels;
         }
 
         public static int Points(JsonObject player)
@@ -493,7 +513,11 @@ namespace StandIn
             return player["squadTroops"] == null ? 0 : player["squadTroops"].AsObject().Sum(t => (int)t.Value * (int)this.troops[t.Key]["size"]);
         }
 
-        /// <summary>A newer request replaces the player's open one.</summary>
+        /// <summary>
+        /// A newer request replaces the player's open one. Inside the throttle after the last one, a
+        /// request fails unless it pays to skip the time left, in crystals as the game counts them
+        /// (GameUtils.SecondsToCrystals: a crystal a started minute).
+        /// </summary>
         private JsonNode RequestTroops(JsonObject me, JsonObject args)
         {
             JsonObject squad = this.OwnSquad(me);
@@ -503,6 +527,18 @@ namespace StandIn
             {
                 throw new Failure(NoCapacity);
             }
+            long left = ((long?)me["lastTroopRequest"] ?? 0) + TroopRequestThrottleMinutes * 60 - Now;
+            if (left > 0)
+            {
+                JsonNode crystals = me["inventory"]["storage"]["crystals"];
+                int cost = (int)(left + 59) / 60;
+                if (!((bool?)args["payToSkip"] ?? false) || (int)crystals["amount"] < cost)
+                {
+                    throw new Failure(NotAllowed);
+                }
+                crystals["amount"] = (int)crystals["amount"] - cost;
+            }
+            me["lastTroopRequest"] = Now;
             string id = "request" + ++this.lastId;
             me["troopRequest"] = id;
             this.Notify(squad, me, "troopRequest", Unescape(args, "message"), new JsonObject { ["amount"] = held, ["totalCapacity"] = capacity, ["amountRemaining"] = capacity - held }, id);
@@ -556,14 +592,20 @@ namespace StandIn
             me["troopsDonated"] = (int)me["troopsDonated"] + count;
             recipient["troopsReceived"] = (int)recipient["troopsReceived"] + count;
             int remaining = capacity - this.Held(recipient);
+            // One notification a donor and request, its amount the donor's running total.
+            string id = (string)recipient["troopRequest"] + ":" + (string)me["playerId"];
+            JsonArray notifications = squad["notifications"].AsArray();
+            JsonNode earlier = notifications.FirstOrDefault(n => (string)n["id"] == id);
+            int total = count + (earlier == null ? 0 : (int)earlier["data"]["amount"]);
+            notifications.Remove(earlier);
             this.Notify(squad, me, "troopDonation", null, new JsonObject
             {
                 ["recipientId"] = (string)recipient["playerId"],
                 ["requestId"] = (string)recipient["troopRequest"],
-                ["amount"] = count,
+                ["amount"] = total,
                 ["totalCapacity"] = capacity,
                 ["amountRemaining"] = remaining
-            });
+            }, id);
             if (remaining <= 0)
             {
                 recipient.Remove("troopRequest");

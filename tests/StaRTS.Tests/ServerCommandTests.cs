@@ -105,7 +105,7 @@ namespace StaRTS.Tests
         public void RefreshPlayerCurrenciesBringsTheLocalInventoryToTheServerAmounts()
         {
             string me = Start();
-            Sync(new GameCommand<SetCurrencyRequest, RefreshPlayerCurrenciesResponse>("cheats.setMyCredits", new SetCurrencyRequest(1234), new RefreshPlayerCurrenciesResponse()));
+            Sync(SetCurrencyCommand.CreateSetCurrencyCommand(CurrencyType.Credits, 1234));
             CurrentPlayer player = Service.Get<CurrentPlayer>();
             Assert.Equal(1234, player.CurrentCreditsAmount);
             foreach (KeyValuePair<string, JsonNode> item in Game.Server.Players[me]["inventory"]["storage"].AsObject())

@@ -174,10 +174,10 @@ namespace StaRTS.Tests
             Assert.Equal(new[] { "Wolves", "Empire" }, Rows(screen));
             Tap(screen, "TabLeaders");
             Game.RunUntil(() => Rows(screen).Count == 3);
-            Assert.Equal(new[] { "ann", "player-1", "emp" }, Rows(screen));
+            Assert.Equal(new[] { "Commander", "ann", "emp" }, Rows(screen));
             Tap(screen, "TabLBFriends");
             Game.RunUntil(() => Rows(screen).Count == 1);
-            Assert.Equal(new[] { "player-1" }, Rows(screen));
+            Assert.Equal(new[] { "Commander" }, Rows(screen));
         }
     
         [Fact]
@@ -233,6 +233,7 @@ namespace StaRTS.Tests
             Assert.True(Playing("sfx_button_usecredits"));
             Game.RunUntil(() => !request.IsLoaded());
             Assert.Equal(crystals - 20, Me.CurrentCrystalsAmount);
+            Assert.Equal(crystals - 20, (int)Server.Players["player-1"]["inventory"]["storage"]["crystals"]["amount"]);
         }
     
         private static SquadEntity Squad(string name, int score, FactionType faction) => new SquadEntity { SquadID = name, SquadName = name, BattleScore = score, Faction = faction };
@@ -264,7 +265,7 @@ namespace StaRTS.Tests
             Assert.Equal(3, Rows(screen).Count);
             Tap(screen, "TabFriends");
             Game.RunUntil(() => Rows(screen).Count == 1);
-            string me = Row(screen, "player-1");
+            string me = Row(screen, "Commander");
             Assert.Equal(Service.Get<Lang>().Get("context_Info"), Grid(screen).GetSubElement<UXLabel>(me, "LabelBtnPrimary").Text);
         }
     
@@ -284,7 +285,7 @@ namespace StaRTS.Tests
                 Tap(Grid(screen).GetSubElement<UXButton>("squad_1", "BtnConnect"));
                 Assert.True(Playing("sfx_button_facebook"));
                 Game.RunUntil(() => Rows(screen).Count == 2);
-                Assert.Equal(new[] { "ann", "player-1" }, Rows(screen));
+                Assert.Equal(new[] { "Commander", "ann" }, Rows(screen));
                 Assert.Equal(2, Grid(screen).Count);
             }
             finally

@@ -49,7 +49,8 @@ namespace StaRTS.Tests
                 Server.Guilds.Squads.Clear();
                 Server.Guilds.Battles.Clear();
                 Server.Players.Clear();
-                foreach (string player in new List<string>(players) { "player-1:Rebel:500" })
+                Server.Player("player-1");
+                foreach (string player in players)
                 {
                     string[] p = player.Split(':');
                     JsonObject record = Server.Player(p[0]);
@@ -161,11 +162,11 @@ namespace StaRTS.Tests
             string rivals = NewSquad("rival", "Rogues", false);
             Play(false);
             Fails(Guilds.NameTaken, "GUILD_NAME_ALREADY_TAKEN", Create, (o, f) => CreateSquad(o, f, true, "0", "i", "rogues", ""));
-            Fails(Guilds.ScoreTooLow, "GUILD_SCORE_REQUIREMENT_NOT_MET", Create, (o, f) => CreateSquad(o, f, true, "900", "i", "Wolves", ""));
+            Fails(Guilds.ScoreTooLow, "GUILD_SCORE_REQUIREMENT_NOT_MET", Create, (o, f) => CreateSquad(o, f, true, "2000", "i", "Wolves", ""));
             Send(Create, (o, f) => CreateSquad(o, f, true, "100", "i", "Wolves & co", "Our words"));
             SquadEntity own = Me.Squad;
             Assert.Equal(new object[] { "Wolves & co", "Our words", SquadRole.Owner, 1, 100, 1 }, new object[] { own.SquadName, own.Description, own.CurrentPlayerRole, own.InviteType, own.RequiredTrophies, own.UserList.Count });
-            Fails(Guilds.ScoreTooLow, "GUILD_SCORE_REQUIREMENT_NOT_MET", Edit, (o, f) => EditSquad(o, f, false, "800", "i2", "x"));
+            Fails(Guilds.ScoreTooLow, "GUILD_SCORE_REQUIREMENT_NOT_MET", Edit, (o, f) => EditSquad(o, f, false, "2000", "i2", "x"));
             Send(Edit, (o, f) => EditSquad(o, f, false, "200", "i2", "New words"));
             Send(Details, (o, f) => GetSquadDetails(o, f));
             Assert.Equal(new object[] { own, "New words", "i2", 200, 0 }, new object[] { Me.Squad, own.Description, own.Symbol, own.RequiredTrophies, own.InviteType });
@@ -197,7 +198,7 @@ namespace StaRTS.Tests
         [Fact]
         public void LeaderboardsFillTheListsAndRefreshAfterAJoin()
         {
-            Reset("a:Rebel:300", "b:Empire:900", "c:Rebel:50");
+            Reset("a:Rebel:300", "b:Empire:2000", "c:Rebel:50");
             string alpha = NewSquad("a", "Alpha", true);
             NewSquad("b", "Bravo", true);
             As("c", "cheats.setTournamentPoints", "{'tournamentUid':'t1','points':40}");
@@ -267,15 +268,16 @@ namespace StaRTS.Tests
             As("ann", "guild.join", "{'guildId':'" + Me.Squad.SquadID + "'}");
             Manager.UpdateSquadNotificationDelay(false);
             Game.RunUntil(() => Notifs.Count == 1);
+            As("ann", "cheats.setMyCrystals", "{'amount':100}");
             As("ann", "guild.troops.request", "{'message':'first'}");
-            As("ann", "guild.troops.request", "{'message':'second'}");
+            As("ann", "guild.troops.request", "{'message':'second','payToSkip':true}");
             Game.Run(30f);
             Assert.Single(Notifs);
             Game.Run(10f);
             Game.RunUntil(() => Notifs.Count == 2);
             Assert.Equal("second", Notifs[1].Message);
             Assert.Equal("second", Assert.Single(Service.Get<ChatServicesManager>().ChatElements, e => e.Layout == MessageType.TroopRequest).Message);
-            As("ann", "guild.troops.request", "{'message':'third'}");
+            As("ann", "guild.troops.request", "{'message':'third','payToSkip':true}");
             Manager.UpdateSquadNotificationDelay(true);
             Game.RunUntil(() => Notifs[1].Message == "third");
             As("ann", "guild.leave");
@@ -306,6 +308,7 @@ namespace StaRTS.Tests
             Game.Run(10.1f);
             Assert.Equal(new[] { false, true, false, true }, canRequest);
             Send(TroopRequest, (o, f) => TroopRequestSquad(o, f, "need troops", false, 10));
+            Fails(Guilds.NotAllowed, "GENERIC_SQUAD_ISSUE", TroopRequest, (o, f) => TroopRequestSquad(o, f, "again", false, 10));
             Poll(() => Notifs.Count == 1);
             Assert.Equal("need troops:10:10", Notifs[0].Message + ":" + Notifs[0].TotalCapacity + ":" + Notifs[0].AmountRemaining);
         }
@@ -313,7 +316,7 @@ namespace StaRTS.Tests
         [Fact]
         public void DonationsStopAtThePerPlayerLimitAndRefusalsAlert()
         {
-            Reset("ann:Rebel:0", "out:Rebel:0");
+            Reset("ann:Rebel:0", "out:Rebel:0", "bob:Rebel:0");
             Play();
             As("ann", "guild.join", "{'guildId':'" + Me.Squad.SquadID + "'}");
             As("ann", "guild.troops.request", "{'message':'please'}");
@@ -323,11 +326,21 @@ namespace StaRTS.Tests
             }
             Poll(() => Notifs.Exists(n => n.Type == MessageType.TroopRequest));
             SquadNotificationEntity request = Notifs.Find(n => n.Type == MessageType.TroopRequest);
-            Assert.True(Manager.CanSendTroopsToUser("ann"));
-            Send(CommandType.TroopDonate, Donate("ann", "troopRebelScout1", 3));
-            Poll(() => request.Amount == 3);
-            Assert.Equal(GameConstants.MAX_PER_USER_TROOP_DONATION - 3, Manager.GetRemainingPerUserTroopDonations(request.NotifID));
-            Send(CommandType.TroopDonate, Donate("ann", "troopRebelScout1", 2));
+            // The game tallies each troop it sends; a poll then brings the donor's running total for the request.
+            void GiveTwo(int total)
+            {
+                Assert.True(Manager.CanSendTroopsToUser("ann"));
+                Send(CommandType.TroopDonate, Donate("ann", "troopRebelScout1", 2));
+                Manager.TroopSentToUser(request.NotifID);
+                Manager.TroopSentToUser(request.NotifID);
+                Poll(() => request.Amount == total);
+                Assert.Equal(GameConstants.MAX_PER_USER_TROOP_DONATION - total, Manager.GetRemainingPerUserTroopDonations(request.NotifID));
+            }
+            GiveTwo(2);
+            As("bob", "guild.join", "{'guildId':'" + Me.Squad.SquadID + "'}");
+            Poll(() => Notifs.Exists(n => n.PlayerID == "bob"));
+            GiveTwo(4);
+            Send(CommandType.TroopDonate, Donate("ann", "troopRebelScout1", 1));
             Poll(() => request.Amount == 5);
             Assert.False(Manager.CanSendTroopsToUser("ann"));
             Fails(Guilds.OnlyTroops, "CAN_ONLY_DONATE_TROOPS", CommandType.TroopDonate, Donate("ann", "heroRebelCaptain1", 1));

@@ -1,15 +1,15 @@
 using StaRTS.Externals.Manimal.TransferObjects.Request;
-using StaRTS.Externals.Manimal.TransferObjects.Response;
+using StaRTS.Main.Models.Commands.Player;
 using StaRTS.Utils.Core;
 using StaRTS.Utils.Diagnostics;
 
 namespace StaRTS.Main.Models.Commands.Cheats
 {
 	// Token: 0x02000913 RID: 2323
-	public class SetCurrencyCommand : GameCommand<SetCurrencyRequest, DefaultResponse>
+	public class SetCurrencyCommand : GameCommand<SetCurrencyRequest, RefreshPlayerCurrenciesResponse>
 	{
 		// Token: 0x060040B6 RID: 16566 RVA: 0x001CAE4C File Offset: 0x001C924C
-		private SetCurrencyCommand(string action, SetCurrencyRequest request) : base(action, request, new DefaultResponse())
+		private SetCurrencyCommand(string action, SetCurrencyRequest request) : base(action, request, new RefreshPlayerCurrenciesResponse())
 		{
 		}
 
