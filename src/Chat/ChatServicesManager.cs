@@ -1,3 +1,4 @@
+using StaRTS.Chat.Consts;
 using StaRTS.Chat.Responses;
 using StaRTS.Chat.Utils;
 using StaRTS.Main.Models.Player;
@@ -137,7 +138,9 @@ namespace StaRTS.Chat
         {
             SubscribeResponseText element = new SubscribeResponseText();
             element.ChatID = notif.NotifID;
-            element.Message = notif.Message;
+            // A troop request or shared battle shows its own message; any other notice says what happened.
+            bool ownMessage = (notif.Type == MessageType.TroopRequest || notif.Type == MessageType.ShareBattle) && !string.IsNullOrEmpty(notif.Message);
+            element.Message = ownMessage ? notif.Message : Service.Get<Lang>().Get("SQUAD_NOTICE_" + notif.Type.ToString().ToUpperInvariant(), notif.PlayerName);
             element.Layout = notif.Type;
             element.UserId = notif.PlayerID;
             element.UserName = notif.PlayerName;

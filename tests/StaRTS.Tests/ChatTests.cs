@@ -49,14 +49,22 @@ namespace StaRTS.Tests
             string squad = Start();
             bool posted = false;
             Chat.Subscribe(null, () => posted = true);
-            Chat.PublishChatMessage("hello there");
+            Chat.PublishChatMessage("2+2 is 4 & 50% #1");
             Game.RunUntil(() => posted);
             SubscribeResponseText received = Assert.Single(PollAs("rival", squad));
-            Assert.Equal(new[] { "hello there", "player-1", "Commander" }, new[] { received.Message, received.UserId, received.UserName });
+            Assert.Equal(new[] { "2+2 is 4 & 50% #1", "player-1", "Commander" }, new[] { received.Message, received.UserId, received.UserName });
             Game.RunUntil(() => Chat.ChatElements.Count > 0);
             SubscribeResponseText element = Assert.Single(Chat.ChatElements);
-            Assert.Equal(new[] { "hello there", "Commander", received.ChatID }, new[] { element.Message, element.UserName, element.ChatID });
+            Assert.Equal(new[] { "2+2 is 4 & 50% #1", "Commander", received.ChatID }, new[] { element.Message, element.UserName, element.ChatID });
             Assert.Equal(MessageType.Chat, element.Layout);
+        }
+
+        [Fact]
+        public void ASquadNoticeBecomesAChatElementSayingWhatHappenedToTheMember()
+        {
+            Start();
+            Chat.AddNotification(new SquadNotificationEntity { NotifID = "n1", PlayerName = "Juno", Type = MessageType.Join });
+            Assert.Equal("Juno joined the squad.", Assert.Single(Chat.ChatElements).Message);
         }
 
         [Fact]

@@ -191,8 +191,7 @@ namespace StaRTS.Chat.Utils
         public void ReportUserMessage(string msg, string reportedID)
         {
             string text = "https://chat-manager.example/chat/v1/starts/reportUser?session=" + ChatTokenMaker.GetSessionString(this.signedChatSession.ToString(), "<chat-session-secret>");
-            // Spaces are sent as '+' in the query string.
-            msg = msg.Replace(' ', '+');
+            msg = WWW.EscapeURL(msg);
             text = string.Format(REPORT_CHAT_STR, text, msg, reportedID);
             this.StartPublishCoroutine(text);
         }
@@ -200,7 +199,7 @@ namespace StaRTS.Chat.Utils
         public void PublishToChannel(string msg)
         {
             string text = "https://chat-manager.example/chat/v1/starts/postMessage?session=" + ChatTokenMaker.GetSessionString(this.signedChatSession.ToString(), "<chat-session-secret>");
-            msg = msg.Replace(' ', '+');
+            msg = WWW.EscapeURL(msg);
             text = string.Format(PUBLISH_CHAT_STR, text, msg);
             this.StartPublishCoroutine(text);
         }

@@ -31,10 +31,10 @@ namespace StaRTS.Chat.Utils
             string text = Convert.ToString(location.y);
             string text2 = Convert.ToString(location.x);
             string str = Convert.ToString(location.z);
-            // Builds a JSON object with quotes written as %22 and literal braces escaped as {{ }}.
+            // Builds a JSON object (literal braces escaped as {{ }}); the post escapes it for the URL.
             // The location is x, y and z joined by "x", so (1, 2, 3) gives "1x2x3". The type value
             // is not quoted, so it must already be valid JSON. userName is inserted as given.
-            string message = string.Format("{0}{{%22{1}%22:%22{2}%22,%22{3}%22:%22{4}%22,%22{5}%22:%22{6}%22,%22{7}%22:{8}}}", new object[]
+            string message = string.Format("{0}{{\"{1}\":\"{2}\",\"{3}\":\"{4}\",\"{5}\":\"{6}\",\"{7}\":{8}}}", new object[]
             {
                 U2UNotificationHandler.BASE_MSG_STRING,
                 "ok",
