@@ -27,6 +27,7 @@ namespace StaRTS.Tests
             other["playerId"] = "player-2";
             other["name"] = "Night Raider";
             other["faction"] = "Empire";
+            other["buildings"] = JsonNode.Parse("[{\"key\": \"bld1\", \"uid\": \"empireHQ2\"}, {\"key\": \"bld4\", \"uid\": \"empireHeroMobilizer1\"}]");
             other["scalars"] = new JsonObject { ["attackRating"] = 900, ["defenseRating"] = 100 };
             other["guildInfo"] = new JsonObject { ["guildId"] = "sq-9", ["guildName"] = "Dune Sharks" };
             other["accounts"] = new JsonObject { ["FACEBOOK"] = accountId };
@@ -104,6 +105,9 @@ namespace StaRTS.Tests
             Assert.Equal(1000, player.PlayerMedals);
             Assert.False(screen.IsLoaded());
             Assert.Equal(accountId, LinkOf("player-2"));
+            Assert.Null(BuildingUpgradeTests.Building("rebelHQ2"));
+            BuildingUpgradeScreen upgrade = ScreensTests.Open(new BuildingUpgradeScreen(BuildingUpgradeTests.Building("empireHeroMobilizer1")));
+            Assert.Equal("Upgrade Hero Mobilizer to level 2", Text(upgrade, "DialogBldgUpgradeTitle"));
         }
     }
 }

@@ -47,6 +47,12 @@ namespace StaRTS.Tests
             Assert.False(grid.GetSubElement<UXButton>("heroRebelCommando1", "ButtonTroopItemCard").Enabled);
             Assert.False(screen.GetElement<UXLabel>("LabelLocked2").Visible);
             Assert.True(screen.GetElement<UXLabel>("LabelLocked3").Visible);
+            screen.Close(null);
+            Tap(Open(new BuildingUpgradeScreen(Building("rebelHeroMobilizer1"))), "ButtonPrimaryAction");
+            Service.Get<SupportController>().BuyoutContract(Service.Get<SupportController>().FindSoonestBuildingContract());
+            screen = Open(new HeroMobilizationScreen(Building("rebelHeroMobilizer2")));
+            Assert.Equal("0/3", Text(screen, "LabelCapacityCount"));
+            Assert.False(screen.GetElement<UXLabel>("LabelLocked3").Visible);
         }
 
         [Fact]
@@ -137,7 +143,9 @@ namespace StaRTS.Tests
             TapItem(screen, "StarshipGrid", "shipRebelGunship1", "ButtonStarshipItemCard");
             TapItem(screen, "StarshipGrid", "shipRebelDropship1", "ButtonStarshipItemCard");
             Game.Run(Game.Frame);
-            Tap(Service.Get<ScreenController>().GetHighestLevelScreen<PayMeScreen>(), "BtnPurchase");
+            PayMeScreen payMe = Service.Get<ScreenController>().GetHighestLevelScreen<PayMeScreen>();
+            Assert.Equal("Get the missing 1,800 materials for crystals?", Text(payMe, "LabelBody"));
+            Tap(payMe, "BtnPurchase");
             Assert.Equal(0, Player.CurrentMaterialsAmount);
             Assert.Equal(482, Player.CurrentCrystalsAmount);
             Assert.Equal("Capacity: 3/3", Text(screen, "LabelCapacity"));

@@ -114,6 +114,9 @@ namespace StaRTS.Tests
             Tap(grid.GetItem(3));
             Assert.Equal("Read the Holonet", Text(screen, "LabelNextChapterIntro"));
             Assert.Equal("Read more", Text(screen, "LabelBtnAction"));
+            Assert.False(((UXCheckbox)grid.GetItem(1)).Selected);
+            Tap(grid.GetItem(1));
+            Assert.True(screen.GetElement<UXElement>("NewsTextContainerAlt").Visible);
             Tap(screen, "BtnClose");
             Assert.Null(Top());
             Assert.Equal("newsRaid|newsHolonet|", Service.Get<ServerPlayerPrefs>().GetPref(ServerPref.NewspaperArticlesViewed));
@@ -156,7 +159,10 @@ namespace StaRTS.Tests
             }
             Service.Get<AdColonyController>().AddVideo(AdColonyZone.Store);
             TapjoyManager.Instance.HasOfferWall = true;
+            List<string> log = new List<string>();
+            Application.RegisterLogCallback((message, stack, type) => log.Add(message));
             Assert.Equal(new[] { "newspaper", "news_video", "close" }, Act("newsVideo", "BtnAction"));
+            Assert.Contains("AdColony plays the Store video for newspaper", log);
             Assert.Equal(new[] { "tapjoy", "news_offers", "close" }, Act("newsOffers", "BtnAction"));
             Assert.True(TapjoyManager.Instance.OfferWallOpen);
             Assert.Null(Top());

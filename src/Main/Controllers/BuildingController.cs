@@ -1,5 +1,9 @@
+using Net.RichardLord.Ash.Core;
+using StaRTS.Main.Controllers.Entities;
+using StaRTS.Main.Models;
 using StaRTS.Main.Models.Entities;
 using StaRTS.Main.Models.Entities.Components;
+using StaRTS.Main.Models.Entities.Nodes;
 using StaRTS.Main.Models.Player;
 using StaRTS.Main.Models.Player.Store;
 using StaRTS.Main.Models.ValueObjects;
@@ -11,20 +15,53 @@ using StaRTS.Utils.Diagnostics;
 namespace StaRTS.Main.Controllers
 {
 	/// <summary>
-	/// The player's buildings: made into entities at start from the player's base, and the
-	/// purchases made for them.
+	/// The player's buildings: made into entities at start from the player's base (again when
+	/// another game is loaded), the capacities they give, and the purchases made for them.
 	/// </summary>
 	public class BuildingController
 	{
 		public BuildingController()
 		{
 			Service.Set<BuildingController>(this);
+			this.AddPlayerBuildings();
+		}
+
+		/// <summary>
+		/// Makes the current player's buildings into entities in place of the ones there are.
+		/// </summary>
+		public void AddPlayerBuildings()
+		{
+			EntityController entities = Service.Get<EntityController>();
+			NodeList<BuildingNode> nodes = entities.GetNodeList<BuildingNode>();
+			while (nodes.Head != null)
+			{
+				Service.Get<EntityFactory>().DestroyEntity(nodes.Head.Entity, true, false);
+			}
 			IDataController data = Service.Get<IDataController>();
 			foreach (Building building in Service.Get<CurrentPlayer>().Buildings)
 			{
+				BuildingTypeVO type = data.Get<BuildingTypeVO>(building.Uid);
 				SmartEntity entity = new SmartEntity();
-				entity.Add(new BuildingComponent(data.Get<BuildingTypeVO>(building.Uid), building));
-				Service.Get<EntityController>().AddEntity(entity);
+				entity.Add(new BuildingComponent(type, building));
+				entities.AddEntity(entity);
+				this.SetStorageCapacity(type);
+			}
+		}
+
+		/// <summary>
+		/// The storage of the hero mobilizer and of the fleet command is the player's hero and
+		/// starship capacity.
+		/// </summary>
+		public void SetStorageCapacity(BuildingTypeVO building)
+		{
+			Inventory inventory = Service.Get<CurrentPlayer>().Inventory;
+			if (building.Type == BuildingType.HeroMobilizer)
+			{
+				inventory.Hero.SetTotalStorageCapacity(building.Storage);
+			}
+			else if (building.Type == BuildingType.FleetCommand)
+			{
+				inventory.SpecialAttack.SetTotalStorageCapacity(building.Storage);
 			}
 		}
 

@@ -165,8 +165,9 @@ namespace StaRTS.Main.Controllers
 		}
 
 		/// <summary>
-		/// An upgrade sets the building to its new level; a hero or starship goes to the player's
-		/// storage, and the building is named in HeroMobilized / StarshipMobilized.
+		/// An upgrade sets the building to its new level and the capacity it gives; a hero or
+		/// starship goes to the player's storage, and the building is named in HeroMobilized /
+		/// StarshipMobilized.
 		/// </summary>
 		private void Finish(Contract contract)
 		{
@@ -179,6 +180,7 @@ namespace StaRTS.Main.Controllers
 				BuildingComponent component = building.Get<BuildingComponent>();
 				component.BuildingType = data.Get<BuildingTypeVO>(contract.ProductUid);
 				component.BuildingTO.Uid = contract.ProductUid;
+				Service.Get<BuildingController>().SetStorageCapacity(component.BuildingType);
 			}
 			else if (contract.DeliveryType == DeliveryType.Hero)
 			{

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace StaRTS.Main.Models.Player.Store
@@ -6,13 +5,14 @@ namespace StaRTS.Main.Models.Player.Store
 	/// <summary>
 	/// The player's stored items by key ("credits", "materials", ...), read from
 	/// {"storage":{"key":{"amount":n}}}. A key not held counts as 0. The heroes and starships are
-	/// stores of their own, {"hero":{"capacity":n,"storage":{...}}, "specialAttack":{...}}, keyed by uid.
+	/// stores of their own, {"hero":{"storage":{...}}, "specialAttack":{...}}, keyed by uid, whose
+	/// capacities the player's buildings set.
 	/// </summary>
 	public class Inventory
 	{
 		private readonly Dictionary<string, InventoryEntry> storage = new Dictionary<string, InventoryEntry>();
 
-		private readonly int capacity = -1;
+		private int capacity = -1;
 
 		public Inventory Hero { get; private set; }
 
@@ -23,10 +23,6 @@ namespace StaRTS.Main.Models.Player.Store
 			Dictionary<string, object> inventory = (Dictionary<string, object>)obj;
 			Dictionary<string, object> items = (Dictionary<string, object>)inventory["storage"];
 			object value;
-			if (inventory.TryGetValue("capacity", out value))
-			{
-				this.capacity = Convert.ToInt32(value);
-			}
 			if (inventory.TryGetValue("hero", out value))
 			{
 				this.Hero = new Inventory(value);
@@ -87,6 +83,11 @@ namespace StaRTS.Main.Models.Player.Store
 		public int GetTotalStorageCapacity()
 		{
 			return this.capacity;
+		}
+
+		public void SetTotalStorageCapacity(int capacity)
+		{
+			this.capacity = capacity;
 		}
 
 		/// <summary>The sum of all amounts, sent with actions that change the player.</summary>

@@ -66,7 +66,9 @@ namespace StaRTS.Main.Views.UX.Screens
 			}
 			Lang lang = Service.Get<Lang>();
 			int crystals = (missingCredits + CURRENCY_PER_CRYSTAL - 1) / CURRENCY_PER_CRYSTAL + (missingMaterials + CURRENCY_PER_CRYSTAL - 1) / CURRENCY_PER_CRYSTAL;
-			PayMeScreen screen = new PayMeScreen(lang.Get("PAYME_CURRENCY_TITLE", new object[0]), lang.Get("PAYME_CURRENCY_DESC", new object[]
+			// Only the currencies that are short are named.
+			string message = (missingMaterials == 0) ? "PAYME_CREDITS_DESC" : ((missingCredits == 0) ? "PAYME_MATERIALS_DESC" : "PAYME_CURRENCY_DESC");
+			PayMeScreen screen = new PayMeScreen(lang.Get("PAYME_CURRENCY_TITLE", new object[0]), lang.Get(message, new object[]
 			{
 				lang.ThousandsSeparated(missingCredits),
 				lang.ThousandsSeparated(missingMaterials)
