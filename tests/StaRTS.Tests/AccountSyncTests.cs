@@ -2,6 +2,7 @@ using StaRTS.Main.Controllers;
 using StaRTS.Main.Models.Commands.Player;
 using StaRTS.Main.Models.Commands.Player.Account.External;
 using StaRTS.Main.Models.Player;
+using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Views.UX.Elements;
 using StaRTS.Main.Views.UX.Screens;
 using StaRTS.Utils;
@@ -29,6 +30,7 @@ namespace StaRTS.Tests
             other["faction"] = "Empire";
             other["buildings"] = JsonNode.Parse("[{\"key\": \"bld1\", \"uid\": \"empireHQ2\"}, {\"key\": \"bld4\", \"uid\": \"empireHeroMobilizer1\"}]");
             other["scalars"] = new JsonObject { ["attackRating"] = 900, ["defenseRating"] = 100 };
+            other["inventory"]["storage"]["droids"]["amount"] = 3;
             other["guildInfo"] = new JsonObject { ["guildId"] = "sq-9", ["guildName"] = "Dune Sharks" };
             other["accounts"] = new JsonObject { ["FACEBOOK"] = accountId };
             lock (Game.Server.Players)
@@ -95,9 +97,14 @@ namespace StaRTS.Tests
         {
             string accountId;
             SocialAccountSyncScreen screen = StartWithConflict(out accountId);
+            IDataController data = Service.Get<IDataController>();
+            SupportController support = Service.Get<SupportController>();
+            support.StartHeroMobilization(data.Get<TroopTypeVO>("heroRebelCaptain1"), BuildingUpgradeTests.Building("rebelHeroMobilizer1"));
+            support.StartBuildingUpgrade(data.Get<BuildingTypeVO>("rebelHQ3"), BuildingUpgradeTests.Building("rebelHQ2"));
             Tap(screen, "OptionRight");
             Tap(screen, "ButtonConfirm");
             Game.RunUntil(() => Service.Get<CurrentPlayer>().PlayerId == "player-2");
+            Assert.Equal(3, support.FreeDroids);
             CurrentPlayer player = Service.Get<CurrentPlayer>();
             Assert.Equal("player-2", player.PlayerId);
             Assert.Equal("Night Raider", player.PlayerName);
@@ -108,6 +115,8 @@ namespace StaRTS.Tests
             Assert.Null(BuildingUpgradeTests.Building("rebelHQ2"));
             BuildingUpgradeScreen upgrade = ScreensTests.Open(new BuildingUpgradeScreen(BuildingUpgradeTests.Building("empireHeroMobilizer1")));
             Assert.Equal("Upgrade Hero Mobilizer to level 2", Text(upgrade, "DialogBldgUpgradeTitle"));
+            Game.Run(60f);
+            Assert.Equal(0, player.Inventory.Hero.GetItemAmount("heroRebelCaptain1"));
         }
     }
 }

@@ -8,7 +8,8 @@ namespace StaRTS.Main.Controllers
 {
 	/// <summary>
 	/// Sends account links to the server; loading another saved game logs in to it with its id
-	/// and secret, and the running game goes on as that player on its base, its screens closed.
+	/// and secret, and the running game goes on as that player on its base, its screens closed
+	/// and the old base's contracts dropped.
 	/// </summary>
 	public class AccountSyncController : IAccountSyncController
 	{
@@ -33,6 +34,7 @@ namespace StaRTS.Main.Controllers
 		{
 			Service.Get<ScreenController>().CloseAll();
 			new CurrentPlayer(response.PlayerModel);
+			Service.Get<SupportController>().ClearContracts();
 			Service.Get<BuildingController>().AddPlayerBuildings();
 		}
 	}

@@ -117,6 +117,15 @@ namespace StaRTS.Main.Controllers
 			return this.contracts.FindAll(c => c.BuildingKey == buildingKey && c.DeliveryType != DeliveryType.Building);
 		}
 
+		/// <summary>
+		/// Drops every contract of the base that was there: its upgrades and training end unfinished.
+		/// </summary>
+		public void ClearContracts()
+		{
+			this.contracts.Clear();
+			this.buildings.Clear();
+		}
+
 		public void OnViewClockTime(float dt)
 		{
 			HashSet<string> training = new HashSet<string>();
