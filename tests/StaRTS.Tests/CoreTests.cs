@@ -58,6 +58,21 @@ namespace StaRTS.Tests
                 }
             }
             Assert.Equal("{\"name\":\"Zürich\"}", CompressionUtils.GetDecompressedString(zip.ToArray()));
+            // An archive written as a stream holds no size in the entry's header.
+            MemoryStream streamed = new UnseekableStream();
+            using (ZipArchive archive = new ZipArchive(streamed, ZipArchiveMode.Create, true))
+            {
+                using (StreamWriter writer = new StreamWriter(archive.CreateEntry("a.json").Open()))
+                {
+                    writer.Write("{\"streamed\":true}");
+                }
+            }
+            Assert.Equal("{\"streamed\":true}", CompressionUtils.GetDecompressedString(streamed.ToArray()));
+        }
+
+        private class UnseekableStream : MemoryStream
+        {
+            public override bool CanSeek => false;
         }
 
         [Fact]

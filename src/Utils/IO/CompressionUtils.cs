@@ -16,12 +16,13 @@ namespace StaRTS.Utils.IO
             Stream baseInputStream = new MemoryStream(compressedData);
             ZipInputStream zipInputStream = new ZipInputStream(baseInputStream);
             ZipEntry nextEntry = zipInputStream.GetNextEntry();
-            // This needs the entry size to be stored in the header. A single Read may return fewer
-            // bytes, and then a mismatch is logged with the count read and the rest of the array
-            // stays zero.
-            byte[] array = new byte[nextEntry.Size];
-            int num = zipInputStream.Read(array, 0, array.Length);
-            if (num != nextEntry.Size)
+            // The entry is read to its end, whether or not its header holds its size; a size in the
+            // header that differs from the count read is logged.
+            MemoryStream memoryStream = new MemoryStream();
+            zipInputStream.CopyTo(memoryStream);
+            byte[] array = memoryStream.ToArray();
+            int num = array.Length;
+            if (nextEntry.Size >= 0L && num != nextEntry.Size)
             {
                 Service.Get<Logger>().ErrorFormat("Read mismatch on decompressed zip: {0}", new object[] { num });
             }
