@@ -25,10 +25,8 @@ namespace UnityEngine
         {
             this.Owner = owner;
             this.Routine = routine;
-            // An iterator method compiles to a class named like "<MethodName>d__12".
-            string typeName = routine.GetType().Name;
-            int end = typeName.IndexOf('>');
-            this.MethodName = typeName.StartsWith("<") && end > 0 ? typeName.Substring(1, end - 1) : typeName;
+            // As in Unity, a coroutine started from an IEnumerator has no method name, so
+            // StopCoroutine(string) does not stop it.
             this.stack.Push(routine);
         }
 

@@ -116,13 +116,14 @@ namespace StaRTS.Tests
         }
 
         [Fact]
-        public void AFailedSessionIsRetriedUntilTheServerAnswers()
+        public void AFailedSessionIsRetriedUntilTheServerAnswersAndOnceRetriesRunOutAPostOpensItAgain()
         {
             Start();
             string server = Environment.GetEnvironmentVariable("STARTS_SERVER_URL");
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            Environment.SetEnvironmentVariable("STARTS_SERVER_URL", "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/");
+            string closed = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            Environment.SetEnvironmentVariable("STARTS_SERVER_URL", closed);
             probe.Stop();
             string log = Captured(output =>
             {
@@ -133,6 +134,15 @@ namespace StaRTS.Tests
             });
             Assert.True(External.Subscribed());
             Assert.Equal(3, log.Split("Chat: cannot start session").Length);
+            External.CloseCurrentChannel();
+            Environment.SetEnvironmentVariable("STARTS_SERVER_URL", closed);
+            Chat.Subscribe(null, null);
+            Game.RunUntil(() => !External.Subscribing());
+            Environment.SetEnvironmentVariable("STARTS_SERVER_URL", server);
+            Assert.False(External.Subscribing());
+            Chat.PublishChatMessage("back");
+            Game.RunUntil(() => External.Subscribed());
+            Assert.True(External.Subscribed());
         }
 
         [Fact]

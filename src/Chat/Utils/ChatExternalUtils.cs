@@ -55,6 +55,8 @@ namespace StaRTS.Chat.Utils
         private bool subscribed;
         private bool subscribing;
         private bool delayedLongPullActive;
+        private IEnumerator delayedLongPull;
+        private IEnumerator pullFromChannel;
         public int DelayBetweenChatFetches { get; private set; }
         private SignedChatSession signedChatSession;
         private List<string> quedMessages = new List<string>();
@@ -133,8 +135,14 @@ namespace StaRTS.Chat.Utils
         /// </summary>
         public void CloseCurrentChannel()
         {
-            this.engine.StopCoroutine("DelayedLongPull");
-            this.engine.StopCoroutine("TriggerPullFromChannel");
+            if (this.delayedLongPull != null)
+            {
+                this.engine.StopCoroutine(this.delayedLongPull);
+            }
+            if (this.pullFromChannel != null)
+            {
+                this.engine.StopCoroutine(this.pullFromChannel);
+            }
             this.subscribed = false;
             this.subscribing = false;
             this.SubscribeDelegate = null;
@@ -156,7 +164,10 @@ namespace StaRTS.Chat.Utils
                 this.sessionRetryCount = 0;
                 this.subscribing = false;
                 this.subscribed = true;
-                this.SubscribeDelegate(www);
+                if (this.SubscribeDelegate != null)
+                {
+                    this.SubscribeDelegate(www);
+                }
                 // Sends any messages that were queued while the session was opening.
                 this.PushSquadMessagesTimer(0u, null);
             }
@@ -169,6 +180,11 @@ namespace StaRTS.Chat.Utils
                 {
                     Service.Get<Logger>().Warn("Chat: cannot start session: " + www.error);
                     this.SubscribeToChannel();
+                }
+                else
+                {
+                    // Out of retries: the next subscribe or post opens the session again.
+                    this.subscribing = false;
                 }
             }
             www.Dispose();
@@ -183,7 +199,7 @@ namespace StaRTS.Chat.Utils
             this.DelayBetweenChatFetches = delay;
             if (this.delayedLongPullActive)
             {
-                this.engine.StopCoroutine("DelayedLongPull");
+                this.engine.StopCoroutine(this.delayedLongPull);
                 this.TriggerPullCoroutine();
             }
         }
@@ -303,8 +319,12 @@ namespace StaRTS.Chat.Utils
             this.longPullURL = url;
             if (!bypassDelay && DelayBetweenChatFetches > 0)
             {
-                this.engine.StopCoroutine("DelayedLongPull");
-                this.engine.StartCoroutine(this.DelayedLongPull(this.DelayBetweenChatFetches));
+                if (this.delayedLongPull != null)
+                {
+                    this.engine.StopCoroutine(this.delayedLongPull);
+                }
+                this.delayedLongPull = this.DelayedLongPull(this.DelayBetweenChatFetches);
+                this.engine.StartCoroutine(this.delayedLongPull);
                 return;
             }
             this.TriggerPullCoroutine();
@@ -323,8 +343,12 @@ namespace StaRTS.Chat.Utils
             // The flag is cleared first so that a later delay change does not fire this fetch
             // again.
             this.delayedLongPullActive = false;
-            this.engine.StopCoroutine("TriggerPullFromChannel");
-            this.engine.StartCoroutine(this.TriggerPullFromChannel());
+            if (this.pullFromChannel != null)
+            {
+                this.engine.StopCoroutine(this.pullFromChannel);
+            }
+            this.pullFromChannel = this.TriggerPullFromChannel();
+            this.engine.StartCoroutine(this.pullFromChannel);
         }
 
         public IEnumerator TriggerPullFromChannel()
