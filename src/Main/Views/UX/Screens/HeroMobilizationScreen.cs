@@ -496,7 +496,7 @@ namespace StaRTS.Main.Views.UX.Screens
                 speedSliderLabel.Text = lang.Get("SPEED", lang.ThousandsSeparated(moveSpeed));
 
                 mobilizeTimeLabel.Text = GameUtils.GetTimeLabelFromSeconds(selectedHero.TrainingTime);
-                UXUtils.SetupCostElements(this, COST_GROUP, null, selectedHero.Credits, 0, 0, null);
+                UXUtils.SetupCostElements(this, COST_GROUP, null, selectedHero.Credits, selectedHero.Materials, 0, null);
 
                 targetLabel.Text = lang.Get("entityType_" + TroopTrainingScreen.GetHighestPreference(selectedHero));
 

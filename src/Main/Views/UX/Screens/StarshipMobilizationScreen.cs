@@ -560,7 +560,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				{
 					this.lang.ThousandsSeparated(num)
 				});
-				UXUtils.SetupCostElements(this, "Cost", null, 0, this.selectedStarship.Materials, 0, null);
+				UXUtils.SetupCostElements(this, "Cost", null, this.selectedStarship.Credits, this.selectedStarship.Materials, 0, null);
 				this.mobilizeTimeValueLabel.Text = GameUtils.GetTimeLabelFromSeconds(this.selectedStarship.TrainingTime);
 			}
 			else
