@@ -267,6 +267,8 @@ namespace StaRTS.Tests
             Game.RunUntil(() => Rows(screen).Count == 1);
             string me = Row(screen, "Commander");
             Assert.Equal(Service.Get<Lang>().Get("context_Info"), Grid(screen).GetSubElement<UXLabel>(me, "LabelBtnPrimary").Text);
+            Tap(screen, me);
+            Assert.True(Grid(screen).GetSubElement<UXButton>(me, "BtnPrimary").Visible);
         }
     
         [Fact]

@@ -296,7 +296,8 @@ namespace StaRTS.Tests
             List<bool> canRequest = new List<bool>();
             int throttle = GameConstants.SQUAD_TROOP_REQUEST_THROTTLE_MINUTES * 60;
             Me.LastTroopRequestTime = Service.Get<ServerAPI>().ServerTime - 60u;
-            Manager.RegisterTroopRequestUpdateEvent((id, cookie) => canRequest.Add((bool)cookie));
+            TroopRequestCostUpdate update = (id, cookie) => canRequest.Add((bool)cookie);
+            Manager.RegisterTroopRequestUpdateEvent(update);
             Assert.InRange(Manager.GetTimeLeftForNextRequest(), throttle - 61, throttle - 60);
             Assert.Equal(throttle / 60 - 1, Manager.GetCrystalCostOnSpeedUp());
             Me.LastTroopRequestTime = 0u;
@@ -306,7 +307,14 @@ namespace StaRTS.Tests
             Manager.RegisterTroopRequestUpdateEvent(null);
             Me.LastTroopRequestTime = 0u;
             Game.Run(10.1f);
-            Assert.Equal(new[] { false, true, false, true }, canRequest);
+            // A listener that leaves while the throttle runs and comes back still hears its end.
+            Me.LastTroopRequestTime = Service.Get<ServerAPI>().ServerTime;
+            Manager.RegisterTroopRequestUpdateEvent(null);
+            Manager.UnRegisterTroopRequestUpdateEvent(update);
+            Manager.RegisterTroopRequestUpdateEvent(update);
+            Me.LastTroopRequestTime = 0u;
+            Game.Run(10.1f);
+            Assert.Equal(new[] { false, true, false, true, false, false, true }, canRequest);
             Send(TroopRequest, (o, f) => TroopRequestSquad(o, f, "need troops", false, 10));
             Fails(Guilds.NotAllowed, "GENERIC_SQUAD_ISSUE", TroopRequest, (o, f) => TroopRequestSquad(o, f, "again", false, 10));
             Poll(() => Notifs.Count == 1);

@@ -228,8 +228,9 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 			return Serializer.Start().End().ToString();
 		}
 		/// <summary>
-		/// Any parse failure is swallowed, leaving fields set so far, and DetailsPulled is already
-		/// true; "membershipRestrictions" and "members" are required, or the rest is skipped.
+		/// Any parse failure is swallowed, leaving fields set so far, and DetailsPulled false, so
+		/// the details are pulled again; "membershipRestrictions" and "members" are required, or
+		/// the rest is skipped.
 		/// </summary>
 		public ISerializable FromObject(object obj)
 		{
@@ -328,6 +329,7 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 			}
 			catch (Exception)
 			{
+				this.DetailsPulled = false;
 			}
 			return this;
 		}

@@ -426,11 +426,8 @@ namespace StaRTS.Main.Views.UX.Screens
 			tag.PlayerData = playerEntity;
 			uXElement.Tag = tag;
 			this.CommonElementTasks(uXElement, tag, text);
-			// Only top-squads rows expand on tap; on other tabs player rows have no row click.
-			if (this.curTab == SocialTabs.Squads)
-			{
-				uXElement.OnElementClicked = new UXButtonClickedDelegate(this.SquadClicked);
-			}
+			// A tap on the row expands it, showing the buttons that the tab gives the row.
+			uXElement.OnElementClicked = new UXButtonClickedDelegate(this.SquadClicked);
 			tag.SquadTypeLabel.Text = playerEntity.SquadName;
 			tag.SquadNameLabel.Text = playerEntity.PlayerName;
 			tag.SquadRankLabel.Text = playerEntity.Rank.ToString();
