@@ -17,16 +17,12 @@ namespace UnityEngine
 
         internal IEnumerator Routine { get; private set; }
 
-        internal string MethodName { get; private set; }
-
         internal bool Done { get; set; }
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.Owner = owner;
             this.Routine = routine;
-            // As in Unity, a coroutine started from an IEnumerator has no method name, so
-            // StopCoroutine(string) does not stop it.
             this.stack.Push(routine);
         }
 

@@ -16,17 +16,12 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine)
         {
-            PlayerLoop.StopCoroutines(this, routine, null);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            PlayerLoop.StopCoroutines(this, null, methodName);
+            PlayerLoop.StopCoroutines(this, routine);
         }
 
         public void StopAllCoroutines()
         {
-            PlayerLoop.StopCoroutines(this, null, null);
+            PlayerLoop.StopCoroutines(this, null);
         }
 
         internal override void OnRemoved()

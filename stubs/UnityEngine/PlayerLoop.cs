@@ -74,11 +74,11 @@ namespace UnityEngine
             return coroutine;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (Coroutine coroutine in coroutines)
             {
-                if (coroutine.Owner == owner && (routine == null || coroutine.Routine == routine) && (methodName == null || coroutine.MethodName == methodName))
+                if (coroutine.Owner == owner && (routine == null || coroutine.Routine == routine))
                 {
                     coroutine.Done = true;
                 }
