@@ -27,21 +27,21 @@ namespace StaRTS.Main.Controllers
 		// Token: 0x06003840 RID: 14400 RVA: 0x001444C8 File Offset: 0x001428C8
 		public void MarkLastPath(Entity master, FollowerComponent followerComp)
 		{
-			PathingComponent pathingComponent = followerComp.Child.Get<PathingComponent>();
-			PathingComponent pathingComponent2 = master.Get<PathingComponent>();
+			PathingComponent followerPathing = followerComp.Child.Get<PathingComponent>();
+			PathingComponent masterPathing = master.Get<PathingComponent>();
 			// With no leader path there is nothing to compare against, so nothing is changed.
-			if (pathingComponent2 == null || pathingComponent2.CurrentPath == null)
+			if (masterPathing == null || masterPathing.CurrentPath == null)
 			{
 				return;
 			}
 			// A follower already heading to the leader's next tile drops its own path; otherwise
 			// the leader's current path is ended instead.
-			if (pathingComponent != null && pathingComponent.CurrentPath != null && pathingComponent.GetNextTile() == pathingComponent2.GetNextTile())
+			if (followerPathing != null && followerPathing.CurrentPath != null && followerPathing.GetNextTile() == masterPathing.GetNextTile())
 			{
-				pathingComponent.CurrentPath = null;
+				followerPathing.CurrentPath = null;
 				return;
 			}
-			pathingComponent2.CurrentPath.EndCurrentPath(pathingComponent2);
+			masterPathing.CurrentPath.EndCurrentPath(masterPathing);
 		}
 
 		// Token: 0x06003841 RID: 14401 RVA: 0x00144524 File Offset: 0x00142924
