@@ -84,7 +84,7 @@ namespace StaRTS.Main.Controllers
 			Path path = null;
 			// Delay is reset before searching, so CompanionSystem waits another 500 before the
 			// next pop even when the queue held nothing usable.
-			node.Companion.Delay = 500u;
+			node.Companion.Delay = FOLLOWER_DELAY;
 			while (node.Companion.Paths.Count > 0 && (path == null || path.CellCount == 0))
 			{
 				path = node.Companion.Paths.Dequeue();
@@ -131,7 +131,7 @@ namespace StaRTS.Main.Controllers
 			// just keeps its queue.
 			if (pathingComponent == null || pathingComponent.CurrentPath == null)
 			{
-				companionComponent.Delay = 500u;
+				companionComponent.Delay = FOLLOWER_DELAY;
 				stateComponent.CurState = EntityState.Idle;
 			}
 			else
@@ -149,7 +149,7 @@ namespace StaRTS.Main.Controllers
 			companion.Entity.Remove<CompanionComponent>();
 			// The fade starts after 0.5 and lasts 0.8; the entity is destroyed only in the
 			// completion callback.
-			this.entityFader.FadeOut(companion.Entity, 0.5f, 0.8f, new EntityFadeOutCompleteDelegate(this.OnFadeOutComplete));
+			this.entityFader.FadeOut(companion.Entity, FADE_OUT_DELAY, FADE_OUT_TIME, new EntityFadeOutCompleteDelegate(this.OnFadeOutComplete));
 		}
 
 		// Token: 0x06003845 RID: 14405 RVA: 0x00144754 File Offset: 0x00142B54
