@@ -16,8 +16,7 @@ namespace StaRTS.Main.Controllers.Entities.Systems
 		// Token: 0x06003B44 RID: 15172 RVA: 0x001A2E54 File Offset: 0x001A1254
 		public override void AddToGame(IGame game)
 		{
-			EntityController entityController = Service.Get<EntityController>();
-			this.companionNodeList = entityController.GetNodeList<CompanionNode>();
+			this.companionNodeList = Service.Get<EntityController>().GetNodeList<CompanionNode>();
 		}
 
 		// Token: 0x06003B45 RID: 15173 RVA: 0x000AC333 File Offset: 0x000AA733
