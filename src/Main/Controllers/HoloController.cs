@@ -18,7 +18,7 @@ namespace StaRTS.Main.Controllers
 		{
 			Service.Set<HoloController>(this);
 			this.holoCamera = new GameObject(HOLO_NAME).AddComponent<Camera>();
-			this.holoCamera.depth = (float)HOLO_DEPTH;
+			this.holoCamera.depth = HOLO_DEPTH;
 			this.holoCamera.enabled = false;
 		}
 
