@@ -12,7 +12,7 @@ namespace StaRTS.Main.Controllers.Entities
 
 		/// <summary>
 		/// Takes the entity out of the game and out of every node list. What the two flags mean
-		/// cannot be told from the one caller, which passes (true, false).
+		/// cannot be told from the callers, which both pass (true, false).
 		/// </summary>
 		public void DestroyEntity(Entity entity, bool flagA, bool flagB)
 		{
