@@ -4,7 +4,7 @@ using StaRTS.Utils.Diagnostics;
 namespace StaRTS.Main.Controllers
 {
 	/// <summary>
-	/// Visits to other players' bases. For now it keeps whose base the player went to see: no
+	/// Visits to other players' bases. It keeps whose base the player went to see: no
 	/// command fetches another player's base.
 	/// </summary>
 	public class NeighborVisitManager

@@ -4,7 +4,7 @@ using StaRTS.Utils.Diagnostics;
 namespace StaRTS.Main.Controllers
 {
 	/// <summary>
-	/// Player-against-player battles. For now it hears why a revenge attack could not start.
+	/// Player-against-player battles. It hears why a revenge attack could not start.
 	/// </summary>
 	public class PvpManager
 	{
