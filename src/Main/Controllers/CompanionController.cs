@@ -13,10 +13,8 @@ using StaRTS.Utils.Diagnostics;
 
 namespace StaRTS.Main.Controllers
 {
-	// Token: 0x020007C5 RID: 1989
 	public class CompanionController : IEventObserver
 	{
-		// Token: 0x0600383F RID: 14399 RVA: 0x001444AD File Offset: 0x001428AD
 		public CompanionController()
 		{
 			// Registers itself so CompanionSystem can fetch it with Service.Get.
@@ -24,7 +22,6 @@ namespace StaRTS.Main.Controllers
 			this.entityFader = new EntityFader();
 		}
 
-		// Token: 0x06003840 RID: 14400 RVA: 0x001444C8 File Offset: 0x001428C8
 		public void MarkLastPath(Entity master, FollowerComponent followerComp)
 		{
 			PathingComponent followerPathing = followerComp.Child.Get<PathingComponent>();
@@ -44,7 +41,6 @@ namespace StaRTS.Main.Controllers
 			masterPathing.CurrentPath.EndCurrentPath(masterPathing);
 		}
 
-		// Token: 0x06003841 RID: 14401 RVA: 0x00144524 File Offset: 0x00142924
 		public bool PopPathForFollower(MovementNode node)
 		{
 			CompanionComponent companionComponent = node.Entity.Get<CompanionComponent>();
@@ -78,7 +74,6 @@ namespace StaRTS.Main.Controllers
 			return false;
 		}
 
-		// Token: 0x06003842 RID: 14402 RVA: 0x001445DC File Offset: 0x001429DC
 		public void PopPathForFollower(CompanionNode node)
 		{
 			Path path = null;
@@ -113,7 +108,6 @@ namespace StaRTS.Main.Controllers
 			node.State.CurState = EntityState.Moving;
 		}
 
-		// Token: 0x06003843 RID: 14403 RVA: 0x001446B8 File Offset: 0x00142AB8
 		public void PushPathToFollower(Entity master, FollowerComponent followerComp, Path path)
 		{
 			// Paths of 0 or 1 cells are ignored and never queued.
@@ -141,7 +135,6 @@ namespace StaRTS.Main.Controllers
 			companionComponent.Paths.Enqueue(path);
 		}
 
-		// Token: 0x06003844 RID: 14404 RVA: 0x00144719 File Offset: 0x00142B19
 		public void DestroyCompanion(CompanionNode companion)
 		{
 			// Removing the component first takes the entity out of the CompanionNode list, so
@@ -152,28 +145,22 @@ namespace StaRTS.Main.Controllers
 			this.entityFader.FadeOut(companion.Entity, FADE_OUT_DELAY, FADE_OUT_TIME, new EntityFadeOutCompleteDelegate(this.OnFadeOutComplete));
 		}
 
-		// Token: 0x06003845 RID: 14405 RVA: 0x00144754 File Offset: 0x00142B54
 		private void OnFadeOutComplete(Entity entity)
 		{
 			Service.Get<EntityFactory>().DestroyEntity(entity, true, false);
 		}
 
-		// Token: 0x06003846 RID: 14406 RVA: 0x000105D8 File Offset: 0x0000E9D8
 		public virtual EatResponse OnEvent(EventId id, object cookie)
 		{
 			return EatResponse.NotEaten;
 		}
 
-		// Token: 0x04002843 RID: 10307
 		private const float FADE_OUT_DELAY = 0.5f;
 
-		// Token: 0x04002844 RID: 10308
 		private const float FADE_OUT_TIME = 0.8f;
 
-		// Token: 0x04002845 RID: 10309
 		private const uint FOLLOWER_DELAY = 500u;
 
-		// Token: 0x04002846 RID: 10310
 		private EntityFader entityFader;
 	}
 }
