@@ -13,10 +13,8 @@ using StaRTS.Utils.Diagnostics;
 
 namespace StaRTS.Main.Controllers
 {
-	// Token: 0x020007C5 RID: 1989
 	public class CompanionController : IEventObserver
 	{
-		// Token: 0x0600383F RID: 14399 RVA: 0x001444AD File Offset: 0x001428AD
 		public CompanionController()
 		{
 			// Registers itself so CompanionSystem can fetch it with Service.Get.
@@ -24,27 +22,25 @@ namespace StaRTS.Main.Controllers
 			this.entityFader = new EntityFader();
 		}
 
-		// Token: 0x06003840 RID: 14400 RVA: 0x001444C8 File Offset: 0x001428C8
 		public void MarkLastPath(Entity master, FollowerComponent followerComp)
 		{
-			PathingComponent pathingComponent = followerComp.Child.Get<PathingComponent>();
-			PathingComponent pathingComponent2 = master.Get<PathingComponent>();
+			PathingComponent followerPathing = followerComp.Child.Get<PathingComponent>();
+			PathingComponent masterPathing = master.Get<PathingComponent>();
 			// With no leader path there is nothing to compare against, so nothing is changed.
-			if (pathingComponent2 == null || pathingComponent2.CurrentPath == null)
+			if (masterPathing == null || masterPathing.CurrentPath == null)
 			{
 				return;
 			}
 			// A follower already heading to the leader's next tile drops its own path; otherwise
 			// the leader's current path is ended instead.
-			if (pathingComponent != null && pathingComponent.CurrentPath != null && pathingComponent.GetNextTile() == pathingComponent2.GetNextTile())
+			if (followerPathing != null && followerPathing.CurrentPath != null && followerPathing.GetNextTile() == masterPathing.GetNextTile())
 			{
-				pathingComponent.CurrentPath = null;
+				followerPathing.CurrentPath = null;
 				return;
 			}
-			pathingComponent2.CurrentPath.EndCurrentPath(pathingComponent2);
+			masterPathing.CurrentPath.EndCurrentPath(masterPathing);
 		}
 
-		// Token: 0x06003841 RID: 14401 RVA: 0x00144524 File Offset: 0x00142924
 		public bool PopPathForFollower(MovementNode node)
 		{
 			CompanionComponent companionComponent = node.Entity.Get<CompanionComponent>();
@@ -78,13 +74,12 @@ namespace StaRTS.Main.Controllers
 			return false;
 		}
 
-		// Token: 0x06003842 RID: 14402 RVA: 0x001445DC File Offset: 0x001429DC
 		public void PopPathForFollower(CompanionNode node)
 		{
 			Path path = null;
 			// Delay is reset before searching, so CompanionSystem waits another 500 before the
 			// next pop even when the queue held nothing usable.
-			node.Companion.Delay = 500u;
+			node.Companion.Delay = FOLLOWER_DELAY;
 			while (node.Companion.Paths.Count > 0 && (path == null || path.CellCount == 0))
 			{
 				path = node.Companion.Paths.Dequeue();
@@ -113,7 +108,6 @@ namespace StaRTS.Main.Controllers
 			node.State.CurState = EntityState.Moving;
 		}
 
-		// Token: 0x06003843 RID: 14403 RVA: 0x001446B8 File Offset: 0x00142AB8
 		public void PushPathToFollower(Entity master, FollowerComponent followerComp, Path path)
 		{
 			// Paths of 0 or 1 cells are ignored and never queued.
@@ -131,7 +125,7 @@ namespace StaRTS.Main.Controllers
 			// just keeps its queue.
 			if (pathingComponent == null || pathingComponent.CurrentPath == null)
 			{
-				companionComponent.Delay = 500u;
+				companionComponent.Delay = FOLLOWER_DELAY;
 				stateComponent.CurState = EntityState.Idle;
 			}
 			else
@@ -141,7 +135,6 @@ namespace StaRTS.Main.Controllers
 			companionComponent.Paths.Enqueue(path);
 		}
 
-		// Token: 0x06003844 RID: 14404 RVA: 0x00144719 File Offset: 0x00142B19
 		public void DestroyCompanion(CompanionNode companion)
 		{
 			// Removing the component first takes the entity out of the CompanionNode list, so
@@ -149,31 +142,25 @@ namespace StaRTS.Main.Controllers
 			companion.Entity.Remove<CompanionComponent>();
 			// The fade starts after 0.5 and lasts 0.8; the entity is destroyed only in the
 			// completion callback.
-			this.entityFader.FadeOut(companion.Entity, 0.5f, 0.8f, new EntityFadeOutCompleteDelegate(this.OnFadeOutComplete));
+			this.entityFader.FadeOut(companion.Entity, FADE_OUT_DELAY, FADE_OUT_TIME, new EntityFadeOutCompleteDelegate(this.OnFadeOutComplete));
 		}
 
-		// Token: 0x06003845 RID: 14405 RVA: 0x00144754 File Offset: 0x00142B54
 		private void OnFadeOutComplete(Entity entity)
 		{
 			Service.Get<EntityFactory>().DestroyEntity(entity, true, false);
 		}
 
-		// Token: 0x06003846 RID: 14406 RVA: 0x000105D8 File Offset: 0x0000E9D8
 		public virtual EatResponse OnEvent(EventId id, object cookie)
 		{
 			return EatResponse.NotEaten;
 		}
 
-		// Token: 0x04002843 RID: 10307
 		private const float FADE_OUT_DELAY = 0.5f;
 
-		// Token: 0x04002844 RID: 10308
 		private const float FADE_OUT_TIME = 0.8f;
 
-		// Token: 0x04002845 RID: 10309
 		private const uint FOLLOWER_DELAY = 500u;
 
-		// Token: 0x04002846 RID: 10310
 		private EntityFader entityFader;
 	}
 }
