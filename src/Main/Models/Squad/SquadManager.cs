@@ -148,7 +148,7 @@ namespace StaRTS.Main.Models.Squad
 		/// <summary>
 		/// Poll interval in seconds: 20 while the squad screen is open, 40 otherwise.
 		/// </summary>
-		private int pullDelta = 40;
+		private int pullDelta = PULL_DELTA_CLOSED;
 
 		public event SquadsDetailCallBack FeaturedDetailsDelegate;
 
@@ -172,13 +172,13 @@ namespace StaRTS.Main.Models.Squad
 			this.player = Service.Get<CurrentPlayer>();
 			// The unsigned check keeps the subtraction from wrapping; a join date of 60 or less
 			// leaves the pull timestamp at zero.
-			if (this.player.SquadJoinDate > 60u)
+			if (this.player.SquadJoinDate > NOTIFS_LAST_PULL_OFFSET)
 			{
-				this.SetSquadNotifsStartingTime(this.player.SquadJoinDate - 60u, false);
+				this.SetSquadNotifsStartingTime(this.player.SquadJoinDate - NOTIFS_LAST_PULL_OFFSET, false);
 			}
 			this.UpdateSquadNotificationDelay(false);
 			// Squad data is loaded one second later rather than inside Init.
-			Service.Get<ViewTimerManager>().CreateViewTimer(1f, false, new TimerDelegate(this.InitSquadData), null);
+			Service.Get<ViewTimerManager>().CreateViewTimer(SM_INIT_PAUSE, false, new TimerDelegate(this.InitSquadData), null);
 		}
 
 		/// <summary>
@@ -192,8 +192,8 @@ namespace StaRTS.Main.Models.Squad
 			{
 				troopsCount = 0;
 				int i = 0;
-				int num = troopsList.Count;
-				while (i < num)
+				int count = troopsList.Count;
+				while (i < count)
 				{
 					troopsCount += troopsList[i].Amount * dataController.Get<TroopTypeVO>(troopsList[i].TroopID).Size;
 					i++;
@@ -207,19 +207,19 @@ namespace StaRTS.Main.Models.Squad
 		{
 			// A player has at most one troop request listed, so their older request is removed
 			// before the new one is added.
-			bool flag = sne.Type == MessageType.TroopRequest;
-			if (flag)
+			bool isTroopRequest = sne.Type == MessageType.TroopRequest;
+			if (isTroopRequest)
 			{
 				this.RemoveLastTroopRequest(sne);
 			}
 			this.NotificationList.Add(sne);
 			ChatServicesManager chatServicesManager = Service.Get<ChatServicesManager>();
 			chatServicesManager.AddNotification(sne);
-			if (flag && canReloadAndSort)
+			if (isTroopRequest && canReloadAndSort)
 			{
 				chatServicesManager.ReloadAndSortMessages();
 			}
-			return flag;
+			return isTroopRequest;
 		}
 
 		public void UpdatedLastNotifTimestamp()
@@ -254,9 +254,9 @@ namespace StaRTS.Main.Models.Squad
 		{
 			// Without the offset flag, or at 60 or less, the time is used as is so the unsigned
 			// value cannot wrap.
-			if (subtractOffset && setTime > 60u)
+			if (subtractOffset && setTime > NOTIFS_LAST_PULL_OFFSET)
 			{
-				this.lastSquadPullTimestamp = setTime - 60u;
+				this.lastSquadPullTimestamp = setTime - NOTIFS_LAST_PULL_OFFSET;
 			}
 			else
 			{
@@ -337,7 +337,7 @@ namespace StaRTS.Main.Models.Squad
 		public bool CanSendTroopsToUser(string recipientId)
 		{
 			// The first troop request from the recipient in list order is used.
-			string text = null;
+			string requestId = null;
 			int i = 0;
 			int count = this.NotificationList.Count;
 			while (i < count)
@@ -345,18 +345,18 @@ namespace StaRTS.Main.Models.Squad
 				SquadNotificationEntity squadNotificationEntity = this.NotificationList[i];
 				if (squadNotificationEntity.Type == MessageType.TroopRequest && squadNotificationEntity.PlayerID == recipientId)
 				{
-					text = squadNotificationEntity.NotifID;
+					requestId = squadNotificationEntity.NotifID;
 					break;
 				}
 				i++;
 			}
-			if (text == null)
+			if (requestId == null)
 			{
 				Service.Get<Logger>().Error("Unknown recipient id for troop sendability");
 				return false;
 			}
 			// Seeds a zero-amount placeholder so GetDonationAmount can index the dictionary.
-			if (!this.TroopRequestDict.ContainsKey(text))
+			if (!this.TroopRequestDict.ContainsKey(requestId))
 			{
 				List<SquadManager.DonationData> list = new List<SquadManager.DonationData>();
 				SquadManager.DonationData item = new SquadManager.DonationData
@@ -365,9 +365,9 @@ namespace StaRTS.Main.Models.Squad
 					DonationId = this.player.PlayerId
 				};
 				list.Add(item);
-				this.TroopRequestDict.Add(text, list);
+				this.TroopRequestDict.Add(requestId, list);
 			}
-			return this.GetDonationAmount(text) < GameConstants.MAX_PER_USER_TROOP_DONATION;
+			return this.GetDonationAmount(requestId) < GameConstants.MAX_PER_USER_TROOP_DONATION;
 		}
 
 		public int GetRemainingPerUserTroopDonations(string requestId)
@@ -383,16 +383,16 @@ namespace StaRTS.Main.Models.Squad
 
 		private int GetDonationAmount(string requestId)
 		{
-			int num = 0;
+			int amount = 0;
 			List<SquadManager.DonationData> list = this.TroopRequestDict[requestId];
 			int i = 0;
 			int count = list.Count;
 			while (i < count)
 			{
-				num += list[i].DonationAmount;
+				amount += list[i].DonationAmount;
 				i++;
 			}
-			return num;
+			return amount;
 		}
 
 		public void PullSquadDetails(OnSuccessCallback onSuccessCallback, OnFailureCallback onFailureCallback, string squadID, bool usersSquad)
@@ -490,7 +490,7 @@ namespace StaRTS.Main.Models.Squad
 				}
 				if (this.notifTimerID == 0u)
 				{
-					this.notifTimerID = Service.Get<ViewTimerManager>().CreateViewTimer((float)this.pullDelta, true, new TimerDelegate(this.GetSquadNotification), null);
+					this.notifTimerID = Service.Get<ViewTimerManager>().CreateViewTimer(this.pullDelta, true, new TimerDelegate(this.GetSquadNotification), null);
 				}
 				SquadCommandHandler.PullSquadNotifs(null, null, this.lastSquadPullTimestamp, this.firstNotificationPull);
 				// Only the very first pull is flagged as first.
@@ -510,11 +510,11 @@ namespace StaRTS.Main.Models.Squad
 		{
 			if (isOpen)
 			{
-				this.pullDelta = 20;
+				this.pullDelta = PULL_DELTA;
 			}
 			else
 			{
-				this.pullDelta = 40;
+				this.pullDelta = PULL_DELTA_CLOSED;
 			}
 			this.recreateTimer = true;
 			// Triggers an immediate pull and rebuilds the timer with the new interval.
@@ -599,9 +599,9 @@ namespace StaRTS.Main.Models.Squad
 		public void OpenSquadBuildingInfoScreen(Entity selectedBuilding)
 		{
 			ServerPlayerPrefs serverPlayerPrefs = Service.Get<ServerPlayerPrefs>();
-			string text = serverPlayerPrefs.GetPref(ServerPref.SquadIntroViewed);
-			bool flag = text == "1";
-			if (this.player.Squad != null || flag)
+			string introViewedPref = serverPlayerPrefs.GetPref(ServerPref.SquadIntroViewed);
+			bool introViewed = introViewedPref == SQUAD_INTRO_VIEWED_PREF;
+			if (this.player.Squad != null || introViewed)
 			{
 				Service.Get<ScreenController>().AddScreen(new SquadBuildingScreen(selectedBuilding));
 			}
@@ -610,11 +610,11 @@ namespace StaRTS.Main.Models.Squad
 				Service.Get<ScreenController>().AddScreen(new SquadIntroScreen());
 			}
 			// The intro shows at most once; the pref is stored locally and pushed to the server.
-			if (!flag)
+			if (!introViewed)
 			{
-				serverPlayerPrefs.SetPref(ServerPref.SquadIntroViewed, "1");
-				SetPrefsCommand s = new SetPrefsCommand(false);
-				Service.Get<ServerAPI>().Enqueue(s);
+				serverPlayerPrefs.SetPref(ServerPref.SquadIntroViewed, SQUAD_INTRO_VIEWED_PREF);
+				SetPrefsCommand setPrefsCommand = new SetPrefsCommand(false);
+				Service.Get<ServerAPI>().Enqueue(setPrefsCommand);
 			}
 		}
 
@@ -665,9 +665,9 @@ namespace StaRTS.Main.Models.Squad
 			{
 				SquadCommandHandler.GetSquadDetails(null, null);
 			}
-			int num;
-			this.UpdateSquadTroopCount(this.SquadTroops, out num);
-			this.SquadTroopsCount = num;
+			int troopsCount;
+			this.UpdateSquadTroopCount(this.SquadTroops, out troopsCount);
+			this.SquadTroopsCount = troopsCount;
 			this.OnReady();
 		}
 
@@ -735,7 +735,7 @@ namespace StaRTS.Main.Models.Squad
 			if (this.troopTimerID == 0u)
 			{
 				// Rechecks every 10 seconds until a request is allowed.
-				this.troopTimerID = Service.Get<ViewTimerManager>().CreateViewTimer(10f, true, new TimerDelegate(this.TroopRequestCostUpdateCheck), null);
+				this.troopTimerID = Service.Get<ViewTimerManager>().CreateViewTimer(TIMER_REPEAT_DELAY, true, new TimerDelegate(this.TroopRequestCostUpdateCheck), null);
 			}
 			if (this.TroopRequestCostUpdateEvent != null)
 			{
@@ -747,15 +747,15 @@ namespace StaRTS.Main.Models.Squad
 		{
 			uint serverTime = Service.Get<ServerAPI>().ServerTime;
 			uint lastTroopRequestTime = Service.Get<CurrentPlayer>().LastTroopRequestTime;
-			uint num = lastTroopRequestTime + (uint)this.troopRequestDelay;
+			uint nextRequestTime = lastTroopRequestTime + (uint)this.troopRequestDelay;
 			// Unsigned difference cast to int goes negative once the deadline has passed, and is
 			// clamped to 0.
-			int num2 = (int)(num - serverTime);
-			if (num2 < 0)
+			int timeLeft = (int)(nextRequestTime - serverTime);
+			if (timeLeft < 0)
 			{
-				num2 = 0;
+				timeLeft = 0;
 			}
-			return num2;
+			return timeLeft;
 		}
 
 		public int GetCrystalCostOnSpeedUp()
@@ -770,9 +770,9 @@ namespace StaRTS.Main.Models.Squad
 
 		public bool SquadTroopCapacityFull(BuildingTypeVO buildingInfo)
 		{
-			int num;
-			this.UpdateSquadTroopCount(this.SquadTroops, out num);
-			this.SquadTroopsCount = num;
+			int troopsCount;
+			this.UpdateSquadTroopCount(this.SquadTroops, out troopsCount);
+			this.SquadTroopsCount = troopsCount;
 			return this.SquadTroopsCount >= buildingInfo.Storage;
 		}
 
@@ -795,10 +795,10 @@ namespace StaRTS.Main.Models.Squad
 				GuildMessage guildMessage = cookie as GuildMessage;
 				// Only a join-accepted message sets the text; any other squad message shows
 				// nothing.
-				string text = string.Empty;
+				string message = string.Empty;
 				if (string.Equals(guildMessage.eventId, MessageType.JoinRequestAccepted.ToString(), StringComparison.OrdinalIgnoreCase))
 				{
-					text = Service.Get<Lang>().Get("SQUAD_ACCEPTED_MESSAGE", new object[]
+					message = Service.Get<Lang>().Get("SQUAD_ACCEPTED_MESSAGE", new object[]
 					{
 						guildMessage.guildName
 					});
@@ -810,18 +810,18 @@ namespace StaRTS.Main.Models.Squad
 					this.player.Squad = squadEntity;
 					SquadCommandHandler.GetSquadDetails(null, null);
 				}
-				if (!string.IsNullOrEmpty(text))
+				if (!string.IsNullOrEmpty(message))
 				{
 					ScreenBase highestLevelScreen = Service.Get<ScreenController>().GetHighestLevelScreen<ScreenBase>();
 					if (highestLevelScreen != null)
 					{
 						// With a screen open the text appears as a modal; otherwise as an
 						// on-screen instruction.
-						AlertScreen.ShowModal(false, null, text, null, null);
+						AlertScreen.ShowModal(false, null, message, null, null);
 					}
 					else
 					{
-						Service.Get<UXController>().MiscElementsManager.ShowPlayerInstructions(text, 1f, 10f);
+						Service.Get<UXController>().MiscElementsManager.ShowPlayerInstructions(message, 1f, 10f);
 					}
 				}
 			}
