@@ -278,40 +278,40 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 				{
 					this.MemberCount = Convert.ToInt32(dictionary["memberCount"]);
 				}
-				Dictionary<string, object> dictionary2 = dictionary["membershipRestrictions"] as Dictionary<string, object>;
-				if (dictionary2.ContainsKey("maxSize"))
+				Dictionary<string, object> restrictions = dictionary["membershipRestrictions"] as Dictionary<string, object>;
+				if (restrictions.ContainsKey("maxSize"))
 				{
-					this.MemberMax = Convert.ToInt32(dictionary2["maxSize"]);
+					this.MemberMax = Convert.ToInt32(restrictions["maxSize"]);
 				}
-				if (dictionary2.ContainsKey("minScoreAtEnrollment"))
+				if (restrictions.ContainsKey("minScoreAtEnrollment"))
 				{
-					this.RequiredTrophies = Convert.ToInt32(dictionary2["minScoreAtEnrollment"]);
+					this.RequiredTrophies = Convert.ToInt32(restrictions["minScoreAtEnrollment"]);
 				}
-				if (dictionary2.ContainsKey("faction"))
+				if (restrictions.ContainsKey("faction"))
 				{
-					string inValue = Convert.ToString(dictionary2["faction"]);
-					this.Faction = StringUtils.ParseEnum<FactionType>(inValue);
+					string factionName = Convert.ToString(restrictions["faction"]);
+					this.Faction = StringUtils.ParseEnum<FactionType>(factionName);
 				}
-				if (dictionary2.ContainsKey("openEnrollment"))
+				if (restrictions.ContainsKey("openEnrollment"))
 				{
-					// InviteType is 1 for open enrollment and 0 otherwise.
-					if (Convert.ToBoolean(dictionary2["openEnrollment"]))
+					// InviteType is Open for open enrollment and Request otherwise.
+					if (Convert.ToBoolean(restrictions["openEnrollment"]))
 					{
-						this.InviteType = 1;
+						this.InviteType = SquadInviteType.Open;
 					}
 					else
 					{
-						this.InviteType = 0;
+						this.InviteType = SquadInviteType.Request;
 					}
 				}
 				// Rebuilds the member list from scratch, so a repeated parse yields no duplicates.
 				this.UserList.Clear();
 				CurrentPlayer currentPlayer = Service.Get<CurrentPlayer>();
-				List<object> list = dictionary["members"] as List<object>;
-				for (int i = 0; i < list.Count; i++)
+				List<object> members = dictionary["members"] as List<object>;
+				for (int i = 0; i < members.Count; i++)
 				{
 					SquadMemberEntity squadMemberEntity = new SquadMemberEntity();
-					squadMemberEntity.FromObject(list[i]);
+					squadMemberEntity.FromObject(members[i]);
 					this.UserList.Add(squadMemberEntity);
 					// For the local player, the member's Rank holds the player's XP, and the join
 					// date is copied only if not already known (0).
