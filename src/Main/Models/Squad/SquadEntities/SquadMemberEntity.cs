@@ -75,7 +75,7 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 				if (this.owner)
 				{
 					this.Role = SquadRole.Owner;
-					this.RoleString = "SQUAD_OWNER";
+					this.RoleString = SquadOwner;
 				}
 			}
 		}
@@ -94,12 +94,12 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 					if (this.officer)
 					{
 						this.Role = SquadRole.Officer;
-						this.RoleString = "SQUAD_OFFICER";
+						this.RoleString = SquadOfficer;
 					}
 					else
 					{
 						this.Role = SquadRole.Member;
-						this.RoleString = "SQUAD_MEMBER";
+						this.RoleString = SquadMember;
 					}
 				}
 			}
@@ -129,7 +129,7 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 			{
 				this.officer = true;
 				this.Owner = false;
-				this.RoleString = "SQUAD_OFFICER";
+				this.RoleString = SquadOfficer;
 			}
 			else
 			{
@@ -137,13 +137,13 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 				{
 					this.officer = true;
 					this.Owner = true;
-					this.RoleString = "SQUAD_OWNER";
+					this.RoleString = SquadOwner;
 				}
 				else
 				{
 					this.officer = false;
 					this.Owner = false;
-					this.RoleString = "SQUAD_MEMBER";
+					this.RoleString = SquadMember;
 				}
 			}
 		}
