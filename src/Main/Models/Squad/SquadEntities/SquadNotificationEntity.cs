@@ -173,10 +173,10 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 				// NotifUpdate.
 				string typeName = Convert.ToString(dictionary["type"]).ToLower();
 				this.Type = MessageType.NotifUpdate;
-				MessageType[] array = (MessageType[])Enum.GetValues(typeof(MessageType));
-				for (int i = 0; i < array.Length; i++)
+				MessageType[] messageTypes = (MessageType[])Enum.GetValues(typeof(MessageType));
+				for (int i = 0; i < messageTypes.Length; i++)
 				{
-					MessageType messageType = array[i];
+					MessageType messageType = messageTypes[i];
 					if (typeName == messageType.ToString().ToLower())
 					{
 						this.Type = messageType;
@@ -186,42 +186,42 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 			}
 			if (dictionary.ContainsKey("data"))
 			{
-				object obj2 = dictionary["data"];
-				if (obj2 != null)
+				object dataObj = dictionary["data"];
+				if (dataObj != null)
 				{
-					Dictionary<string, object> dictionary2 = obj2 as Dictionary<string, object>;
-					if (dictionary2.ContainsKey("toRank"))
+					Dictionary<string, object> data = dataObj as Dictionary<string, object>;
+					if (data.ContainsKey("toRank"))
 					{
 						// An unrecognised rank string becomes Member.
-						string value = Convert.ToString(dictionary2["toRank"]);
+						string rankName = Convert.ToString(data["toRank"]);
 						this.ToRole = SquadRole.Member;
-						SquadRole[] array2 = (SquadRole[])Enum.GetValues(typeof(SquadRole));
-						for (int j = 0; j < array2.Length; j++)
+						SquadRole[] roles = (SquadRole[])Enum.GetValues(typeof(SquadRole));
+						for (int j = 0; j < roles.Length; j++)
 						{
-							SquadRole squadRole = array2[j];
-							if (string.Equals(value, squadRole.ToString(), StringComparison.InvariantCultureIgnoreCase))
+							SquadRole squadRole = roles[j];
+							if (string.Equals(rankName, squadRole.ToString(), StringComparison.InvariantCultureIgnoreCase))
 							{
 								this.ToRole = squadRole;
 								break;
 							}
 						}
 					}
-					if (dictionary2.ContainsKey("amount"))
+					if (data.ContainsKey("amount"))
 					{
-						this.Amount = Convert.ToInt32(dictionary2["amount"]);
+						this.Amount = Convert.ToInt32(data["amount"]);
 					}
-					if (dictionary2.ContainsKey("totalCapacity"))
+					if (data.ContainsKey("totalCapacity"))
 					{
-						this.TotalCapacity = Convert.ToInt32(dictionary2["totalCapacity"]);
+						this.TotalCapacity = Convert.ToInt32(data["totalCapacity"]);
 					}
 					else
 					{
 						// Without "totalCapacity", capacity equals the amount.
 						this.TotalCapacity = this.Amount;
 					}
-					if (dictionary2.ContainsKey("amountRemaining"))
+					if (data.ContainsKey("amountRemaining"))
 					{
-						this.AmountRemaining = Convert.ToInt32(dictionary2["amountRemaining"]);
+						this.AmountRemaining = Convert.ToInt32(data["amountRemaining"]);
 					}
 					else
 					{
@@ -231,9 +231,9 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 						this.AmountRemaining = this.Amount;
 						this.Amount = this.TotalCapacity - this.Amount;
 					}
-					if (dictionary2.ContainsKey("recipientId"))
+					if (data.ContainsKey("recipientId"))
 					{
-						this.RecipientId = Convert.ToString(dictionary2["recipientId"]);
+						this.RecipientId = Convert.ToString(data["recipientId"]);
 					}
 					else
 					{
@@ -241,64 +241,64 @@ namespace StaRTS.Main.Models.Squad.SquadEntities
 						// own request.
 						this.RecipientId = this.PlayerID;
 					}
-					if (dictionary2.ContainsKey("requestId"))
+					if (data.ContainsKey("requestId"))
 					{
-						this.RequestId = Convert.ToString(dictionary2["requestId"]);
+						this.RequestId = Convert.ToString(data["requestId"]);
 					}
 					else
 					{
 						// Explicitly cleared so a reused instance holds no stale request ID.
 						this.RequestId = null;
 					}
-					if (dictionary2.ContainsKey("battleId"))
+					if (data.ContainsKey("battleId"))
 					{
-						this.BattleId = Convert.ToString(dictionary2["battleId"]);
+						this.BattleId = Convert.ToString(data["battleId"]);
 					}
-					if (dictionary2.ContainsKey("battleVersion"))
+					if (data.ContainsKey("battleVersion"))
 					{
-						this.BattleVersion = Convert.ToString(dictionary2["battleVersion"]);
+						this.BattleVersion = Convert.ToString(data["battleVersion"]);
 					}
-					if (dictionary2.ContainsKey("cmsVersion"))
+					if (data.ContainsKey("cmsVersion"))
 					{
-						this.CmsVersion = Convert.ToString(dictionary2["cmsVersion"]);
+						this.CmsVersion = Convert.ToString(data["cmsVersion"]);
 					}
 					// Battle type defaults to "attack"; damage, stars and opponent name reset each
 					// parse.
 					this.NotifBattleType = "attack";
-					if (dictionary2.ContainsKey("type"))
+					if (data.ContainsKey("type"))
 					{
-						this.NotifBattleType = Convert.ToString(dictionary2["type"]);
+						this.NotifBattleType = Convert.ToString(data["type"]);
 					}
 					this.DamagePercent = 0;
-					if (dictionary2.ContainsKey("damagePercent"))
+					if (data.ContainsKey("damagePercent"))
 					{
-						this.DamagePercent = Convert.ToInt32(dictionary2["damagePercent"]);
+						this.DamagePercent = Convert.ToInt32(data["damagePercent"]);
 					}
 					this.Stars = 0;
-					if (dictionary2.ContainsKey("stars"))
+					if (data.ContainsKey("stars"))
 					{
-						this.Stars = Convert.ToInt32(dictionary2["stars"]);
+						this.Stars = Convert.ToInt32(data["stars"]);
 					}
-					if (dictionary2.ContainsKey("opponentId"))
+					if (data.ContainsKey("opponentId"))
 					{
-						this.OpponentId = Convert.ToString(dictionary2["opponentId"]);
+						this.OpponentId = Convert.ToString(data["opponentId"]);
 					}
 					this.OpponentName = string.Empty;
-					if (dictionary2.ContainsKey("opponentName"))
+					if (data.ContainsKey("opponentName"))
 					{
-						this.OpponentName = Convert.ToString(dictionary2["opponentName"]);
+						this.OpponentName = Convert.ToString(data["opponentName"]);
 					}
-					if (dictionary2.ContainsKey("opponentFaction"))
+					if (data.ContainsKey("opponentFaction"))
 					{
-						string inValue = Convert.ToString(dictionary2["opponentFaction"]);
+						string opponentFactionName = Convert.ToString(data["opponentFaction"]);
 						// Factions are converted to PascalCase before enum parsing, unlike in
 						// SquadEntity.
-						this.OpponentFaction = StringUtils.ParseEnum<FactionType>(StringUtils.ToPascalCase(inValue));
+						this.OpponentFaction = StringUtils.ParseEnum<FactionType>(StringUtils.ToPascalCase(opponentFactionName));
 					}
-					if (dictionary2.ContainsKey("faction"))
+					if (data.ContainsKey("faction"))
 					{
-						string inValue2 = Convert.ToString(dictionary2["faction"]);
-						this.PlayerFaction = StringUtils.ParseEnum<FactionType>(StringUtils.ToPascalCase(inValue2));
+						string factionName = Convert.ToString(data["faction"]);
+						this.PlayerFaction = StringUtils.ParseEnum<FactionType>(StringUtils.ToPascalCase(factionName));
 					}
 				}
 			}
