@@ -81,9 +81,9 @@ namespace StaRTS.Main.Models
 		{
 			// Returns a new array holding the keys in dictionary order; changing it does not touch
 			// StaticData.
-			string[] array = new string[StaticDataSheet<T>.StaticData.Keys.Count];
-			StaticDataSheet<T>.StaticData.Keys.CopyTo(array, 0);
-			return array;
+			string[] uids = new string[StaticDataSheet<T>.StaticData.Keys.Count];
+			StaticDataSheet<T>.StaticData.Keys.CopyTo(uids, 0);
+			return uids;
 		}
 
 		// Token: 0x04001FFD RID: 8189

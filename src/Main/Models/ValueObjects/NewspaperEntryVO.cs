@@ -124,25 +124,25 @@ namespace StaRTS.Main.Models.ValueObjects
 					this.SupportedLocales[i] = this.SupportedLocales[i].ToLower();
 				}
 			}
-			string s = row.TryGetString("startDate");
+			string startDate = row.TryGetString("startDate");
 			// Dates must match "HH:mm,dd-MM-yyyy", e.g. "14:30,05-03-2016"; any other shape makes
 			// ParseExact throw and the row fails to load.
-			DateTime date = DateTime.ParseExact(s, "HH:mm,dd-MM-yyyy", CultureInfo.InvariantCulture);
-			this.Start = DateUtils.GetSecondsFromEpoch(date);
-			string s2 = row.TryGetString("endDate");
-			DateTime date2 = DateTime.ParseExact(s2, "HH:mm,dd-MM-yyyy", CultureInfo.InvariantCulture);
-			this.End = DateUtils.GetSecondsFromEpoch(date2);
+			DateTime start = DateTime.ParseExact(startDate, "HH:mm,dd-MM-yyyy", CultureInfo.InvariantCulture);
+			this.Start = DateUtils.GetSecondsFromEpoch(start);
+			string endDate = row.TryGetString("endDate");
+			DateTime end = DateTime.ParseExact(endDate, "HH:mm,dd-MM-yyyy", CultureInfo.InvariantCulture);
+			this.End = DateUtils.GetSecondsFromEpoch(end);
 		}
 		public bool IsLocaleSupported(string locale)
 		{
 			bool result = true;
-			string text = locale.ToLower();
+			string lowerLocale = locale.ToLower();
 			if (this.SupportedLocales != null)
 			{
 				result = false;
 				for (int i = 0; i < this.SupportedLocales.Length; i++)
 				{
-					if (this.SupportedLocales[i] == text)
+					if (this.SupportedLocales[i] == lowerLocale)
 					{
 						result = true;
 						break;
@@ -160,10 +160,10 @@ namespace StaRTS.Main.Models.ValueObjects
 			{
 				// Tournament items compare raw now against Start/End; every other action shifts
 				// now by the player's time zone offset, so their window follows local clock time.
-				int num = (this.Action != NewspaperAction.Tournament) ? (nowSeconds + timeZoneOffset) : nowSeconds;
+				int now = (this.Action != NewspaperAction.Tournament) ? (nowSeconds + timeZoneOffset) : nowSeconds;
 				// Window is half-open: visible at exactly Start, hidden at exactly End; Start >=
 				// End never shows.
-				result = (num >= this.Start && num < this.End);
+				result = (now >= this.Start && now < this.End);
 			}
 			return result;
 		}

@@ -15,14 +15,14 @@ namespace StaRTS.Main.Models.Player.Store
 
 		public void FromObject(object obj)
 		{
-			object amount;
-			if (((Dictionary<string, object>)obj).TryGetValue("amount", out amount))
+			object value;
+			if (((Dictionary<string, object>)obj).TryGetValue("amount", out value))
 			{
-				this.Amount = Convert.ToInt32(amount);
+				this.Amount = Convert.ToInt32(value);
 			}
-			if (((Dictionary<string, object>)obj).TryGetValue("scale", out amount))
+			if (((Dictionary<string, object>)obj).TryGetValue("scale", out value))
 			{
-				this.Scale = Convert.ToInt32(amount);
+				this.Scale = Convert.ToInt32(value);
 			}
 		}
 	}
