@@ -5,15 +5,12 @@ using System.Reflection;
 
 namespace StaRTS.Main.Models
 {
-	// Token: 0x0200062E RID: 1582
 	public class StaticDataSheet<T> where T : IValueObject
 	{
-		// Token: 0x06002CBC RID: 11452 RVA: 0x000054DA File Offset: 0x000038DA
 		public StaticDataSheet()
 		{
 		}
 
-		// Token: 0x06002CBD RID: 11453 RVA: 0x000F8E54 File Offset: 0x000F7254
 		public static bool SetStaticEntryValue(string uid, string property, string value)
 		{
 			T valueObject = default(T);
@@ -43,7 +40,6 @@ namespace StaRTS.Main.Models
 			return true;
 		}
 
-		// Token: 0x06002CBE RID: 11454 RVA: 0x000F8EF0 File Offset: 0x000F72F0
 		public static object GetStaticEntryValue(string uid, string property)
 		{
 			T valueObject = default(T);
@@ -68,7 +64,6 @@ namespace StaRTS.Main.Models
 			return propInfo.GetValue(valueObject, null);
 		}
 
-		// Token: 0x06002CBF RID: 11455 RVA: 0x000F8F94 File Offset: 0x000F7394
 		private static PropertyInfo GetPropInfo(T vo, string property)
 		{
 			// Only public instance properties, matched ignoring case; two names differing only in
@@ -76,7 +71,6 @@ namespace StaRTS.Main.Models
 			return vo.GetType().GetProperty(property, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
 		}
 
-		// Token: 0x06002CC0 RID: 11456 RVA: 0x000F8FB4 File Offset: 0x000F73B4
 		public static string[] GetAllUids()
 		{
 			// Returns a new array holding the keys in dictionary order; changing it does not touch
@@ -86,7 +80,6 @@ namespace StaRTS.Main.Models
 			return uids;
 		}
 
-		// Token: 0x04001FFD RID: 8189
 		public static Dictionary<string, T> StaticData;
 	}
 }
