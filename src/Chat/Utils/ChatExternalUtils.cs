@@ -111,20 +111,19 @@ namespace StaRTS.Chat.Utils
                 Service.Get<ViewTimerManager>().KillViewTimer(this.timerID);
                 this.timerID = 0u;
             }
-            string[] array = lang.DotNetLocale.Split(this.localSeparator, StringSplitOptions.None);
-            string text = array[0];
+            string language = lang.DotNetLocale.Split(this.localSeparator, StringSplitOptions.None)[0];
             // An empty language part, as in a locale that starts with "-", falls back to "en".
-            if (string.IsNullOrEmpty(text))
+            if (string.IsNullOrEmpty(language))
             {
-                text = "en";
+                language = "en";
             }
-            uint num = ChatTimeConversionUtils.ConvertToUnixTimestamp();
+            uint now = ChatTimeConversionUtils.ConvertToUnixTimestamp();
             CurrentPlayer currentPlayer = Service.Get<CurrentPlayer>();
             this.currentCannelID = currentPlayer.Squad.ChatChannelID;
             // The session expires one day from now: 86400 seconds are added to the Unix time, so
             // 1000 becomes 87400. The channel comes from the player's squad, so Squad must be set
             // here.
-            this.signedChatSession = new SignedChatSession(currentPlayer.PlayerId, this.currentCannelID, text, currentPlayer.PlayerName, (num + 86400u).ToString() + string.Empty, this.ChannelToSubscribe);
+            this.signedChatSession = new SignedChatSession(currentPlayer.PlayerId, this.currentCannelID, language, currentPlayer.PlayerName, (now + 86400u).ToString(), this.ChannelToSubscribe);
             string url = "https://chat-manager.example/chat/v1/starts/getChannel?session=" + ChatTokenMaker.GetSessionString(this.signedChatSession.ToString(), "<chat-session-secret>");
             this.engine.StartCoroutine(this.WaitForSessionInfo(url));
         }
@@ -173,8 +172,7 @@ namespace StaRTS.Chat.Utils
             }
             else
             {
-                int num = this.sessionRetryCount;
-                this.sessionRetryCount = num + 1;
+                this.sessionRetryCount++;
                 // The first retryMaxTry failures in a row are retried at once.
                 if (this.sessionRetryCount <= this.retryMaxTry)
                 {
@@ -206,27 +204,27 @@ namespace StaRTS.Chat.Utils
 
         public void ReportUserMessage(string msg, string reportedID)
         {
-            string text = "https://chat-manager.example/chat/v1/starts/reportUser?session=" + ChatTokenMaker.GetSessionString(this.signedChatSession.ToString(), "<chat-session-secret>");
+            string url = "https://chat-manager.example/chat/v1/starts/reportUser?session=" + ChatTokenMaker.GetSessionString(this.signedChatSession.ToString(), "<chat-session-secret>");
             msg = WWW.EscapeURL(msg);
-            text = string.Format(REPORT_CHAT_STR, text, msg, reportedID);
-            this.StartPublishCoroutine(text);
+            url = string.Format(REPORT_CHAT_STR, url, msg, reportedID);
+            this.StartPublishCoroutine(url);
         }
 
         public void PublishToChannel(string msg)
         {
-            string text = "https://chat-manager.example/chat/v1/starts/postMessage?session=" + ChatTokenMaker.GetSessionString(this.signedChatSession.ToString(), "<chat-session-secret>");
+            string url = "https://chat-manager.example/chat/v1/starts/postMessage?session=" + ChatTokenMaker.GetSessionString(this.signedChatSession.ToString(), "<chat-session-secret>");
             msg = WWW.EscapeURL(msg);
-            text = string.Format(PUBLISH_CHAT_STR, text, msg);
-            this.StartPublishCoroutine(text);
+            url = string.Format(PUBLISH_CHAT_STR, url, msg);
+            this.StartPublishCoroutine(url);
         }
 
         /// <summary>
         /// Every post goes through the queue. Sending starts at once only when no publish timer is
         /// running; otherwise the next tick picks it up.
         /// </summary>
-        private void StartPublishCoroutine(string session)
+        private void StartPublishCoroutine(string url)
         {
-            this.quedMessages.Add(session);
+            this.quedMessages.Add(url);
             if (this.publishTimerID == 0u)
             {
                 this.PushSquadMessagesTimer(0u, null);
@@ -297,8 +295,7 @@ namespace StaRTS.Chat.Utils
             }
             else
             {
-                int num = this.publishRetryCount;
-                this.publishRetryCount = num + 1;
+                this.publishRetryCount++;
                 // The post was already taken off the queue, so it is sent again here, up to
                 // retryMaxTry failures in a row.
                 if (this.publishRetryCount <= this.retryMaxTry)
