@@ -51,7 +51,7 @@ namespace StaRTS.Chat.Utils
         private string currentCannelID = string.Empty;
         private int sessionRetryCount;
         private int publishRetryCount;
-        private uint timerID;
+        private uint langCheckTimerID;
         private bool subscribed;
         private bool subscribing;
         private bool delayedLongPullActive;
@@ -99,17 +99,17 @@ namespace StaRTS.Chat.Utils
             Lang lang = Service.Get<Lang>();
             if (lang == null || lang.DotNetLocale == null)
             {
-                if (this.timerID == 0u)
+                if (this.langCheckTimerID == 0u)
                 {
-                    this.timerID = Service.Get<ViewTimerManager>().CreateViewTimer(1f, true, new TimerDelegate(this.Subscribe), null);
+                    this.langCheckTimerID = Service.Get<ViewTimerManager>().CreateViewTimer(LANG_CHECK_DELAY, true, new TimerDelegate(this.Subscribe), null);
                 }
                 return;
             }
             // The locale is ready, so the retry timer is no longer needed.
-            if (this.timerID != 0u)
+            if (this.langCheckTimerID != 0u)
             {
-                Service.Get<ViewTimerManager>().KillViewTimer(this.timerID);
-                this.timerID = 0u;
+                Service.Get<ViewTimerManager>().KillViewTimer(this.langCheckTimerID);
+                this.langCheckTimerID = 0u;
             }
             string language = lang.DotNetLocale.Split(this.localSeparator, StringSplitOptions.None)[0];
             // An empty language part, as in a locale that starts with "-", falls back to "en".
@@ -253,7 +253,7 @@ namespace StaRTS.Chat.Utils
                 {
                     if (this.publishTimerID == 0u)
                     {
-                        this.publishTimerID = Service.Get<ViewTimerManager>().CreateViewTimer(2f, true, new TimerDelegate(this.PushSquadMessagesTimer), null);
+                        this.publishTimerID = Service.Get<ViewTimerManager>().CreateViewTimer(PUBLISH_TIMER_DELAY, true, new TimerDelegate(this.PushSquadMessagesTimer), null);
                     }
                     // The head is sent before it is removed, so requests go out in the order they
                     // were queued.
@@ -263,11 +263,11 @@ namespace StaRTS.Chat.Utils
             }
             else
             {
-                this.KillNotifTimer();
+                this.KillPublishTimer();
             }
         }
 
-        private void KillNotifTimer()
+        private void KillPublishTimer()
         {
             if (this.publishTimerID != 0u)
             {
@@ -331,7 +331,7 @@ namespace StaRTS.Chat.Utils
         {
             // Tells UpdateLongPullDelay that a wait is in progress.
             this.delayedLongPullActive = true;
-            yield return new WaitForSeconds((float)waitTime);
+            yield return new WaitForSeconds(waitTime);
             this.TriggerPullCoroutine();
         }
 
