@@ -8,10 +8,6 @@ namespace StaRTS.Chat.Utils
 {
     public class ChatParseUtils
     {
-        public ChatParseUtils()
-        {
-        }
-
         /// <summary>
         /// The server sends JSON objects back to back with no separator. Inserting commas and
         /// wrapping the text in brackets makes one array, so {"a":1}{"b":2} becomes
@@ -22,21 +18,20 @@ namespace StaRTS.Chat.Utils
             string text = www.text;
             text = text.Replace("}{", "},{");
             text = "[" + text + "]";
-            List<SubscribeResponse> list = new List<SubscribeResponse>();
+            List<SubscribeResponse> responses = new List<SubscribeResponse>();
             if (text != string.Empty)
             {
-                object obj = new JsonParser(text)
-                    .Parse();
-                List<object> list2 = obj as List<object>;
-                for (int i = 0; i < list2.Count; i++)
+                List<object> records = new JsonParser(text)
+                    .Parse() as List<object>;
+                for (int i = 0; i < records.Count; i++)
                 {
-                    Dictionary<string, object> dict = list2[i] as Dictionary<string, object>;
+                    Dictionary<string, object> dict = records[i] as Dictionary<string, object>;
                     SubscribeResponse item = new SubscribeResponse();
                     item.FromDict(dict);
-                    list.Add(item);
+                    responses.Add(item);
                 }
             }
-            return list;
+            return responses;
         }
 
         public static SubscribeResponseText ParseServerTextChat(SubscribeResponse response)
@@ -52,14 +47,13 @@ namespace StaRTS.Chat.Utils
         {
             if (response.Text != null)
             {
-                object obj = new JsonParser(response.Text)
-                    .Parse();
-                Dictionary<string, object> dictionary = obj as Dictionary<string, object>;
-                SubscribeResponseText subscribeResponseText = new SubscribeResponseText();
-                subscribeResponseText.FromDict(dictionary);
-                subscribeResponseText.Message = Convert.ToString(dictionary["message"]);
-                subscribeResponseText.ChatID = response.Id;
-                return subscribeResponseText;
+                Dictionary<string, object> chatDict = new JsonParser(response.Text)
+                    .Parse() as Dictionary<string, object>;
+                SubscribeResponseText chat = new SubscribeResponseText();
+                chat.FromDict(chatDict);
+                chat.Message = Convert.ToString(chatDict["message"]);
+                chat.ChatID = response.Id;
+                return chat;
             }
             return null;
         }
