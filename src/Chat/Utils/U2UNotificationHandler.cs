@@ -28,9 +28,9 @@ namespace StaRTS.Chat.Utils
             {
                 objectKey = BALL_TEST_MESSAGE;
             }
-            string text = Convert.ToString(location.y);
-            string text2 = Convert.ToString(location.x);
-            string str = Convert.ToString(location.z);
+            string y = Convert.ToString(location.y);
+            string x = Convert.ToString(location.x);
+            string z = Convert.ToString(location.z);
             // Builds a JSON object (literal braces escaped as {{ }}); the post escapes it for the URL.
             // The location is x, y and z joined by "x", so (1, 2, 3) gives "1x2x3". The type value
             // is not quoted, so it must already be valid JSON. userName is inserted as given.
@@ -40,7 +40,7 @@ namespace StaRTS.Chat.Utils
                 "ok",
                 objectKey,
                 "loc",
-                text2 + "x" + text + "x" + str,
+                x + "x" + y + "x" + z,
                 "us",
                 userName,
                 "ty",
@@ -57,22 +57,22 @@ namespace StaRTS.Chat.Utils
         {
             if (notifChatList.Count > 0)
             {
-                foreach (UserToUserResponse current in notifChatList)
+                foreach (UserToUserResponse notice in notifChatList)
                 {
                     try
                     {
                         Service.Get<Logger>().Debug(string.Concat(new object[]
                         {
                             "Create Notif : ",
-                            current.ObjectKey,
+                            notice.ObjectKey,
                             " : ",
-                            current.UserName,
+                            notice.UserName,
                             " : ",
-                            current.Location,
+                            notice.Location,
                             " : ",
-                            current.Timestamp,
+                            notice.Timestamp,
                             " : ",
-                            current.Type
+                            notice.Type
                         }));
                     }
                     catch (Exception)
