@@ -25,7 +25,7 @@ namespace StaRTS.Main.Views.Cameras
 
 		private bool complete;
 
-		public BlurCamera(Vector3 position) : base("Blur", position, 13, 2)
+		public BlurCamera(Vector3 position) : base(BLUR_NAME, position, 13, 2)
 		{
 		}
 
@@ -43,7 +43,7 @@ namespace StaRTS.Main.Views.Cameras
 			base.CreateMaterial("Blur");
 			base.StartRendering(false);
 			this.quadMaterial.mainTexture = this.srcRenderTexture;
-			this.quadMaterial.SetFloat("_radius", 0.0035f);
+			this.quadMaterial.SetFloat("_radius", BLUR_RADIUS);
 			// Zero marks the first frame, which takes a plain copy instead of a blur pass.
 			this.blurIter = 0f;
 			this.complete = false;
@@ -105,7 +105,7 @@ namespace StaRTS.Main.Views.Cameras
 				}
 				else
 				{
-					float value = this.blurIter / 7f;
+					float value = this.blurIter / BLUR_ITERATIONS;
 					// For example, at blurIter 7 the value is 7/7 = 1, so this is the last blur
 					// pass.
 					this.complete = (value >= 1f);

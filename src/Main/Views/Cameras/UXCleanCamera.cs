@@ -12,7 +12,7 @@ namespace StaRTS.Main.Views.Cameras
 
 		public override void Init(float offset)
 		{
-			base.InitHelper(offset, "Clean", 14, 3);
+			base.InitHelper(offset, UX_CLEAN_NAME, 14, 3);
 			this.unityCamera.enabled = true;
 			this.ReceiveEvents = true;
 		}
