@@ -28,7 +28,7 @@ namespace StaRTS.Main.Views.Cameras
 			cameraObject.layer = layer;
 			cameraObject.transform.localPosition = position;
 			this.unityCamera = cameraObject.AddComponent<Camera>();
-			this.unityCamera.depth = (float)depth;
+			this.unityCamera.depth = depth;
 			this.unityCamera.enabled = false;
 		}
 

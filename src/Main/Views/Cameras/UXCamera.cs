@@ -57,7 +57,7 @@ namespace StaRTS.Main.Views.Cameras
 			cameraObject.layer = layer;
 			cameraObject.transform.localPosition = new Vector3(offset, 0f, 0f);
 			this.unityCamera = cameraObject.AddComponent<Camera>();
-			this.unityCamera.depth = (float)depth;
+			this.unityCamera.depth = depth;
 			this.unityCamera.enabled = false;
 			this.eventCamera = cameraObject.AddComponent<UICamera>();
 			this.eventCamera.enabled = false;
