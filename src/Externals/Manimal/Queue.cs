@@ -37,7 +37,7 @@ namespace StaRTS.Externals.Manimal
 			// Ready when non-empty and marked, holding 5 commands, or 3 time units past startTime
 			// (start 100, server 103 is ready). Unsigned subtraction: with startTime 0 this almost
 			// always passes.
-			return this.commands.Count != 0 && (this.MarkedAsReady || this.commands.Count >= 5 || serverTime - this.startTime >= 3u);
+			return this.commands.Count != 0 && (this.MarkedAsReady || this.commands.Count >= MAX_SIZE || serverTime - this.startTime >= MAX_WAIT_TIME);
 		}
 
 		public Batch ToBatch()
