@@ -23,17 +23,15 @@ namespace StaRTS.Externals.Crittercism
 
 		public void Init()
 		{
-			AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.cytera.starts.PluginActivity");
-			AndroidJavaObject androidJavaObject = androidJavaClass.CallStatic<AndroidJavaObject>("getInstance", new object[0])
-			;
-			AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.cytera.crittercism.CrittercismPlugin");
-			this.crittercismHandler = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", new object[0])
-			;
+			AndroidJavaClass activityClass = new AndroidJavaClass("com.cytera.starts.PluginActivity");
+			AndroidJavaObject activity = activityClass.CallStatic<AndroidJavaObject>("getInstance", new object[0]);
+			AndroidJavaClass pluginClass = new AndroidJavaClass("com.cytera.crittercism.CrittercismPlugin");
+			this.crittercismHandler = pluginClass.CallStatic<AndroidJavaObject>("getInstance", new object[0]);
 			// The plugin gets the activity instance through SetContext before its own Init is
 			// called.
 			this.crittercismHandler.Call("SetContext", new object[]
 			{
-				androidJavaObject
+				activity
 			});
 			this.crittercismHandler.Call("Init", new object[]
 			{
