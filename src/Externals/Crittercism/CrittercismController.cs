@@ -34,8 +34,7 @@ namespace StaRTS.Externals.Crittercism
 
 		public EatResponse OnEvent(EventId id, object cookie)
 		{
-			EventId eventId = id;
-			if (eventId == EventId.PlayerIdSet)
+			if (id == EventId.PlayerIdSet)
 			{
 				this.crittercismManager.SetUserID(cookie as string);
 				// Unregistered after the first PlayerIdSet, so the user id is sent once. A cookie
