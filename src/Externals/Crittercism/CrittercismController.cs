@@ -73,14 +73,14 @@ namespace StaRTS.Externals.Crittercism
 			crittercismController.crittercismManager.HandleException(e);
 		}
 
-		public void LogCallbackHandler(string name, string stack, LogType type)
+		public void LogCallbackHandler(string message, string stack, LogType type)
 		{
 			if (type == LogType.Exception || type == LogType.Error || type == LogType.Assert)
 			{
 				this.SetUserMetaData();
 				// The log message serves as both source and message. Warnings and plain logs are
 				// not reported.
-				this.crittercismManager.HandleException(name, name, stack);
+				this.crittercismManager.HandleException(message, message, stack);
 			}
 		}
 
@@ -92,24 +92,24 @@ namespace StaRTS.Externals.Crittercism
 			{
 				return;
 			}
-			List<string> list = new List<string>();
-			List<string> list2 = new List<string>();
+			List<string> keys = new List<string>();
+			List<string> values = new List<string>();
 			// Keys and values are added in pairs to keep both lists aligned. The level entry
 			// carries the XP amount.
-			list.Add("level");
-			list2.Add(currentPlayer.CurrentXPAmount.ToString());
-			list.Add("credit_balance");
-			list2.Add(currentPlayer.CurrentCreditsAmount.ToString());
-			list.Add("alloy_balance");
-			list2.Add(currentPlayer.CurrentMaterialsAmount.ToString());
-			list.Add("crystal_balance");
-			list2.Add(currentPlayer.CurrentCrystalsAmount.ToString());
-			list.Add("faction");
-			list2.Add(currentPlayer.Faction.ToString());
+			keys.Add("level");
+			values.Add(currentPlayer.CurrentXPAmount.ToString());
+			keys.Add("credit_balance");
+			values.Add(currentPlayer.CurrentCreditsAmount.ToString());
+			keys.Add("alloy_balance");
+			values.Add(currentPlayer.CurrentMaterialsAmount.ToString());
+			keys.Add("crystal_balance");
+			values.Add(currentPlayer.CurrentCrystalsAmount.ToString());
+			keys.Add("faction");
+			values.Add(currentPlayer.Faction.ToString());
 			IState currentState = Service.Get<GameStateMachine>().CurrentState;
-			list.Add("CurrentGameState");
-			list2.Add(currentState.ToString());
-			this.crittercismManager.SetMetaData(list, list2);
+			keys.Add("CurrentGameState");
+			values.Add(currentState.ToString());
+			this.crittercismManager.SetMetaData(keys, values);
 		}
 	}
 }
