@@ -5,10 +5,8 @@ using StaRTS.Utils.Json;
 
 namespace StaRTS.Main.Models.Commands.Cheats
 {
-	// Token: 0x0200090C RID: 2316
 	public class CheatErrorRequest : PlayerIdRequest
 	{
-		// Token: 0x060040AC RID: 16556 RVA: 0x001CACB2 File Offset: 0x001C90B2
 		public CheatErrorRequest(int code)
 		{
 			// PlayerId is captured at construction from CurrentPlayer.
@@ -16,14 +14,12 @@ namespace StaRTS.Main.Models.Commands.Cheats
 			this.code = code;
 		}
 
-		// Token: 0x060040AD RID: 16557 RVA: 0x001CACD0 File Offset: 0x001C90D0
 		public override string ToJson()
 		{
 			// The JSON carries only playerId and code.
 			return Serializer.Start().AddString("playerId", base.PlayerId).Add<int>("code", this.code).End().ToString();
 		}
 
-		// Token: 0x04002BD5 RID: 11221
 		private int code;
 	}
 }

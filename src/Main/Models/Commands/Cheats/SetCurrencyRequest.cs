@@ -5,10 +5,8 @@ using StaRTS.Utils.Json;
 
 namespace StaRTS.Main.Models.Commands.Cheats
 {
-	// Token: 0x02000914 RID: 2324
 	public class SetCurrencyRequest : PlayerIdRequest
 	{
-		// Token: 0x060040B9 RID: 16569 RVA: 0x001CAEF3 File Offset: 0x001C92F3
 		public SetCurrencyRequest(int amount)
 		{
 			base.PlayerId = Service.Get<CurrentPlayer>().PlayerId;
@@ -17,7 +15,6 @@ namespace StaRTS.Main.Models.Commands.Cheats
 			this.CampaignUid = null;
 		}
 
-		// Token: 0x060040BA RID: 16570 RVA: 0x001CAF13 File Offset: 0x001C9313
 		public SetCurrencyRequest(int amount, string CampaignUid)
 		{
 			base.PlayerId = Service.Get<CurrentPlayer>().PlayerId;
@@ -25,7 +22,6 @@ namespace StaRTS.Main.Models.Commands.Cheats
 			this.CampaignUid = CampaignUid;
 		}
 
-		// Token: 0x060040BB RID: 16571 RVA: 0x001CAF30 File Offset: 0x001C9330
 		public override string ToJson()
 		{
 			Serializer serializer = Serializer.Start();
@@ -39,10 +35,8 @@ namespace StaRTS.Main.Models.Commands.Cheats
 			return serializer.End().ToString();
 		}
 
-		// Token: 0x04002BE6 RID: 11238
 		private int amount;
 
-		// Token: 0x04002BE7 RID: 11239
 		private string CampaignUid;
 	}
 }
