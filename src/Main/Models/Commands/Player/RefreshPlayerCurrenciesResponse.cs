@@ -26,34 +26,33 @@ namespace StaRTS.Main.Models.Commands.Player
         public override ISerializable FromObject(object obj)
         {
             CurrentPlayer currentPlayer = Service.Get<CurrentPlayer>();
-            Dictionary<string, object> dictionary = obj as Dictionary<string, object>;
-            if (!dictionary.ContainsKey("playerModel"))
+            Dictionary<string, object> response = obj as Dictionary<string, object>;
+            if (!response.ContainsKey("playerModel"))
             {
                 return this;
             }
-            Dictionary<string, object> dictionary2 = dictionary["playerModel"] as Dictionary<string, object>;
-            if (!dictionary2.ContainsKey("inventory"))
+            Dictionary<string, object> playerModel = response["playerModel"] as Dictionary<string, object>;
+            if (!playerModel.ContainsKey("inventory"))
             {
                 return this;
             }
-            Dictionary<string, object> dictionary3 = dictionary2["inventory"] as Dictionary<string, object>;
-            if (!dictionary3.ContainsKey("storage"))
+            Dictionary<string, object> inventory = playerModel["inventory"] as Dictionary<string, object>;
+            if (!inventory.ContainsKey("storage"))
             {
                 return this;
             }
-            Dictionary<string, object> dictionary4 = dictionary3["storage"] as Dictionary<string, object>;
+            Dictionary<string, object> storage = inventory["storage"] as Dictionary<string, object>;
             // One entry is reused and refilled by FromObject for every key.
             InventoryEntry inventoryEntry = new InventoryEntry();
-            foreach (KeyValuePair<string, object> current in dictionary4)
+            foreach (KeyValuePair<string, object> item in storage)
             {
-                inventoryEntry.FromObject(current.Value);
-                int itemAmount = currentPlayer.Inventory.GetItemAmount(current.Key);
-                int amount = inventoryEntry.Amount;
-                int num = amount - itemAmount;
-                Service.Get<Logger>().Debug(current.Key + ":" + num);
-                if (num != 0)
+                inventoryEntry.FromObject(item.Value);
+                int itemAmount = currentPlayer.Inventory.GetItemAmount(item.Key);
+                int difference = inventoryEntry.Amount - itemAmount;
+                Service.Get<Logger>().Debug(item.Key + ":" + difference);
+                if (difference != 0)
                 {
-                    currentPlayer.Inventory.ModifyItemAmount(current.Key, num);
+                    currentPlayer.Inventory.ModifyItemAmount(item.Key, difference);
                 }
             }
             return this;
