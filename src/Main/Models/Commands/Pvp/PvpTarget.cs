@@ -21,11 +21,11 @@ namespace StaRTS.Main.Models.Commands.Pvp
 
 		public override ISerializable FromObject(object obj)
 		{
-			Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
-			this.PlayerId = (string)dictionary["playerId"];
-			this.AvailableCredits = Convert.ToInt32(dictionary["credits"]);
-			this.AvailableMaterials = Convert.ToInt32(dictionary["materials"]);
-			this.AvailableContraband = Convert.ToInt32(dictionary["contraband"]);
+			Dictionary<string, object> target = (Dictionary<string, object>)obj;
+			this.PlayerId = (string)target["playerId"];
+			this.AvailableCredits = Convert.ToInt32(target["credits"]);
+			this.AvailableMaterials = Convert.ToInt32(target["materials"]);
+			this.AvailableContraband = Convert.ToInt32(target["contraband"]);
 			return this;
 		}
 	}

@@ -20,9 +20,9 @@ namespace StaRTS.Main.Models.Commands.Tournament
 
 		public override ISerializable FromObject(object obj)
 		{
-			Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
-			this.Percentile = Convert.ToInt32(dictionary["percentile"]);
-			this.Points = Convert.ToUInt32(dictionary["points"]);
+			Dictionary<string, object> rank = (Dictionary<string, object>)obj;
+			this.Percentile = Convert.ToInt32(rank["percentile"]);
+			this.Points = Convert.ToUInt32(rank["points"]);
 			return this;
 		}
 	}
