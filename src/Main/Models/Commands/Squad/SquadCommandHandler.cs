@@ -1390,23 +1390,23 @@ namespace StaRTS.Main.Models.Commands.Squad
 			// shows the generic join text.
 			case CommandType.Join:
 			case CommandType.Apply:
-				if (status == 20000u)
+				if (status == STATUS_CODE_ALREADY_IN_A_GUILD)
 				{
 					squadStr = lang.Get("ALREADY_IN_A_GUILD", new object[0]);
 				}
-				else if (status == 20002u)
+				else if (status == STATUS_CODE_GUILD_IS_FULL)
 				{
 					squadStr = lang.Get("GUILD_IS_FULL", new object[0]);
 				}
-				else if (status == 20003u)
+				else if (status == STATUS_CODE_GUILD_NOT_OPEN_ENROLLMENT)
 				{
 					squadStr = lang.Get("GUILD_IS_NOT_OPEN_ENROLLMENT", new object[0]);
 				}
-				else if (status == 20004u)
+				else if (status == STATUS_CODE_GUILD_SCORE_REQ_NOT_MET)
 				{
 					squadStr = lang.Get("GUILD_SCORE_REQUIREMENT_NOT_MET", new object[0]);
 				}
-				else if (status == 20005u)
+				else if (status == STATUS_CODE_GUILD_WRONG_FACTION)
 				{
 					squadStr = lang.Get("IN_WRONG_FACTION", new object[0]);
 				}
@@ -1418,7 +1418,7 @@ namespace StaRTS.Main.Models.Commands.Squad
 			// Edit maps only 20004 to a specific message. All other edit failures get the generic
 			// edit text.
 			case CommandType.Edit:
-				if (status == 20004u)
+				if (status == STATUS_CODE_GUILD_SCORE_REQ_NOT_MET)
 				{
 					squadStr = lang.Get("GUILD_SCORE_REQUIREMENT_NOT_MET", new object[0]);
 				}
@@ -1430,15 +1430,15 @@ namespace StaRTS.Main.Models.Commands.Squad
 			// Create checks 20000 and 20004 the same way Join does. It also maps 20001 to the
 			// name-taken text, and that code is checked for no other command.
 			case CommandType.Create:
-				if (status == 20000u)
+				if (status == STATUS_CODE_ALREADY_IN_A_GUILD)
 				{
 					squadStr = lang.Get("ALREADY_IN_A_GUILD", new object[0]);
 				}
-				else if (status == 20001u)
+				else if (status == STATUS_CODE_GUILD_NAME_TAKEN)
 				{
 					squadStr = lang.Get("GUILD_NAME_ALREADY_TAKEN", new object[0]);
 				}
-				else if (status == 20004u)
+				else if (status == STATUS_CODE_GUILD_SCORE_REQ_NOT_MET)
 				{
 					squadStr = lang.Get("GUILD_SCORE_REQUIREMENT_NOT_MET", new object[0]);
 				}
@@ -1448,7 +1448,7 @@ namespace StaRTS.Main.Models.Commands.Squad
 				}
 				break;
 			case CommandType.Leave:
-				if (status == 20006u)
+				if (status == STATUS_CODE_NOT_IN_GUILD)
 				{
 					squadStr = lang.Get("NOT_IN_GUILD", new object[0]);
 				}
@@ -1460,19 +1460,19 @@ namespace StaRTS.Main.Models.Commands.Squad
 			// Donation codes lie in their own range (20015, 20016, 20018, 20019). Each maps to its
 			// own key, and anything else shows the generic donate text.
 			case CommandType.TroopDonate:
-				if (status == 20018u)
+				if (status == STATUS_CODE_CAN_ONLY_DONATE_TROOPS)
 				{
 					squadStr = lang.Get("CAN_ONLY_DONATE_TROOPS", new object[0]);
 				}
-				else if (status == 20019u)
+				else if (status == STATUS_CODE_NOT_ENOUGH_GUILD_TROOP_CAPACITY)
 				{
 					squadStr = lang.Get("NOT_ENOUGH_GUILD_TROOP_CAPACITY", new object[0]);
 				}
-				else if (status == 20016u)
+				else if (status == STATUS_CODE_CANNOT_DEDUCT_NEGATIVE_AMOUNT)
 				{
 					squadStr = lang.Get("CANNOT_DEDUCT_NEGATIVE_AMOUNTS", new object[0]);
 				}
-				else if (status == 20015u)
+				else if (status == STATUS_CODE_NOT_IN_SAME_GUILD)
 				{
 					squadStr = lang.Get("NOT_IN_SAME_GUILD", new object[0]);
 				}
