@@ -1051,7 +1051,7 @@ namespace StaRTS.Main.Models.Commands.Squad
 			BattleEntry replay = (BattleEntry)cookie;
 			// If the current player was the defender, the action is logged as "defense"; otherwise
 			// it is logged as "attack".
-			string actionType = (!(replay.DefenderID == Service.Get<CurrentPlayer>().PlayerId)) ? "attack" : "defense";
+			string actionType = (replay.DefenderID != Service.Get<CurrentPlayer>().PlayerId) ? "attack" : "defense";
 			// The analytics call runs after the listeners, so an exception thrown by a listener
 			// skips it.
 			Service.Get<BILoggingController>().TrackGameAction("share_replay", actionType, null, replay.RecordID, 1);
