@@ -35,10 +35,7 @@ namespace StaRTS.Main.Models.Commands.Cheats
 			case CurrencyType.Crystals:
 				return new SetCurrencyCommand("cheats.setMyCrystals", request);
 			default:
-				Service.Get<Logger>().ErrorFormat("No cheat command to set {0}!", new object[]
-				{
-					type
-				});
+				Service.Get<Logger>().ErrorFormat("No cheat command to set {0}!", type);
 				return null;
 			}
 		}

@@ -1392,27 +1392,27 @@ namespace StaRTS.Main.Models.Commands.Squad
 			case CommandType.Apply:
 				if (status == STATUS_CODE_ALREADY_IN_A_GUILD)
 				{
-					squadStr = lang.Get("ALREADY_IN_A_GUILD", new object[0]);
+					squadStr = lang.Get("ALREADY_IN_A_GUILD");
 				}
 				else if (status == STATUS_CODE_GUILD_IS_FULL)
 				{
-					squadStr = lang.Get("GUILD_IS_FULL", new object[0]);
+					squadStr = lang.Get("GUILD_IS_FULL");
 				}
 				else if (status == STATUS_CODE_GUILD_NOT_OPEN_ENROLLMENT)
 				{
-					squadStr = lang.Get("GUILD_IS_NOT_OPEN_ENROLLMENT", new object[0]);
+					squadStr = lang.Get("GUILD_IS_NOT_OPEN_ENROLLMENT");
 				}
 				else if (status == STATUS_CODE_GUILD_SCORE_REQ_NOT_MET)
 				{
-					squadStr = lang.Get("GUILD_SCORE_REQUIREMENT_NOT_MET", new object[0]);
+					squadStr = lang.Get("GUILD_SCORE_REQUIREMENT_NOT_MET");
 				}
 				else if (status == STATUS_CODE_GUILD_WRONG_FACTION)
 				{
-					squadStr = lang.Get("IN_WRONG_FACTION", new object[0]);
+					squadStr = lang.Get("IN_WRONG_FACTION");
 				}
 				else
 				{
-					squadStr = lang.Get("GENERIC_SQUAD_JOIN_ISSUE", new object[0]);
+					squadStr = lang.Get("GENERIC_SQUAD_JOIN_ISSUE");
 				}
 				break;
 			// Edit maps only 20004 to a specific message. All other edit failures get the generic
@@ -1420,11 +1420,11 @@ namespace StaRTS.Main.Models.Commands.Squad
 			case CommandType.Edit:
 				if (status == STATUS_CODE_GUILD_SCORE_REQ_NOT_MET)
 				{
-					squadStr = lang.Get("GUILD_SCORE_REQUIREMENT_NOT_MET", new object[0]);
+					squadStr = lang.Get("GUILD_SCORE_REQUIREMENT_NOT_MET");
 				}
 				else
 				{
-					squadStr = lang.Get("GENERIC_SQUAD_EDIT_ISSUE", new object[0]);
+					squadStr = lang.Get("GENERIC_SQUAD_EDIT_ISSUE");
 				}
 				break;
 			// Create checks 20000 and 20004 the same way Join does. It also maps 20001 to the
@@ -1432,29 +1432,29 @@ namespace StaRTS.Main.Models.Commands.Squad
 			case CommandType.Create:
 				if (status == STATUS_CODE_ALREADY_IN_A_GUILD)
 				{
-					squadStr = lang.Get("ALREADY_IN_A_GUILD", new object[0]);
+					squadStr = lang.Get("ALREADY_IN_A_GUILD");
 				}
 				else if (status == STATUS_CODE_GUILD_NAME_TAKEN)
 				{
-					squadStr = lang.Get("GUILD_NAME_ALREADY_TAKEN", new object[0]);
+					squadStr = lang.Get("GUILD_NAME_ALREADY_TAKEN");
 				}
 				else if (status == STATUS_CODE_GUILD_SCORE_REQ_NOT_MET)
 				{
-					squadStr = lang.Get("GUILD_SCORE_REQUIREMENT_NOT_MET", new object[0]);
+					squadStr = lang.Get("GUILD_SCORE_REQUIREMENT_NOT_MET");
 				}
 				else
 				{
-					squadStr = lang.Get("GENERIC_SQUAD_CREATE_ISSUE", new object[0]);
+					squadStr = lang.Get("GENERIC_SQUAD_CREATE_ISSUE");
 				}
 				break;
 			case CommandType.Leave:
 				if (status == STATUS_CODE_NOT_IN_GUILD)
 				{
-					squadStr = lang.Get("NOT_IN_GUILD", new object[0]);
+					squadStr = lang.Get("NOT_IN_GUILD");
 				}
 				else
 				{
-					squadStr = lang.Get("GENERIC_SQUAD_LEAVE_ISSUE", new object[0]);
+					squadStr = lang.Get("GENERIC_SQUAD_LEAVE_ISSUE");
 				}
 				break;
 			// Donation codes lie in their own range (20015, 20016, 20018, 20019). Each maps to its
@@ -1462,29 +1462,29 @@ namespace StaRTS.Main.Models.Commands.Squad
 			case CommandType.TroopDonate:
 				if (status == STATUS_CODE_CAN_ONLY_DONATE_TROOPS)
 				{
-					squadStr = lang.Get("CAN_ONLY_DONATE_TROOPS", new object[0]);
+					squadStr = lang.Get("CAN_ONLY_DONATE_TROOPS");
 				}
 				else if (status == STATUS_CODE_NOT_ENOUGH_GUILD_TROOP_CAPACITY)
 				{
-					squadStr = lang.Get("NOT_ENOUGH_GUILD_TROOP_CAPACITY", new object[0]);
+					squadStr = lang.Get("NOT_ENOUGH_GUILD_TROOP_CAPACITY");
 				}
 				else if (status == STATUS_CODE_CANNOT_DEDUCT_NEGATIVE_AMOUNT)
 				{
-					squadStr = lang.Get("CANNOT_DEDUCT_NEGATIVE_AMOUNTS", new object[0]);
+					squadStr = lang.Get("CANNOT_DEDUCT_NEGATIVE_AMOUNTS");
 				}
 				else if (status == STATUS_CODE_NOT_IN_SAME_GUILD)
 				{
-					squadStr = lang.Get("NOT_IN_SAME_GUILD", new object[0]);
+					squadStr = lang.Get("NOT_IN_SAME_GUILD");
 				}
 				else
 				{
-					squadStr = lang.Get("GENERIC_DONATE_ISSUE", new object[0]);
+					squadStr = lang.Get("GENERIC_DONATE_ISSUE");
 				}
 				break;
 			// Command types with no case of their own, such as Details, Search, Promote, Replay or
 			// TroopRequest, all show the same generic squad message whatever the status code is.
 			default:
-				squadStr = lang.Get("GENERIC_SQUAD_ISSUE", new object[0]);
+				squadStr = lang.Get("GENERIC_SQUAD_ISSUE");
 				break;
 			}
 			// Every branch of the switch sets squadStr, so the modal always carries a localized
