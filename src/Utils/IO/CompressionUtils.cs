@@ -15,22 +15,22 @@ namespace StaRTS.Utils.IO
         {
             Stream baseInputStream = new MemoryStream(compressedData);
             ZipInputStream zipInputStream = new ZipInputStream(baseInputStream);
-            ZipEntry nextEntry = zipInputStream.GetNextEntry();
+            ZipEntry entry = zipInputStream.GetNextEntry();
             // The entry is read to its end, whether or not its header holds its size; a size in the
             // header that differs from the count read is logged.
             MemoryStream memoryStream = new MemoryStream();
             zipInputStream.CopyTo(memoryStream);
-            byte[] array = memoryStream.ToArray();
-            int num = array.Length;
-            if (nextEntry.Size >= 0L && num != nextEntry.Size)
+            byte[] data = memoryStream.ToArray();
+            int bytesRead = data.Length;
+            if (entry.Size >= 0L && bytesRead != entry.Size)
             {
-                Service.Get<Logger>().ErrorFormat("Read mismatch on decompressed zip: {0}", new object[] { num });
+                Service.Get<Logger>().ErrorFormat("Read mismatch on decompressed zip: {0}", new object[] { bytesRead });
             }
             zipInputStream.Close();
             baseInputStream.Close();
             zipInputStream.Dispose();
             baseInputStream.Dispose();
-            return Encoding.UTF8.GetString(array);
+            return Encoding.UTF8.GetString(data);
         }
     }
 }
