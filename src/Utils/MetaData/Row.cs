@@ -38,17 +38,17 @@ namespace StaRTS.Utils.MetaData
         public string[] TryGetStringArray(string column)
         {
             object value;
-            List<object> list = this.columns.TryGetValue(column, out value) ? value as List<object> : null;
-            if (list == null)
+            List<object> items = this.columns.TryGetValue(column, out value) ? value as List<object> : null;
+            if (items == null)
             {
                 return null;
             }
-            string[] array = new string[list.Count];
-            for (int i = 0; i < array.Length; i++)
+            string[] result = new string[items.Count];
+            for (int i = 0; i < result.Length; i++)
             {
-                array[i] = Convert.ToString(list[i], CultureInfo.InvariantCulture);
+                result[i] = Convert.ToString(items[i], CultureInfo.InvariantCulture);
             }
-            return array;
+            return result;
         }
 
         /// <summary>
