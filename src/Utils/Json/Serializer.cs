@@ -32,13 +32,12 @@ namespace StaRTS.Utils.Json
 
         public Serializer Add<T>(string key, T value)
         {
-            object obj = value;
-            string text = obj as string;
-            if (text == null)
+            string json = value as string;
+            if (json == null)
             {
-                text = obj == null ? "null" : Convert.ToString(obj, CultureInfo.InvariantCulture);
+                json = value == null ? "null" : Convert.ToString(value, CultureInfo.InvariantCulture);
             }
-            return this.AddRaw(key, text);
+            return this.AddRaw(key, json);
         }
 
         public Serializer End()
