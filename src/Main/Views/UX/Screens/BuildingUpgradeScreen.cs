@@ -131,8 +131,8 @@ namespace StaRTS.Main.Views.UX.Screens
 		{
 			// The base screen uses one bar, for hitpoints, and neither the info group nor the
 			// unlock group; subclasses override this.
-			this.InitControls(1, null);
-			this.UpdateHitpoints(0);
+			this.InitControls(INFO_SLIDER_COUNT, null);
+			this.UpdateHitpoints(INFO_SLIDER_HITPOINTS);
 		}
 
 		public override void OnDestroyElement()
@@ -148,14 +148,14 @@ namespace StaRTS.Main.Views.UX.Screens
 		private void InitLabels()
 		{
 			string buildingDisplayName = LangUtils.GetBuildingDisplayName(this.nextBuildingInfo);
-			UXLabel element = base.GetElement<UXLabel>("DialogBldgUpgradeTitle");
-			element.Text = this.lang.Get("BUILDING_UPGRADE", new object[]
+			UXLabel titleLabel = base.GetElement<UXLabel>("DialogBldgUpgradeTitle");
+			titleLabel.Text = this.lang.Get("BUILDING_UPGRADE", new object[]
 			{
 				buildingDisplayName,
 				this.nextBuildingInfo.Lvl
 			});
-			UXLabel element2 = base.GetElement<UXLabel>("LabelUpgradeTime");
-			element2.Text = this.lang.Get("LABEL_UPGRADE_TIME", new object[]
+			UXLabel upgradeTimeLabel = base.GetElement<UXLabel>("LabelUpgradeTime");
+			upgradeTimeLabel.Text = this.lang.Get("LABEL_UPGRADE_TIME", new object[]
 			{
 				GameUtils.GetTimeLabelFromSeconds(this.nextBuildingInfo.UpgradeTime)
 			});
@@ -169,13 +169,13 @@ namespace StaRTS.Main.Views.UX.Screens
 			// Credits and materials come from the next level, because that is what the upgrade
 			// costs.
 			UXUtils.SetupCostElements(this, "Cost", null, this.nextBuildingInfo.UpgradeCredits, this.nextBuildingInfo.UpgradeMaterials, 0, null);
-			this.infoValueLabels = new UXLabel[4];
-			for (int i = 0; i < 4; i++)
+			this.infoValueLabels = new UXLabel[TABLE_ROW_COUNT];
+			for (int i = 0; i < TABLE_ROW_COUNT; i++)
 			{
 				// Layout labels are numbered from 1, so index 0 maps to "LabelRightColumn1".
-				UXLabel element3 = base.GetElement<UXLabel>("LabelRightColumn" + (i + 1));
-				element3.Text = string.Empty;
-				this.infoValueLabels[i] = element3;
+				UXLabel valueLabel = base.GetElement<UXLabel>("LabelRightColumn" + (i + 1));
+				valueLabel.Text = string.Empty;
+				this.infoValueLabels[i] = valueLabel;
 			}
 		}
 
@@ -194,64 +194,64 @@ namespace StaRTS.Main.Views.UX.Screens
 
 		protected void InitControls(int slidersUsed, UXElement group)
 		{
-			this.sliderLabels = new UXLabel[3];
-			this.currentLabels = new UXLabel[3];
-			this.nextLabels = new UXLabel[3];
-			this.overSliders = new UXSlider[3];
-			this.underSliders = new UXSlider[3];
+			this.sliderLabels = new UXLabel[SLIDER_MAX];
+			this.currentLabels = new UXLabel[SLIDER_MAX];
+			this.nextLabels = new UXLabel[SLIDER_MAX];
+			this.overSliders = new UXSlider[SLIDER_MAX];
+			this.underSliders = new UXSlider[SLIDER_MAX];
 			int i = 0;
-			int num = 1;
-			// i is the array index and num is the 1-based suffix in the layout names; bars at or
+			int suffix = 1;
+			// i is the array index and suffix the 1-based number in the layout names; bars at or
 			// beyond slidersUsed are hidden but still looked up.
-			while (i < 3)
+			while (i < SLIDER_MAX)
 			{
-				UXElement element = base.GetElement<UXElement>(string.Format("pBar{0}", num));
-				element.Visible = (i < slidersUsed);
-				UXLabel element2 = base.GetElement<UXLabel>(string.Format("LabelpBar{0}", num));
-				this.sliderLabels[i] = element2;
-				UXLabel element3 = base.GetElement<UXLabel>(string.Format("LabelpBar{0}Current", num));
-				this.currentLabels[i] = element3;
-				UXLabel element4 = base.GetElement<UXLabel>(string.Format("LabelpBar{0}Next", num));
-				this.nextLabels[i] = element4;
-				UXSlider element5 = base.GetElement<UXSlider>(string.Format("pBarCurrent{0}", num));
-				this.overSliders[i] = element5;
-				UXSlider element6 = base.GetElement<UXSlider>(string.Format("pBarNext{0}", num));
-				this.underSliders[i] = element6;
+				UXElement sliderGroup = base.GetElement<UXElement>(string.Format("pBar{0}", suffix));
+				sliderGroup.Visible = (i < slidersUsed);
+				UXLabel sliderLabel = base.GetElement<UXLabel>(string.Format("LabelpBar{0}", suffix));
+				this.sliderLabels[i] = sliderLabel;
+				UXLabel currentLabel = base.GetElement<UXLabel>(string.Format("LabelpBar{0}Current", suffix));
+				this.currentLabels[i] = currentLabel;
+				UXLabel nextLabel = base.GetElement<UXLabel>(string.Format("LabelpBar{0}Next", suffix));
+				this.nextLabels[i] = nextLabel;
+				UXSlider overSlider = base.GetElement<UXSlider>(string.Format("pBarCurrent{0}", suffix));
+				this.overSliders[i] = overSlider;
+				UXSlider underSlider = base.GetElement<UXSlider>(string.Format("pBarNext{0}", suffix));
+				this.underSliders[i] = underSlider;
 				i++;
-				num++;
+				suffix++;
 			}
 			this.infoGroup.Visible = (group == this.infoGroup);
 			this.unlockGroup.Visible = (group == this.unlockGroup);
-			BuildingTypeVO value = null;
-			// When the next level is locked, value is set to the building required, which the
+			BuildingTypeVO requirement = null;
+			// When the next level is locked, requirement is set to the building required, which the
 			// label names; otherwise the label is empty and the upgrade is allowed.
-			bool flag = UnlockUtils.IsUnlocked(this.nextBuildingInfo, 1, ref value);
-			this.requirementLabel.Text = ((!flag) ? this.lang.Get("BUILDING_REQUIREMENT", new object[]
+			bool unlocked = UnlockUtils.IsUnlocked(this.nextBuildingInfo, 1, ref requirement);
+			this.requirementLabel.Text = ((!unlocked) ? this.lang.Get("BUILDING_REQUIREMENT", new object[]
 			{
-				value.Lvl,
-				LangUtils.GetBuildingDisplayName(value)
+				requirement.Lvl,
+				LangUtils.GetBuildingDisplayName(requirement)
 			}) : string.Empty);
-			this.upgradeButton.Enabled = flag;
+			this.upgradeButton.Enabled = unlocked;
 		}
 
 		protected void UpdateHitpoints(int sliderIndex)
 		{
 			BuildingUpgradeCatalog buildingUpgradeCatalog = Service.Get<BuildingUpgradeCatalog>();
 			int health = this.curBuildingInfo.Health;
-			int health2 = buildingUpgradeCatalog.GetNextLevel(this.curBuildingInfo).Health;
-			int health3 = buildingUpgradeCatalog.GetMaxLevel(this.curBuildingInfo.UpgradeGroup).Health;
+			int nextHealth = buildingUpgradeCatalog.GetNextLevel(this.curBuildingInfo).Health;
+			int maxHealth = buildingUpgradeCatalog.GetMaxLevel(this.curBuildingInfo.UpgradeGroup).Health;
 			this.sliderLabels[sliderIndex].Text = this.lang.Get("UPGRADE_FIELD_HITPOINTS", new object[0]);
 			this.currentLabels[sliderIndex].Text = this.lang.ThousandsSeparated(health);
 			this.nextLabels[sliderIndex].Text = this.lang.Get("PLUS", new object[]
 			{
-				this.lang.ThousandsSeparated(health2 - health)
+				this.lang.ThousandsSeparated(nextHealth - health)
 			});
-			UXSlider uXSlider = this.overSliders[sliderIndex];
+			UXSlider overSlider = this.overSliders[sliderIndex];
 			// Both bars are scaled to the max level's health and show 0 when that is zero; for
 			// example, 400 now, 500 next and 1000 max give 0.4 and 0.5.
-			uXSlider.Value = ((health3 == 0) ? 0f : (((float)health) / (float)health3));
-			UXSlider uXSlider2 = this.underSliders[sliderIndex];
-			uXSlider2.Value = ((health3 == 0) ? 0f : (((float)health2) / (float)health3));
+			overSlider.Value = ((maxHealth == 0) ? 0f : (((float)health) / (float)maxHealth));
+			UXSlider underSlider = this.underSliders[sliderIndex];
+			underSlider.Value = ((maxHealth == 0) ? 0f : (((float)nextHealth) / (float)maxHealth));
 		}
 
 		private void OnPayMeForCurrencyResult(object result, object cookie)
@@ -292,9 +292,9 @@ namespace StaRTS.Main.Views.UX.Screens
 			int upgradeCredits = this.nextBuildingInfo.UpgradeCredits;
 			int upgradeMaterials = this.nextBuildingInfo.UpgradeMaterials;
 			// The context string is built as type|uid|level, for example "resource_generator|x|3".
-			string value = StringUtils.ToLowerCaseUnderscoreSeperated(this.nextBuildingInfo.Type.ToString());
+			string typeName = StringUtils.ToLowerCaseUnderscoreSeperated(this.nextBuildingInfo.Type.ToString());
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.Append(value);
+			stringBuilder.Append(typeName);
 			stringBuilder.Append("|");
 			stringBuilder.Append(this.nextBuildingInfo.Uid);
 			stringBuilder.Append("|");
