@@ -48,7 +48,7 @@ namespace StaRTS.Main.Views.UX.Screens
 
         private UXGrid grid;
 
-        private List<BattleEntry> attackerData;
+        private List<BattleEntry> battles;
 
         private int totalPvpRatingDelta;
 
@@ -59,21 +59,21 @@ namespace StaRTS.Main.Views.UX.Screens
         public PvpNotificationScreen(List<BattleEntry> newBattles) : base("gui_battle_report")
         {
             CurrentPlayer currentPlayer = Service.Get<CurrentPlayer>();
-            this.attackerData = newBattles;
+            this.battles = newBattles;
             TournamentController tournamentController = Service.Get<TournamentController>();
-            for (int i = 0; i < this.attackerData.Count; i++)
+            for (int i = 0; i < this.battles.Count; i++)
             {
-                BattleEntry battleEntry = this.attackerData[i];
+                BattleEntry battleEntry = this.battles[i];
                 // This flag is overwritten on each pass, so the title follows the last battle's
                 // value only; each row sets it again for its own battle.
                 this.playerIsAttacker = (battleEntry.AttackerID == currentPlayer.PlayerId);
                 BattleParticipant battleParticipant = this.playerIsAttacker ? battleEntry.Attacker : battleEntry.Defender;
-                int num = GameUtils.CalcuateMedals(battleParticipant.AttackRating, battleParticipant.DefenseRating);
+                int medalsBefore = GameUtils.CalcuateMedals(battleParticipant.AttackRating, battleParticipant.DefenseRating);
                 // The medal change is medals after the rating deltas minus medals before. For
                 // example, if the before ratings give 100 medals and the after ratings give 112,
                 // the change is +12.
-                int num2 = GameUtils.CalcuateMedals(battleParticipant.AttackRating + battleParticipant.AttackRatingDelta, battleParticipant.DefenseRating + battleParticipant.DefenseRatingDelta);
-                this.totalPvpRatingDelta += num2 - num;
+                int medalsAfter = GameUtils.CalcuateMedals(battleParticipant.AttackRating + battleParticipant.AttackRatingDelta, battleParticipant.DefenseRating + battleParticipant.DefenseRatingDelta);
+                this.totalPvpRatingDelta += medalsAfter - medalsBefore;
                 if (tournamentController.IsBattleInCurrentTournament(battleEntry))
                 {
                     // Only battles in the current tournament add to the tournament total.
@@ -102,35 +102,35 @@ namespace StaRTS.Main.Views.UX.Screens
         {
             base.GetElement<UXButton>("BtnPrimary").OnClicked = new UXButtonClickedDelegate(this.OnCloseButtonClicked);
             base.GetElement<UXLabel>("LabelBtnPrimary").Text = this.lang.Get("OK", new object[0]);
-            string text = this.playerIsAttacker ? this.lang.Get("PVP_YOU_ATTACKED_TITLE", new object[0]) : this.lang.Get("PVP_ATTACKED_TITLE", new object[0]);
-            string text2 = this.playerIsAttacker ? this.lang.Get("PVP_YOU_ATTACKED_DESC", new object[]
+            string title = this.playerIsAttacker ? this.lang.Get("PVP_YOU_ATTACKED_TITLE", new object[0]) : this.lang.Get("PVP_ATTACKED_TITLE", new object[0]);
+            string body = this.playerIsAttacker ? this.lang.Get("PVP_YOU_ATTACKED_DESC", new object[]
             {
-                this.attackerData.Count
+                this.battles.Count
             }) : this.lang.Get("PVP_ATTACK_DESC", new object[]
             {
-                this.attackerData.Count
+                this.battles.Count
             });
-            base.GetElement<UXLabel>("LabelTitle").Text = text;
-            base.GetElement<UXLabel>("LabelBody").Text = text2;
-            UXLabel uxlabel = base.GetElement<UXLabel>("LabelMedalResult");
+            base.GetElement<UXLabel>("LabelTitle").Text = title;
+            base.GetElement<UXLabel>("LabelBody").Text = body;
+            UXLabel medalsLabel = base.GetElement<UXLabel>("LabelMedalResult");
             // A total of zero counts as gained. A loss is shown as a positive number.
             if (this.totalPvpRatingDelta >= 0)
             {
-                uxlabel.Text = this.lang.Get("PVP_MEDALS_GAINED", new object[]
+                medalsLabel.Text = this.lang.Get("PVP_MEDALS_GAINED", new object[]
                 {
                     this.totalPvpRatingDelta
                 });
             }
             else
             {
-                uxlabel.Text = this.lang.Get("PVP_MEDALS_LOST", new object[]
+                medalsLabel.Text = this.lang.Get("PVP_MEDALS_LOST", new object[]
                 {
                     -this.totalPvpRatingDelta
                 });
             }
-            bool flag = this.totalTournamentRatingDelta != 0;
-            base.GetElement<UXElement>("CampaignPointResult").Visible = flag;
-            if (flag)
+            bool showTournamentRating = this.totalTournamentRatingDelta != 0;
+            base.GetElement<UXElement>("CampaignPointResult").Visible = showTournamentRating;
+            if (showTournamentRating)
             {
                 string deltaString = LangUtils.GetDeltaString(this.totalTournamentRatingDelta);
                 base.GetElement<UXLabel>("LabelCampaignPointResult").Text = this.lang.Get("TOURNAMENT_RATING_DELTA", new object[]
@@ -141,39 +141,39 @@ namespace StaRTS.Main.Views.UX.Screens
             this.grid = base.GetElement<UXGrid>("GridBattleList");
             this.grid.SetTemplateItem("ItemBattleResult");
             TournamentController tournamentController = Service.Get<TournamentController>();
-            for (int i = 0; i < this.attackerData.Count; i++)
+            for (int i = 0; i < this.battles.Count; i++)
             {
-                BattleEntry battleEntry = this.attackerData[i];
+                BattleEntry battleEntry = this.battles[i];
                 this.playerIsAttacker = (battleEntry.AttackerID == Service.Get<CurrentPlayer>().PlayerId);
                 // The opponent id plus the row index makes the item name, so two rows against the
                 // same opponent still get different names.
-                string text3 = (this.playerIsAttacker ? battleEntry.DefenderID : battleEntry.AttackerID) + i;
-                UXElement uxelement = this.grid.CloneTemplateItem(text3);
+                string itemName = (this.playerIsAttacker ? battleEntry.DefenderID : battleEntry.AttackerID) + i;
+                UXElement item = this.grid.CloneTemplateItem(itemName);
                 BattleParticipant battleParticipant = this.playerIsAttacker ? battleEntry.Attacker : battleEntry.Defender;
-                int num = GameUtils.CalcuateMedals(battleParticipant.AttackRating, battleParticipant.DefenseRating);
-                int num2 = GameUtils.CalcuateMedals(battleParticipant.AttackRating + battleParticipant.AttackRatingDelta, battleParticipant.DefenseRating + battleParticipant.DefenseRatingDelta);
-                int num3 = num2 - num;
-                string deltaString2 = LangUtils.GetDeltaString(num3);
+                int medalsBefore = GameUtils.CalcuateMedals(battleParticipant.AttackRating, battleParticipant.DefenseRating);
+                int medalsAfter = GameUtils.CalcuateMedals(battleParticipant.AttackRating + battleParticipant.AttackRatingDelta, battleParticipant.DefenseRating + battleParticipant.DefenseRatingDelta);
+                int medalsDelta = medalsAfter - medalsBefore;
+                string medalsDeltaString = LangUtils.GetDeltaString(medalsDelta);
                 // The level column uses the opponent's medals after the battle.
                 BattleParticipant opponent = this.playerIsAttacker ? battleEntry.Defender : battleEntry.Attacker;
-                int num4 = GameUtils.CalcuateMedals(opponent.AttackRating + opponent.AttackRatingDelta, opponent.DefenseRating + opponent.DefenseRatingDelta);
-                this.grid.GetSubElement<UXLabel>(text3, "LabelOpponentLevel").Text = num4.ToString();
-                this.grid.GetSubElement<UXLabel>(text3, "LabelOpponentName").Text = (this.playerIsAttacker ? battleEntry.Defender.PlayerName : battleEntry.Attacker.PlayerName);
-                this.grid.GetSubElement<UXLabel>(text3, "LabelMedalCount").Text = deltaString2;
+                int opponentMedals = GameUtils.CalcuateMedals(opponent.AttackRating + opponent.AttackRatingDelta, opponent.DefenseRating + opponent.DefenseRatingDelta);
+                this.grid.GetSubElement<UXLabel>(itemName, "LabelOpponentLevel").Text = opponentMedals.ToString();
+                this.grid.GetSubElement<UXLabel>(itemName, "LabelOpponentName").Text = (this.playerIsAttacker ? battleEntry.Defender.PlayerName : battleEntry.Attacker.PlayerName);
+                this.grid.GetSubElement<UXLabel>(itemName, "LabelMedalCount").Text = medalsDeltaString;
                 // The time shown is how long ago the battle started, from server time.
                 string timeLabelFromSeconds = GameUtils.GetTimeLabelFromSeconds((int)(ServerTime.Time - battleEntry.StartServerTime));
-                this.grid.GetSubElement<UXLabel>(text3, "LabelBattleTime").Text = this.lang.Get("TIME_AGO", new object[]
+                this.grid.GetSubElement<UXLabel>(itemName, "LabelBattleTime").Text = this.lang.Get("TIME_AGO", new object[]
                 {
                     timeLabelFromSeconds
                 });
-                bool flag2 = battleParticipant.TournamentRatingDelta != 0 && tournamentController.IsBattleInCurrentTournament(battleEntry);
-                this.grid.GetSubElement<UXElement>(text3, "CampaignPoints").Visible = flag2;
-                if (flag2)
+                bool showTournamentPoints = battleParticipant.TournamentRatingDelta != 0 && tournamentController.IsBattleInCurrentTournament(battleEntry);
+                this.grid.GetSubElement<UXElement>(itemName, "CampaignPoints").Visible = showTournamentPoints;
+                if (showTournamentPoints)
                 {
-                    string deltaString3 = LangUtils.GetDeltaString(battleParticipant.TournamentRatingDelta);
-                    this.grid.GetSubElement<UXLabel>(text3, "LabelCampaignPoints").Text = deltaString3;
+                    string tournamentDeltaString = LangUtils.GetDeltaString(battleParticipant.TournamentRatingDelta);
+                    this.grid.GetSubElement<UXLabel>(itemName, "LabelCampaignPoints").Text = tournamentDeltaString;
                 }
-                this.grid.AddItem(uxelement, i);
+                this.grid.AddItem(item, i);
             }
             this.grid.RepositionItems();
         }
