@@ -102,45 +102,45 @@ namespace StaRTS.Main.Views.UX.Screens
 			this.conflictingPlayerSecret = conflictingPlayerSecret;
 			// Reads the other profile from the decoded response; each field stays at its default
 			// when its key is absent.
-			Dictionary<string, object> dictionary = conflictingPlayerData as Dictionary<string, object>;
-			if (dictionary.ContainsKey("name"))
+			Dictionary<string, object> playerData = conflictingPlayerData as Dictionary<string, object>;
+			if (playerData.ContainsKey("name"))
 			{
-				this.conflictingPlayerName = (dictionary["name"] as string);
+				this.conflictingPlayerName = (playerData["name"] as string);
 			}
-			if (dictionary.ContainsKey("scalars"))
+			if (playerData.ContainsKey("scalars"))
 			{
-				Dictionary<string, object> dictionary2 = dictionary["scalars"] as Dictionary<string, object>;
+				Dictionary<string, object> scalars = playerData["scalars"] as Dictionary<string, object>;
 				// A missing rating counts as zero, so one rating alone still yields a medal value.
-				int num = 0;
-				int num2 = 0;
-				if (dictionary2.ContainsKey("attackRating"))
+				int attackRating = 0;
+				int defenseRating = 0;
+				if (scalars.ContainsKey("attackRating"))
 				{
-					num = System.Convert.ToInt32(dictionary2["attackRating"]);
+					attackRating = System.Convert.ToInt32(scalars["attackRating"]);
 				}
-				if (dictionary2.ContainsKey("defenseRating"))
+				if (scalars.ContainsKey("defenseRating"))
 				{
-					num2 = System.Convert.ToInt32(dictionary2["defenseRating"]);
+					defenseRating = System.Convert.ToInt32(scalars["defenseRating"]);
 				}
-				this.conflictingPlayerMedals = GameUtils.CalcuateMedals(num, num2);
+				this.conflictingPlayerMedals = GameUtils.CalcuateMedals(attackRating, defenseRating);
 			}
-			if (dictionary.ContainsKey("playerModel"))
+			if (playerData.ContainsKey("playerModel"))
 			{
-				Dictionary<string, object> dictionary3 = dictionary["playerModel"] as Dictionary<string, object>;
+				Dictionary<string, object> playerModel = playerData["playerModel"] as Dictionary<string, object>;
 				// The faction key is read without a check once playerModel exists.
-				this.conflictingPlayerFaction = StringUtils.ParseEnum<FactionType>(dictionary3["faction"].ToString());
-				if (dictionary3.ContainsKey("guildInfo"))
+				this.conflictingPlayerFaction = StringUtils.ParseEnum<FactionType>(playerModel["faction"].ToString());
+				if (playerModel.ContainsKey("guildInfo"))
 				{
-					Dictionary<string, object> dictionary4 = dictionary3["guildInfo"] as Dictionary<string, object>;
+					Dictionary<string, object> guildInfo = playerModel["guildInfo"] as Dictionary<string, object>;
 					// The squad is only created when a guild id exists; a guild name alone leaves
 					// it null and the screen shows the no-guild text.
-					if (dictionary4 != null && dictionary4.ContainsKey("guildId"))
+					if (guildInfo != null && guildInfo.ContainsKey("guildId"))
 					{
 						this.conflictingPlayerSquad = new SquadEntity();
-						string squadID = dictionary4["guildId"] as string;
+						string squadID = guildInfo["guildId"] as string;
 						this.conflictingPlayerSquad.SquadID = squadID;
-						if (dictionary4 != null && dictionary4.ContainsKey("guildName"))
+						if (guildInfo != null && guildInfo.ContainsKey("guildName"))
 						{
-							string squadName = dictionary4["guildName"] as string;
+							string squadName = guildInfo["guildName"] as string;
 							this.conflictingPlayerSquad.SquadName = squadName;
 						}
 					}
@@ -213,7 +213,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			base.GetElement<UXLabel>("LabelButtonRight").Text = this.lang.Get("ACCOUNT_CONFLICT_LOAD", new object[0]);
 			base.GetElement<UXButton>("OptionRight").OnClicked = new UXButtonClickedDelegate(this.OnSelectAccountClicked);
 			base.GetElement<UXButton>("OptionRight").Tag = this.conflictingPlayerId;
-			string text = StringUtils.ToLowerCaseUnderscoreSeperated(this.conflictingPlayerFaction.ToString());
+			string factionKey = StringUtils.ToLowerCaseUnderscoreSeperated(this.conflictingPlayerFaction.ToString());
 			base.GetElement<UXLabel>("LabelCallSignRight").Text = this.lang.Get("ACCOUNT_CONFLICT_CALL_SIGN", new object[]
 			{
 				this.conflictingPlayerName
@@ -224,7 +224,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			});
 			base.GetElement<UXLabel>("LabelFactionRight").Text = this.lang.Get("ACCOUNT_CONFLICT_FACTION", new object[]
 			{
-				this.lang.Get(text, new object[0])
+				this.lang.Get(factionKey, new object[0])
 			});
 			if (this.conflictingPlayerSquad != null)
 			{
