@@ -11,7 +11,6 @@ using StaRTS.Main.Models.ValueObjects;
 using StaRTS.Main.Utils;
 using StaRTS.Main.Utils.Events;
 using StaRTS.Main.Views.UX.Elements;
-using StaRTS.Main.Views.UX.Screens;
 using StaRTS.Utils;
 using StaRTS.Utils.Core;
 using System;
@@ -99,11 +98,11 @@ namespace StaRTS.Main.Views.UX.Screens
             int time = (int)ServerTime.Time;
             int timezoneOffsetSeconds = Service.Get<EnvironmentController>().GetTimezoneOffsetSeconds();
             FactionType faction = Service.Get<CurrentPlayer>().Faction;
-            foreach (NewspaperEntryVO newspaperEntryVO in dataController.GetAll<NewspaperEntryVO>())
+            foreach (NewspaperEntryVO entry in dataController.GetAll<NewspaperEntryVO>())
             {
-                if (newspaperEntryVO.CanShow(time, timezoneOffsetSeconds, faction))
+                if (entry.CanShow(time, timezoneOffsetSeconds, faction))
                 {
-                    this.entries.Add(newspaperEntryVO);
+                    this.entries.Add(entry);
                 }
             }
             // Entries are ordered by SortOrder, lowest first. Since List.Sort is not stable,
@@ -112,12 +111,12 @@ namespace StaRTS.Main.Views.UX.Screens
             string pref = Service.Get<ServerPlayerPrefs>().GetPref(ServerPref.NewspaperArticlesViewed);
             // The pref holds read uids joined by '|' with a trailing delimiter, so the empty last
             // piece is skipped. Repeated uids are added once only.
-            string[] array = pref.Split(NEWSPAPER_PREFS_DELIMITER);
-            for (int i = 0; i < array.Length; i++)
+            string[] viewedUids = pref.Split(NEWSPAPER_PREFS_DELIMITER);
+            for (int i = 0; i < viewedUids.Length; i++)
             {
-                if (!string.IsNullOrEmpty(array[i]) && !this.viewedEntries.ContainsKey(array[i]))
+                if (!string.IsNullOrEmpty(viewedUids[i]) && !this.viewedEntries.ContainsKey(viewedUids[i]))
                 {
-                    this.viewedEntries.Add(array[i], true);
+                    this.viewedEntries.Add(viewedUids[i], true);
                 }
             }
             // With no requested uid, the first entry after sorting is opened. A requested uid that
@@ -128,49 +127,49 @@ namespace StaRTS.Main.Views.UX.Screens
                 this.startingUid = this.entries[0].Uid;
             }
             int index = 0;
-            UXCheckbox uxcheckbox = null;
+            UXCheckbox startingThumb = null;
             this.thumbGrid = base.GetElement<UXGrid>("GridThumbs");
             this.thumbGrid.SetTemplateItem("ThumbItem");
             for (int j = 0; j < this.entries.Count; j++)
             {
-                NewspaperEntryVO newspaperEntryVO2 = this.entries[j];
-                string text = newspaperEntryVO2.Uid + "thumb";
-                UXElement uxelement = this.thumbGrid.CloneTemplateItem(text);
+                NewspaperEntryVO entry = this.entries[j];
+                string itemName = entry.Uid + "thumb";
+                UXElement thumb = this.thumbGrid.CloneTemplateItem(itemName);
                 // The tag holds the entry's index in the sorted list, and OnThumbSelected uses it
                 // to find the entry again.
-                uxelement.Tag = j;
-                ((UXCheckbox)uxelement).OnSelected = new UXCheckboxSelectedDelegate(this.OnThumbSelected);
-                ((UXCheckbox)uxelement).Selected = false;
-                this.thumbGrid.GetSubElement<UXTexture>(text, "NewsImageThumb").LoadTexture(newspaperEntryVO2.ThumbnailName);
-                UXLabel subElement = this.thumbGrid.GetSubElement<UXLabel>(text, "LabelThumbText");
-                if (!string.IsNullOrEmpty(newspaperEntryVO2.ThumbnailText))
+                thumb.Tag = j;
+                ((UXCheckbox)thumb).OnSelected = new UXCheckboxSelectedDelegate(this.OnThumbSelected);
+                ((UXCheckbox)thumb).Selected = false;
+                this.thumbGrid.GetSubElement<UXTexture>(itemName, "NewsImageThumb").LoadTexture(entry.ThumbnailName);
+                UXLabel thumbLabel = this.thumbGrid.GetSubElement<UXLabel>(itemName, "LabelThumbText");
+                if (!string.IsNullOrEmpty(entry.ThumbnailText))
                 {
-                    subElement.Text = this.lang.Get(newspaperEntryVO2.ThumbnailText, new object[0]);
+                    thumbLabel.Text = this.lang.Get(entry.ThumbnailText, new object[0]);
                 }
                 else
                 {
-                    subElement.Text = string.Empty;
+                    thumbLabel.Text = string.Empty;
                 }
-                this.thumbGrid.AddItem(uxelement, j);
-                if (newspaperEntryVO2.Uid == this.startingUid)
+                this.thumbGrid.AddItem(thumb, j);
+                if (entry.Uid == this.startingUid)
                 {
-                    uxcheckbox = (UXCheckbox)uxelement;
+                    startingThumb = (UXCheckbox)thumb;
                     index = j;
-                    this.selectedItem = newspaperEntryVO2;
+                    this.selectedItem = entry;
                     // The entry that opens first is counted as read at once, even if its
                     // ShowNewspaper is false.
-                    if (!this.viewedEntries.ContainsKey(newspaperEntryVO2.Uid))
+                    if (!this.viewedEntries.ContainsKey(entry.Uid))
                     {
-                        this.viewedEntries.Add(newspaperEntryVO2.Uid, true);
+                        this.viewedEntries.Add(entry.Uid, true);
                     }
                 }
             }
             // With no entries, nothing is selected and the main panel is left unset.
             if (this.entries.Count > 0)
             {
-                if (uxcheckbox != null)
+                if (startingThumb != null)
                 {
-                    uxcheckbox.Selected = true;
+                    startingThumb.Selected = true;
                 }
                 this.SetMainPanel(index);
             }
@@ -189,28 +188,28 @@ namespace StaRTS.Main.Views.UX.Screens
 
         private void OnItemSelected(int index)
         {
-            NewspaperEntryVO newspaperEntryVO = this.entries[index];
+            NewspaperEntryVO entry = this.entries[index];
             // Picking the entry already shown does nothing, so no event is sent again.
-            if (newspaperEntryVO == this.selectedItem)
+            if (entry == this.selectedItem)
             {
                 return;
             }
             // Only entries with ShowNewspaper set are marked read and reported. Entries without it
             // always count as seen in HaveSeen.
-            if (newspaperEntryVO.ShowNewspaper)
+            if (entry.ShowNewspaper)
             {
-                if (this.viewedEntries.ContainsKey(newspaperEntryVO.Uid))
+                if (this.viewedEntries.ContainsKey(entry.Uid))
                 {
-                    this.viewedEntries[newspaperEntryVO.Uid] = true;
+                    this.viewedEntries[entry.Uid] = true;
                 }
                 else
                 {
-                    this.viewedEntries.Add(newspaperEntryVO.Uid, true);
+                    this.viewedEntries.Add(entry.Uid, true);
                 }
-                Service.Get<EventManager>().SendEvent(EventId.NewspaperItemSelected, newspaperEntryVO.ImageName);
+                Service.Get<EventManager>().SendEvent(EventId.NewspaperItemSelected, entry.ImageName);
             }
             this.SetMainPanel(index);
-            this.selectedItem = newspaperEntryVO;
+            this.selectedItem = entry;
         }
 
         /// <summary>
@@ -219,75 +218,75 @@ namespace StaRTS.Main.Views.UX.Screens
         /// </summary>
         private void SetMainPanel(int index)
         {
-            NewspaperEntryVO newspaperEntryVO = this.entries[index];
-            UXTexture element = base.GetElement<UXTexture>("NewsImageLarge");
-            element.Visible = true;
-            element.LoadTexture(newspaperEntryVO.ImageName);
-            bool flag = newspaperEntryVO.SecondaryAction != NewspaperAction.Nothing;
-            UXLabel uxlabel;
-            UXLabel element2;
-            UXButton element3;
-            if (flag)
+            NewspaperEntryVO entry = this.entries[index];
+            UXTexture image = base.GetElement<UXTexture>("NewsImageLarge");
+            image.Visible = true;
+            image.LoadTexture(entry.ImageName);
+            bool hasSecondaryAction = entry.SecondaryAction != NewspaperAction.Nothing;
+            UXLabel titleLabel;
+            UXLabel descLabel;
+            UXButton actionButton;
+            if (hasSecondaryAction)
             {
-                uxlabel = base.GetElement<UXLabel>("LabelNextChapterIntroAlt");
-                element2 = base.GetElement<UXLabel>("LabelNextChapterAlt");
-                UXElement element4 = base.GetElement<UXElement>("NewsTextContainerAlt");
-                element4.Visible = true;
-                UXElement element5 = base.GetElement<UXElement>("NewsTextContainer");
-                element5.Visible = false;
-                element3 = base.GetElement<UXButton>("BtnAction");
-                element3.Visible = false;
-                UXButton element6 = base.GetElement<UXButton>("BtnActionAlt1");
-                base.GetElement<UXLabel>("LabelBtnActionAlt1").Text = this.lang.Get(newspaperEntryVO.ActionText, new object[0]);
-                element6.Tag = newspaperEntryVO;
-                element6.OnClicked = new UXButtonClickedDelegate(this.OnActionButtonClicked);
-                element6.Visible = true;
-                UXButton element7 = base.GetElement<UXButton>("BtnActionAlt2");
-                base.GetElement<UXLabel>("LabelBtnActionAlt2").Text = this.lang.Get(newspaperEntryVO.SecondaryActionText, new object[0]);
-                element7.Tag = newspaperEntryVO;
-                element7.OnClicked = new UXButtonClickedDelegate(this.OnSecondaryActionButtonClicked);
-                element7.Visible = true;
+                titleLabel = base.GetElement<UXLabel>("LabelNextChapterIntroAlt");
+                descLabel = base.GetElement<UXLabel>("LabelNextChapterAlt");
+                UXElement altTextGroup = base.GetElement<UXElement>("NewsTextContainerAlt");
+                altTextGroup.Visible = true;
+                UXElement textGroup = base.GetElement<UXElement>("NewsTextContainer");
+                textGroup.Visible = false;
+                actionButton = base.GetElement<UXButton>("BtnAction");
+                actionButton.Visible = false;
+                UXButton leftButton = base.GetElement<UXButton>("BtnActionAlt1");
+                base.GetElement<UXLabel>("LabelBtnActionAlt1").Text = this.lang.Get(entry.ActionText, new object[0]);
+                leftButton.Tag = entry;
+                leftButton.OnClicked = new UXButtonClickedDelegate(this.OnActionButtonClicked);
+                leftButton.Visible = true;
+                UXButton rightButton = base.GetElement<UXButton>("BtnActionAlt2");
+                base.GetElement<UXLabel>("LabelBtnActionAlt2").Text = this.lang.Get(entry.SecondaryActionText, new object[0]);
+                rightButton.Tag = entry;
+                rightButton.OnClicked = new UXButtonClickedDelegate(this.OnSecondaryActionButtonClicked);
+                rightButton.Visible = true;
             }
             else
             {
-                uxlabel = base.GetElement<UXLabel>("LabelNextChapterIntro");
-                element2 = base.GetElement<UXLabel>("LabelNextChapter");
-                UXElement element8 = base.GetElement<UXElement>("NewsTextContainer");
-                element8.Visible = true;
-                UXElement element9 = base.GetElement<UXElement>("NewsTextContainerAlt");
-                element9.Visible = false;
-                UXButton element10 = base.GetElement<UXButton>("BtnActionAlt1");
-                UXButton element11 = base.GetElement<UXButton>("BtnActionAlt2");
-                element10.Visible = false;
-                element11.Visible = false;
-                element3 = base.GetElement<UXButton>("BtnAction");
-                if (newspaperEntryVO.Action != NewspaperAction.Nothing)
+                titleLabel = base.GetElement<UXLabel>("LabelNextChapterIntro");
+                descLabel = base.GetElement<UXLabel>("LabelNextChapter");
+                UXElement textGroup = base.GetElement<UXElement>("NewsTextContainer");
+                textGroup.Visible = true;
+                UXElement altTextGroup = base.GetElement<UXElement>("NewsTextContainerAlt");
+                altTextGroup.Visible = false;
+                UXButton leftButton = base.GetElement<UXButton>("BtnActionAlt1");
+                UXButton rightButton = base.GetElement<UXButton>("BtnActionAlt2");
+                leftButton.Visible = false;
+                rightButton.Visible = false;
+                actionButton = base.GetElement<UXButton>("BtnAction");
+                if (entry.Action != NewspaperAction.Nothing)
                 {
-                    base.GetElement<UXLabel>("LabelBtnAction").Text = this.lang.Get(newspaperEntryVO.ActionText, new object[0]);
-                    element3.Tag = newspaperEntryVO;
-                    element3.OnClicked = new UXButtonClickedDelegate(this.OnActionButtonClicked);
-                    element3.Visible = true;
+                    base.GetElement<UXLabel>("LabelBtnAction").Text = this.lang.Get(entry.ActionText, new object[0]);
+                    actionButton.Tag = entry;
+                    actionButton.OnClicked = new UXButtonClickedDelegate(this.OnActionButtonClicked);
+                    actionButton.Visible = true;
                 }
                 else
                 {
-                    element3.Visible = false;
+                    actionButton.Visible = false;
                 }
             }
-            if (!string.IsNullOrEmpty(newspaperEntryVO.TitleText))
+            if (!string.IsNullOrEmpty(entry.TitleText))
             {
-                uxlabel.Text = this.lang.Get(newspaperEntryVO.TitleText, new object[0]);
+                titleLabel.Text = this.lang.Get(entry.TitleText, new object[0]);
             }
             else
             {
-                uxlabel.Text = string.Empty;
+                titleLabel.Text = string.Empty;
             }
-            if (!string.IsNullOrEmpty(newspaperEntryVO.AdditionalText))
+            if (!string.IsNullOrEmpty(entry.AdditionalText))
             {
-                element2.Text = this.lang.Get(newspaperEntryVO.AdditionalText, new object[0]);
+                descLabel.Text = this.lang.Get(entry.AdditionalText, new object[0]);
             }
             else
             {
-                element2.Text = string.Empty;
+                descLabel.Text = string.Empty;
             }
         }
 
@@ -303,7 +302,7 @@ namespace StaRTS.Main.Views.UX.Screens
         private void HandleActionButton(NewspaperEntryVO entry, NewspaperAction action)
         {
             ScreenController screenController = Service.Get<ScreenController>();
-            bool flag = false;
+            bool noInventory = false;
             switch (action)
             {
                 case NewspaperAction.Campaign:
@@ -320,7 +319,7 @@ namespace StaRTS.Main.Views.UX.Screens
                     }
                     else
                     {
-                        flag = true;
+                        noInventory = true;
                     }
                     break;
                 case NewspaperAction.Store:
@@ -341,11 +340,11 @@ namespace StaRTS.Main.Views.UX.Screens
                     }
                     else
                     {
-                        flag = true;
+                        noInventory = true;
                     }
                     break;
             }
-            if (flag)
+            if (noInventory)
             {
                 AlertScreen.ShowModal(false, this.lang.Get("offers_noinventory_title", new object[0]), this.lang.Get("offers_noinventory_desc", new object[0]), null, null);
             }
@@ -373,7 +372,7 @@ namespace StaRTS.Main.Views.UX.Screens
         /// </summary>
         public override void OnDestroyElement()
         {
-            string text = string.Empty;
+            string viewedUids = string.Empty;
             using (Dictionary<string, bool>.Enumerator enumerator = this.viewedEntries.GetEnumerator())
             {
                 while (enumerator.MoveNext())
@@ -381,11 +380,11 @@ namespace StaRTS.Main.Views.UX.Screens
                     KeyValuePair<string, bool> keyValuePair = enumerator.Current;
                     if (keyValuePair.Value)
                     {
-                        text = text + keyValuePair.Key + '|';
+                        viewedUids = viewedUids + keyValuePair.Key + '|';
                     }
                 }
             }
-            Service.Get<ServerPlayerPrefs>().SetPref(ServerPref.NewspaperArticlesViewed, text);
+            Service.Get<ServerPlayerPrefs>().SetPref(ServerPref.NewspaperArticlesViewed, viewedUids);
             SetPrefsCommand command = new SetPrefsCommand(false);
             Service.Get<ServerAPI>().Enqueue(command);
             base.OnDestroyElement();
@@ -408,8 +407,7 @@ namespace StaRTS.Main.Views.UX.Screens
             {
                 return 0;
             }
-            int result = a.SortOrder.CompareTo(b.SortOrder);
-            return result;
+            return a.SortOrder.CompareTo(b.SortOrder);
         }
     }
 }
