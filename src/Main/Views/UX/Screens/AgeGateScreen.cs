@@ -50,13 +50,12 @@ namespace StaRTS.Main.Views.UX.Screens
 			// Each card's Tag holds its age as an int, which OnScrollChanged casts back.
 			for (int i = GameConstants.AGE_GATE_MIN_AGE; i <= GameConstants.AGE_GATE_MAX_AGE; i++)
 			{
-				string text = i.ToString();
-				string name = text;
-				UXElement uXElement = this.ageGrid.CloneTemplateItem(name);
-				uXElement.Tag = i;
-				UXLabel subElement = this.ageGrid.GetSubElement<UXLabel>(name, "LabelAgeCard");
-				subElement.Text = text;
-				this.ageGrid.AddItem(uXElement, i);
+				string name = i.ToString();
+				UXElement card = this.ageGrid.CloneTemplateItem(name);
+				card.Tag = i;
+				UXLabel cardLabel = this.ageGrid.GetSubElement<UXLabel>(name, "LabelAgeCard");
+				cardLabel.Text = name;
+				this.ageGrid.AddItem(card, i);
 			}
 			this.ageGrid.RepositionItems();
 			// Scroll takes a zero-based index, so the default age is offset by the minimum; for
@@ -78,19 +77,19 @@ namespace StaRTS.Main.Views.UX.Screens
 			if (centeredObject != null)
 			{
 				// If the centred object matches no card, the age becomes 0 and OK is disabled.
-				int num = 0;
+				int age = 0;
 				for (int i = 0; i < this.ageGrid.Count; i++)
 				{
 					UXElement item = this.ageGrid.GetItem(i);
 					if (item.Root == centeredObject)
 					{
-						num = (int)item.Tag;
+						age = (int)item.Tag;
 						break;
 					}
 				}
-				if (this.selectedAge != num)
+				if (this.selectedAge != age)
 				{
-					this.selectedAge = num;
+					this.selectedAge = age;
 				}
 				this.agePrimaryButton.Enabled = (this.selectedAge > 0);
 			}
