@@ -299,36 +299,36 @@ namespace StaRTS.Main.Views.UX.Screens
 			this.slots = new StarshipMobilizationTag[this.maxSlots];
 			for (int i = 0; i < this.maxSlots; i++)
 			{
-				StarshipMobilizationTag starshipMobilizationTag = new StarshipMobilizationTag();
-				this.slots[i] = starshipMobilizationTag;
-				string text = i.ToString();
-				UXElement uXElement = this.starshipSlotGrid.CloneTemplateItem(text);
-				uXElement.Tag = starshipMobilizationTag;
-				starshipMobilizationTag.Item = uXElement;
-				starshipMobilizationTag.Button = this.starshipSlotGrid.GetSubElement<UXButton>(text, "BtnRemove");
-				starshipMobilizationTag.Button.OnClicked = new UXButtonClickedDelegate(this.OnCancelButtonClicked);
-				starshipMobilizationTag.Button.Tag = i;
-				starshipMobilizationTag.TimeLeftLabel = this.starshipSlotGrid.GetSubElement<UXLabel>(text, "LabelpBarTrainTime");
-				starshipMobilizationTag.TimeLeftSlider = this.starshipSlotGrid.GetSubElement<UXSlider>(text, "pBarTrainTime");
-				starshipMobilizationTag.Sprite = this.starshipSlotGrid.GetSubElement<UXSprite>(text, "SpriteQueueItemImage");
-				starshipMobilizationTag.CountLabel = this.starshipSlotGrid.GetSubElement<UXLabel>(text, "LabelQueueCount");
+				StarshipMobilizationTag tag = new StarshipMobilizationTag();
+				this.slots[i] = tag;
+				string name = i.ToString();
+				UXElement item = this.starshipSlotGrid.CloneTemplateItem(name);
+				item.Tag = tag;
+				tag.Item = item;
+				tag.Button = this.starshipSlotGrid.GetSubElement<UXButton>(name, "BtnRemove");
+				tag.Button.OnClicked = new UXButtonClickedDelegate(this.OnCancelButtonClicked);
+				tag.Button.Tag = i;
+				tag.TimeLeftLabel = this.starshipSlotGrid.GetSubElement<UXLabel>(name, "LabelpBarTrainTime");
+				tag.TimeLeftSlider = this.starshipSlotGrid.GetSubElement<UXSlider>(name, "pBarTrainTime");
+				tag.Sprite = this.starshipSlotGrid.GetSubElement<UXSprite>(name, "SpriteQueueItemImage");
+				tag.CountLabel = this.starshipSlotGrid.GetSubElement<UXLabel>(name, "LabelQueueCount");
 				// Moves the time label out from under the slider. Hiding the slider on waiting
 				// slots then leaves the label showing.
-				starshipMobilizationTag.TimeLeftLabel.Root.transform.parent = starshipMobilizationTag.TimeLeftSlider.Root.transform.parent;
-				int num = i + 1;
+				tag.TimeLeftLabel.Root.transform.parent = tag.TimeLeftSlider.Root.transform.parent;
+				int slotNumber = i + 1;
 				// Only the first starshipSpaceTotal slots are usable. Locked slots show a
 				// requirement text that carries the 1-based slot number, e.g. index 3 shows 4.
-				starshipMobilizationTag.ReqMet = (i < this.starshipSpaceTotal);
-				UXLabel subElement = this.starshipSlotGrid.GetSubElement<UXLabel>(text, "LabelQueueRequirement");
-				subElement.Text = (starshipMobilizationTag.ReqMet ? string.Empty : this.lang.Get("BUILDING_REQUIREMENT", new object[]
+				tag.ReqMet = (i < this.starshipSpaceTotal);
+				UXLabel requirementLabel = this.starshipSlotGrid.GetSubElement<UXLabel>(name, "LabelQueueRequirement");
+				requirementLabel.Text = (tag.ReqMet ? string.Empty : this.lang.Get("BUILDING_REQUIREMENT", new object[]
 				{
-					num,
+					slotNumber,
 					LangUtils.GetBuildingDisplayName(this.buildingInfo)
 				}));
-				uXElement.Visible = false;
+				item.Visible = false;
 				// Keys fall as i rises (slot 0 gets 99999999, slot 1 gets 99999998), so each slot
 				// has a distinct key and the grid, in ascending key order, lists the last slot first.
-				this.starshipSlotGrid.AddItem(uXElement, 99999999 - i);
+				this.starshipSlotGrid.AddItem(item, 99999999 - i);
 			}
 			this.RepositionAndScroll();
 		}
@@ -346,48 +346,48 @@ namespace StaRTS.Main.Views.UX.Screens
 			StaticDataController staticDataController = Service.Get<StaticDataController>();
 			CurrentPlayer currentPlayer = Service.Get<CurrentPlayer>();
 			RewardManager rewardManager = Service.Get<RewardManager>();
-			foreach (SpecialAttackTypeVO current in staticDataController.GetAll<SpecialAttackTypeVO>())
+			foreach (SpecialAttackTypeVO starship in staticDataController.GetAll<SpecialAttackTypeVO>())
 			{
-				if (current.PlayerFacing)
+				if (starship.PlayerFacing)
 				{
-					if (current.Lvl > 0)
+					if (starship.Lvl > 0)
 					{
-						if (current.Faction == this.buildingInfo.Faction)
+						if (starship.Faction == this.buildingInfo.Faction)
 						{
-							if (currentPlayer.Upgrades.Starships.GetLevel(current.UpgradeGroup) == current.Lvl)
+							if (currentPlayer.Upgrades.Starships.GetLevel(starship.UpgradeGroup) == starship.Lvl)
 							{
-								StarshipMobilizationTag starshipMobilizationTag = new StarshipMobilizationTag();
-								starshipMobilizationTag.Starship = current;
-								string uid = current.Uid;
-								UXElement uXElement = this.starshipItemGrid.CloneTemplateItem(uid);
-								uXElement.Tag = starshipMobilizationTag;
-								starshipMobilizationTag.Item = uXElement;
-								UXUtils.SetupCostElements(this, "Cost", uid, current.Credits, current.Materials, 0, null);
-								UXSprite subElement = this.starshipItemGrid.GetSubElement<UXSprite>(uid, "SpriteStarshipItemImage");
-								subElement.SpriteName = "troop_" + current.SpecialAttackID;
-								UXButton subElement2 = this.starshipItemGrid.GetSubElement<UXButton>(uid, "BtnInfo");
-								subElement2.Tag = current;
-								subElement2.OnClicked = new UXButtonClickedDelegate(this.OnStarshipInfoButtonClicked);
-								BuildingTypeVO starshipUnlockRequirement = buildingLookupController.GetStarshipUnlockRequirement(current);
+								StarshipMobilizationTag tag = new StarshipMobilizationTag();
+								tag.Starship = starship;
+								string uid = starship.Uid;
+								UXElement item = this.starshipItemGrid.CloneTemplateItem(uid);
+								item.Tag = tag;
+								tag.Item = item;
+								UXUtils.SetupCostElements(this, "Cost", uid, starship.Credits, starship.Materials, 0, null);
+								UXSprite iconSprite = this.starshipItemGrid.GetSubElement<UXSprite>(uid, "SpriteStarshipItemImage");
+								iconSprite.SpriteName = "troop_" + starship.SpecialAttackID;
+								UXButton infoButton = this.starshipItemGrid.GetSubElement<UXButton>(uid, "BtnInfo");
+								infoButton.Tag = starship;
+								infoButton.OnClicked = new UXButtonClickedDelegate(this.OnStarshipInfoButtonClicked);
+								BuildingTypeVO requirement = buildingLookupController.GetStarshipUnlockRequirement(starship);
 								// A ship is usable if it has no unlock requirement or was unlocked
 								// as a reward. Otherwise a requirement on this building's own type
 								// is checked against this building's level, and any other building
 								// type must have been constructed.
-								starshipMobilizationTag.ReqMet = (starshipUnlockRequirement == null || rewardManager.HasUnlockedSpecialAttack(current.Uid) || ((starshipUnlockRequirement.Type == this.buildingInfo.Type) ? (starshipUnlockRequirement.Lvl <= this.buildingInfo.Lvl) : buildingLookupController.HasConstructedBuilding(starshipUnlockRequirement)));
-								UXLabel subElement3 = this.starshipItemGrid.GetSubElement<UXLabel>(uid, "LabelRequirement");
+								tag.ReqMet = (requirement == null || rewardManager.HasUnlockedSpecialAttack(starship.Uid) || ((requirement.Type == this.buildingInfo.Type) ? (requirement.Lvl <= this.buildingInfo.Lvl) : buildingLookupController.HasConstructedBuilding(requirement)));
+								UXLabel requirementLabel = this.starshipItemGrid.GetSubElement<UXLabel>(uid, "LabelRequirement");
 								// When ReqMet is false the requirement cannot be null, because a
 								// null requirement makes ReqMet true.
-								subElement3.Text = (starshipMobilizationTag.ReqMet ? string.Empty : this.lang.Get("BUILDING_REQUIREMENT", new object[]
+								requirementLabel.Text = (tag.ReqMet ? string.Empty : this.lang.Get("BUILDING_REQUIREMENT", new object[]
 								{
-									starshipUnlockRequirement.Lvl,
-									LangUtils.GetBuildingDisplayName(starshipUnlockRequirement)
+									requirement.Lvl,
+									LangUtils.GetBuildingDisplayName(requirement)
 								}));
-								UXButton subElement4 = this.starshipItemGrid.GetSubElement<UXButton>(uid, "ButtonStarshipItemCard");
-								subElement4.Tag = current;
-								subElement4.OnClicked = new UXButtonClickedDelegate(this.OnMobilizeItemButtonClicked);
-								subElement4.Enabled = starshipMobilizationTag.ReqMet;
-								starshipMobilizationTag.Button = subElement4;
-								this.starshipItemGrid.AddItem(uXElement, current.Order);
+								UXButton button = this.starshipItemGrid.GetSubElement<UXButton>(uid, "ButtonStarshipItemCard");
+								button.Tag = starship;
+								button.OnClicked = new UXButtonClickedDelegate(this.OnMobilizeItemButtonClicked);
+								button.Enabled = tag.ReqMet;
+								tag.Button = button;
+								this.starshipItemGrid.AddItem(item, starship.Order);
 							}
 						}
 					}
@@ -403,22 +403,22 @@ namespace StaRTS.Main.Views.UX.Screens
 		/// </summary>
 		private void InitQueuedSlots()
 		{
-			int num = 0;
+			int index = 0;
 			SupportController supportController = Service.Get<SupportController>();
-			List<Contract> list = supportController.FindAllTroopContractsForBuilding(this.selectedBuilding.Get<BuildingComponent>().BuildingTO.Key);
-			for (int i = 0; i < list.Count; i++)
+			List<Contract> contracts = supportController.FindAllTroopContractsForBuilding(this.selectedBuilding.Get<BuildingComponent>().BuildingTO.Key);
+			for (int i = 0; i < contracts.Count; i++)
 			{
-				string productUid = list[i].ProductUid;
-				int num2;
+				string productUid = contracts[i].ProductUid;
+				int timeLeft;
 				if (i == 0)
 				{
-					num2 = list[i].RemainingTime;
+					timeLeft = contracts[i].RemainingTime;
 				}
 				else
 				{
-					num2 = ContractUtils.GetTroopContractTotalTime(productUid, DeliveryType.Starship);
+					timeLeft = ContractUtils.GetTroopContractTotalTime(productUid, DeliveryType.Starship);
 				}
-				this.HandleContract(ref num, productUid, num2);
+				this.HandleContract(ref index, productUid, timeLeft);
 			}
 			this.RepositionAndScroll();
 		}
@@ -430,23 +430,23 @@ namespace StaRTS.Main.Views.UX.Screens
 		/// </summary>
 		private void HandleContract(ref int slot, string productUid, int timeLeft)
 		{
-			StarshipMobilizationTag starshipMobilizationTag = null;
-			SpecialAttackTypeVO specialAttackTypeVO = null;
+			StarshipMobilizationTag tag = null;
+			SpecialAttackTypeVO starship = null;
 			for (int i = 0, count = this.starshipItemGrid.Count; i < count; i++)
 			{
-				specialAttackTypeVO = ((StarshipMobilizationTag)this.starshipItemGrid.GetItem(i).Tag).Starship;
-				if (specialAttackTypeVO.Uid == productUid)
+				starship = ((StarshipMobilizationTag)this.starshipItemGrid.GetItem(i).Tag).Starship;
+				if (starship.Uid == productUid)
 				{
-					starshipMobilizationTag = this.slots[slot++];
-					this.QueueStarship(starshipMobilizationTag, specialAttackTypeVO, timeLeft, false);
+					tag = this.slots[slot++];
+					this.QueueStarship(tag, starship, timeLeft, false);
 					break;
 				}
 			}
-			if (starshipMobilizationTag == null)
+			if (tag == null)
 			{
-				specialAttackTypeVO = Service.Get<StaticDataController>().Get<SpecialAttackTypeVO>(productUid);
-				starshipMobilizationTag = this.slots[slot++];
-				this.QueueStarship(starshipMobilizationTag, specialAttackTypeVO, timeLeft, false);
+				starship = Service.Get<StaticDataController>().Get<SpecialAttackTypeVO>(productUid);
+				tag = this.slots[slot++];
+				this.QueueStarship(tag, starship, timeLeft, false);
 			}
 		}
 
@@ -491,9 +491,9 @@ namespace StaRTS.Main.Views.UX.Screens
 		{
 			for (int j = i + 1; j < this.starshipSpaceTotal; j++)
 			{
-				StarshipMobilizationTag starshipMobilizationTag = this.slots[j];
-				this.slots[j - 1].Assign(starshipMobilizationTag);
-				starshipMobilizationTag.Clear();
+				StarshipMobilizationTag nextTag = this.slots[j];
+				this.slots[j - 1].Assign(nextTag);
+				nextTag.Clear();
 			}
 			this.finishedContract = false;
 			if (i == this.starshipSpaceTotal - 1)
@@ -518,10 +518,10 @@ namespace StaRTS.Main.Views.UX.Screens
 			{
 				return;
 			}
-			bool enabled = this.selectedStarship != null;
-			this.detailsGroup.Visible = enabled;
-			this.trainingGroup.Visible = !enabled;
-			if (enabled)
+			bool detailsVisible = this.selectedStarship != null;
+			this.detailsGroup.Visible = detailsVisible;
+			this.trainingGroup.Visible = !detailsVisible;
+			if (detailsVisible)
 			{
 				this.detailsTitleLabel.Text = this.lang.Get("BUILDING_INFO", new object[]
 				{
@@ -529,36 +529,36 @@ namespace StaRTS.Main.Views.UX.Screens
 					this.selectedStarship.Lvl
 				});
 				// Cycling only makes sense with more than one listed ship.
-				bool flag = this.starshipItemGrid.Count > 1;
-				this.prevButton.Visible = flag;
-				this.nextButton.Visible = flag;
+				bool arrowsVisible = this.starshipItemGrid.Count > 1;
+				this.prevButton.Visible = arrowsVisible;
+				this.nextButton.Visible = arrowsVisible;
 				CurrentPlayer currentPlayer = Service.Get<CurrentPlayer>();
 				this.countLabel.Text = currentPlayer.GetSpecialAttackCount(this.selectedStarship.Uid).ToString();
 				this.descLabel.Text = LangUtils.GetStarshipDescription(this.selectedStarship);
 				SpecialAttackTypeVO maxLevel = Service.Get<StarshipUpgradeCatalog>().GetMaxLevel(this.selectedStarship.UpgradeGroup);
 				int damage = this.selectedStarship.Damage;
-				int damage2 = maxLevel.Damage;
+				int maxDamage = maxLevel.Damage;
 				// Stats are shown relative to the ship's max level, e.g. 300 damage against a max
 				// of 600 gives 0.5. A zero max shows an empty bar instead of dividing by zero.
-				this.damageSlider.Value = ((damage2 == 0) ? 0f : ((float)damage / (float)damage2));
+				this.damageSlider.Value = ((maxDamage == 0) ? 0f : ((float)damage / (float)maxDamage));
 				this.damageSliderLabel.Text = this.lang.Get("DAMAGE", new object[]
 				{
 					this.lang.ThousandsSeparated(damage)
 				});
 				int splashRadius = this.selectedStarship.ProjectileType.SplashRadius;
-				int splashRadius2 = maxLevel.ProjectileType.SplashRadius;
-				this.splashSlider.Value = ((splashRadius2 == 0) ? 0f : ((float)splashRadius / (float)splashRadius2));
+				int maxSplashRadius = maxLevel.ProjectileType.SplashRadius;
+				this.splashSlider.Value = ((maxSplashRadius == 0) ? 0f : ((float)splashRadius / (float)maxSplashRadius));
 				this.splashSliderLabel.Text = this.lang.Get("SPLASH_AREA", new object[]
 				{
 					this.lang.ThousandsSeparated(splashRadius)
 				});
 				// Accuracy is fixed at 100, so this bar is always full.
-				int num = 100;
-				int num2 = num;
-				this.accuracySlider.Value = ((num2 == 0) ? 0f : ((float)num / (float)num2));
+				int accuracy = 100;
+				int maxAccuracy = accuracy;
+				this.accuracySlider.Value = ((maxAccuracy == 0) ? 0f : ((float)accuracy / (float)maxAccuracy));
 				this.accuracySliderLabel.Text = this.lang.Get("ACCURACY", new object[]
 				{
-					this.lang.ThousandsSeparated(num)
+					this.lang.ThousandsSeparated(accuracy)
 				});
 				UXUtils.SetupCostElements(this, "Cost", null, this.selectedStarship.Credits, this.selectedStarship.Materials, 0, null);
 				this.mobilizeTimeValueLabel.Text = GameUtils.GetTimeLabelFromSeconds(this.selectedStarship.TrainingTime);
@@ -569,21 +569,21 @@ namespace StaRTS.Main.Views.UX.Screens
 				this.nextButton.Visible = false;
 				// The finish-now option appears only while queued time remains. Otherwise the
 				// select-a-ship hint is shown.
-				bool flag2 = this.totalSecondsLeft > 0;
-				this.finishNowGroup.Visible = flag2;
-				this.selectStarshipLabel.Visible = !flag2;
-				StarshipMobilizationTag starshipMobilizationTag = this.FindCurrentlyMobilizingSlot();
+				bool mobilizing = this.totalSecondsLeft > 0;
+				this.finishNowGroup.Visible = mobilizing;
+				this.selectStarshipLabel.Visible = !mobilizing;
+				StarshipMobilizationTag mobilizingTag = this.FindCurrentlyMobilizingSlot();
 				for (int i = 0; i < this.maxSlots; i++)
 				{
-					StarshipMobilizationTag starshipMobilizationTag2 = this.slots[i];
-					starshipMobilizationTag2.CountLabel.Text = this.lang.Get("TROOP_MULTIPLIER", new object[]
+					StarshipMobilizationTag tag = this.slots[i];
+					tag.CountLabel.Text = this.lang.Get("TROOP_MULTIPLIER", new object[]
 					{
-						starshipMobilizationTag2.Count
+						tag.Count
 					});
-					starshipMobilizationTag2.Button.Visible = starshipMobilizationTag2.Queued;
+					tag.Button.Visible = tag.Queued;
 					// Only the slot currently being mobilized shows a progress bar.
-					starshipMobilizationTag2.TimeLeftSlider.Visible = (starshipMobilizationTag2 == starshipMobilizationTag);
-					starshipMobilizationTag2.Sprite.SpriteName = ((starshipMobilizationTag2.Starship == null) ? "bkgClear" : ("troop_" + starshipMobilizationTag2.Starship.SpecialAttackID));
+					tag.TimeLeftSlider.Visible = (tag == mobilizingTag);
+					tag.Sprite.SpriteName = ((tag.Starship == null) ? "bkgClear" : ("troop_" + tag.Starship.SpecialAttackID));
 				}
 				this.capacityLabel.Text = this.lang.Get("STARSHIP_CAPACITY", new object[]
 				{
@@ -593,14 +593,14 @@ namespace StaRTS.Main.Views.UX.Screens
 				this.UpdateTimeLeft();
 				for (int j = 0, count = this.starshipItemGrid.Count; j < count; j++)
 				{
-					StarshipMobilizationTag starshipMobilizationTag3 = this.starshipItemGrid.GetItem(j).Tag as StarshipMobilizationTag;
+					StarshipMobilizationTag tag = this.starshipItemGrid.GetItem(j).Tag as StarshipMobilizationTag;
 					// Cards are enabled only when the requirement is met and a free slot exists.
 					// Whether the ship fits in the remaining capacity is checked on click.
-					starshipMobilizationTag3.Button.Enabled = (starshipMobilizationTag3.ReqMet && this.FindAvailableSlot() >= 0);
+					tag.Button.Enabled = (tag.ReqMet && this.FindAvailableSlot() >= 0);
 				}
 			}
-			this.geometry.Enabled = enabled;
-			this.geometry.SetAsset(enabled ? this.selectedStarship.AssetName : null, true, GeometryControl.STARSHIP_ROTATION);
+			this.geometry.Enabled = detailsVisible;
+			this.geometry.SetAsset(detailsVisible ? this.selectedStarship.AssetName : null, true, GeometryControl.STARSHIP_ROTATION);
 		}
 
 		/// <summary>
@@ -610,32 +610,32 @@ namespace StaRTS.Main.Views.UX.Screens
 		private void UpdateTimeLeft()
 		{
 			this.timeLabel.Text = GameUtils.GetTimeLabelFromSeconds(this.totalSecondsLeft);
-			int num = GameUtils.SecondsToCrystals(this.totalSecondsLeft);
-			UXUtils.SetupCostElements(this, "FinishCost", null, 0, 0, num, null);
-			StarshipMobilizationTag starshipMobilizationTag = this.FindCurrentlyMobilizingSlot();
+			int totalCrystals = GameUtils.SecondsToCrystals(this.totalSecondsLeft);
+			UXUtils.SetupCostElements(this, "FinishCost", null, 0, 0, totalCrystals, null);
+			StarshipMobilizationTag mobilizingTag = this.FindCurrentlyMobilizingSlot();
 			for (int i = 0; i < this.maxSlots; i++)
 			{
-				StarshipMobilizationTag starshipMobilizationTag2 = this.slots[i];
+				StarshipMobilizationTag tag = this.slots[i];
 				// Label states, in order: the current slot shows its countdown, other queued slots
 				// show waiting, a slot holding an unqueued ship shows in-camp, and an empty slot
 				// shows nothing.
-				if (starshipMobilizationTag2 == starshipMobilizationTag)
+				if (tag == mobilizingTag)
 				{
-					starshipMobilizationTag2.TimeLeftLabel.Text = GameUtils.GetTimeLabelFromSeconds(starshipMobilizationTag2.TimeLeft);
+					tag.TimeLeftLabel.Text = GameUtils.GetTimeLabelFromSeconds(tag.TimeLeft);
 				}
-				else if (starshipMobilizationTag2.Queued)
+				else if (tag.Queued)
 				{
-					starshipMobilizationTag2.TimeLeftLabel.Text = this.lang.Get("WAITING", new object[0]);
+					tag.TimeLeftLabel.Text = this.lang.Get("WAITING", new object[0]);
 				}
-				else if (starshipMobilizationTag2.Starship != null)
+				else if (tag.Starship != null)
 				{
-					starshipMobilizationTag2.TimeLeftLabel.Text = this.lang.Get("IN_YOUR_CAMP", new object[0]);
+					tag.TimeLeftLabel.Text = this.lang.Get("IN_YOUR_CAMP", new object[0]);
 				}
 				else
 				{
-					starshipMobilizationTag2.TimeLeftLabel.Text = string.Empty;
+					tag.TimeLeftLabel.Text = string.Empty;
 				}
-				this.UpdateTimeLeftProgress(starshipMobilizationTag2);
+				this.UpdateTimeLeftProgress(tag);
 			}
 		}
 
@@ -682,12 +682,10 @@ namespace StaRTS.Main.Views.UX.Screens
 		public void OnViewClockTime(float dt)
 		{
 			this.AdjustTotalSecondsLeft(-1);
-			StarshipMobilizationTag starshipMobilizationTag = this.FindCurrentlyMobilizingSlot();
-			if (starshipMobilizationTag != null && starshipMobilizationTag.TimeLeft != 0)
+			StarshipMobilizationTag mobilizingTag = this.FindCurrentlyMobilizingSlot();
+			if (mobilizingTag != null && mobilizingTag.TimeLeft != 0)
 			{
-				int num;
-				starshipMobilizationTag.TimeLeft = (num = starshipMobilizationTag.TimeLeft - 1);
-				if (num == 0)
+				if (--mobilizingTag.TimeLeft == 0)
 				{
 					this.CheckStarshipContract();
 				}
@@ -702,8 +700,8 @@ namespace StaRTS.Main.Views.UX.Screens
 		/// </summary>
 		private void CheckStarshipContract()
 		{
-			StarshipMobilizationTag starshipMobilizationTag = this.FindCurrentlyMobilizingSlot();
-			if (starshipMobilizationTag != null && (this.finishedContract && starshipMobilizationTag.TimeLeft == 0))
+			StarshipMobilizationTag mobilizingTag = this.FindCurrentlyMobilizingSlot();
+			if (mobilizingTag != null && (this.finishedContract && mobilizingTag.TimeLeft == 0))
 			{
 				this.finishedContract = false;
 				this.DequeueStarship(0);
@@ -717,11 +715,11 @@ namespace StaRTS.Main.Views.UX.Screens
 		/// </summary>
 		public void OnViewFrameTime(float dt)
 		{
-			StarshipMobilizationTag starshipMobilizationTag = this.FindCurrentlyMobilizingSlot();
-			if (starshipMobilizationTag != null)
+			StarshipMobilizationTag mobilizingTag = this.FindCurrentlyMobilizingSlot();
+			if (mobilizingTag != null)
 			{
-				starshipMobilizationTag.TimeLeftFloat -= dt;
-				this.UpdateTimeLeftProgress(starshipMobilizationTag);
+				mobilizingTag.TimeLeftFloat -= dt;
+				this.UpdateTimeLeftProgress(mobilizingTag);
 			}
 		}
 
@@ -732,10 +730,10 @@ namespace StaRTS.Main.Views.UX.Screens
 		{
 			for (int i = 0; i < this.starshipSpaceTotal; i++)
 			{
-				StarshipMobilizationTag starshipMobilizationTag = this.slots[i];
-				if (starshipMobilizationTag.Starship != null && starshipMobilizationTag.Queued)
+				StarshipMobilizationTag tag = this.slots[i];
+				if (tag.Starship != null && tag.Queued)
 				{
-					return starshipMobilizationTag;
+					return tag;
 				}
 			}
 			return null;
@@ -758,22 +756,22 @@ namespace StaRTS.Main.Views.UX.Screens
 
 		private void OnCancelButtonClicked(UXButton button)
 		{
-			int num = (int)button.Tag;
-			StarshipMobilizationTag starshipMobilizationTag = this.slots[num];
-			SpecialAttackTypeVO starship = starshipMobilizationTag.Starship;
+			int index = (int)button.Tag;
+			StarshipMobilizationTag tag = this.slots[index];
+			SpecialAttackTypeVO starship = tag.Starship;
 			if (starship == null)
 			{
 				return;
 			}
 			Service.Get<SupportController>().CancelTroopTrainContract(starship.Uid, this.selectedBuilding);
-			this.starshipSpace -= starshipMobilizationTag.Starship.Size;
+			this.starshipSpace -= tag.Starship.Size;
 			// The head slot refunds only its remaining time, because later slots have not started
 			// and refund their full time. Example: cancelling a waiting 60 s entry takes 60 s off
 			// the total.
-			int num2 = (num == 0) ? starshipMobilizationTag.TimeLeft : starshipMobilizationTag.TimeTotal;
-			this.AdjustTotalSecondsLeft(-num2);
+			int timeToAdjust = (index == 0) ? tag.TimeLeft : tag.TimeTotal;
+			this.AdjustTotalSecondsLeft(-timeToAdjust);
 			// This runs after the time adjustment, because the shift overwrites this slot's data.
-			this.DequeueStarship(num);
+			this.DequeueStarship(index);
 			this.RefreshView();
 		}
 
@@ -798,12 +796,12 @@ namespace StaRTS.Main.Views.UX.Screens
 			SpecialAttackTypeVO starship = ((StarshipMobilizationTag)this.starshipItemGrid.GetItem(count - 1).Tag).Starship;
 			for (int i = 0; i < count; i++)
 			{
-				SpecialAttackTypeVO starship2 = ((StarshipMobilizationTag)this.starshipItemGrid.GetItem(i).Tag).Starship;
-				if (starship2 == this.selectedStarship)
+				SpecialAttackTypeVO thisStarship = ((StarshipMobilizationTag)this.starshipItemGrid.GetItem(i).Tag).Starship;
+				if (thisStarship == this.selectedStarship)
 				{
 					break;
 				}
-				starship = starship2;
+				starship = thisStarship;
 			}
 			this.RefreshDetails(starship);
 		}
@@ -818,41 +816,41 @@ namespace StaRTS.Main.Views.UX.Screens
 			SpecialAttackTypeVO starship = ((StarshipMobilizationTag)this.starshipItemGrid.GetItem(0).Tag).Starship;
 			for (int i = count - 1; i >= 0; i--)
 			{
-				SpecialAttackTypeVO starship2 = ((StarshipMobilizationTag)this.starshipItemGrid.GetItem(i).Tag).Starship;
-				if (starship2 == this.selectedStarship)
+				SpecialAttackTypeVO thisStarship = ((StarshipMobilizationTag)this.starshipItemGrid.GetItem(i).Tag).Starship;
+				if (thisStarship == this.selectedStarship)
 				{
 					break;
 				}
-				starship = starship2;
+				starship = thisStarship;
 			}
 			this.RefreshDetails(starship);
 		}
 
 		private void OnMobilizeItemButtonClicked(UXButton button)
 		{
-			int num = this.FindAvailableSlot();
-			if (num < 0)
+			int availableSlot = this.FindAvailableSlot();
+			if (availableSlot < 0)
 			{
 				return;
 			}
-			SpecialAttackTypeVO specialAttackTypeVO = (SpecialAttackTypeVO)button.Tag;
+			SpecialAttackTypeVO starship = (SpecialAttackTypeVO)button.Tag;
 			// starshipSpace already includes queued ships, so this rejects any ship that would
 			// exceed capacity.
-			if (this.starshipSpace + specialAttackTypeVO.Size > this.starshipSpaceTotal)
+			if (this.starshipSpace + starship.Size > this.starshipSpaceTotal)
 			{
 				return;
 			}
 			// The cookie passed to the pay screen has the form "SpecialAttackID|Uid|Lvl".
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.Append(specialAttackTypeVO.SpecialAttackID);
+			stringBuilder.Append(starship.SpecialAttackID);
 			stringBuilder.Append("|");
-			stringBuilder.Append(specialAttackTypeVO.Uid);
+			stringBuilder.Append(starship.Uid);
 			stringBuilder.Append("|");
-			stringBuilder.Append(specialAttackTypeVO.Lvl);
+			stringBuilder.Append(starship.Lvl);
 			// This is kept because confirmation may arrive later through OnPayMeForCurrencyResult.
-			this.confirmingTraining = specialAttackTypeVO;
+			this.confirmingTraining = starship;
 			// When no pay screen is needed, training is confirmed at once.
-			if (!PayMeScreen.ShowIfNotEnoughCurrency(specialAttackTypeVO.Credits, specialAttackTypeVO.Materials, stringBuilder.ToString(), new OnScreenModalResult(this.OnPayMeForCurrencyResult)))
+			if (!PayMeScreen.ShowIfNotEnoughCurrency(starship.Credits, starship.Materials, stringBuilder.ToString(), new OnScreenModalResult(this.OnPayMeForCurrencyResult)))
 			{
 				this.ConfirmTraining();
 			}
@@ -860,15 +858,15 @@ namespace StaRTS.Main.Views.UX.Screens
 
 		private void ConfirmTraining()
 		{
-			SpecialAttackTypeVO specialAttackTypeVO = this.confirmingTraining;
+			SpecialAttackTypeVO starship = this.confirmingTraining;
 			// The pending ship is cleared before starting so a second confirmation cannot reuse
 			// it.
 			this.confirmingTraining = null;
-			Service.Get<SupportController>().StartStarshipMobilization(specialAttackTypeVO, this.selectedBuilding);
+			Service.Get<SupportController>().StartStarshipMobilization(starship, this.selectedBuilding);
 			// The free slot is looked up again because the slot state may have changed while the
 			// pay screen was open.
-			int num = this.FindAvailableSlot();
-			this.QueueStarship(this.slots[num], specialAttackTypeVO, specialAttackTypeVO.TrainingTime, true);
+			int slot = this.FindAvailableSlot();
+			this.QueueStarship(this.slots[slot], starship, starship.TrainingTime, true);
 			this.RefreshView();
 		}
 
@@ -901,8 +899,8 @@ namespace StaRTS.Main.Views.UX.Screens
 			{
 				return;
 			}
-			int num = GameUtils.SecondsToCrystals(this.totalSecondsLeft);
-			if (!GameUtils.CanAffordCrystals(num))
+			int totalCrystals = GameUtils.SecondsToCrystals(this.totalSecondsLeft);
+			if (!GameUtils.CanAffordCrystals(totalCrystals))
 			{
 				return;
 			}
@@ -910,9 +908,9 @@ namespace StaRTS.Main.Views.UX.Screens
 			// then rebuilt from whatever contracts the controller still reports after the buyout.
 			for (int i = 0; i < this.starshipSpaceTotal; i++)
 			{
-				StarshipMobilizationTag starshipMobilizationTag = this.slots[i];
-				starshipMobilizationTag.Clear();
-				starshipMobilizationTag.Item.Visible = false;
+				StarshipMobilizationTag tag = this.slots[i];
+				tag.Clear();
+				tag.Item.Visible = false;
 			}
 			this.AdjustTotalSecondsLeft(-this.totalSecondsLeft);
 			Service.Get<EventManager>().SendEvent(EventId.InitiatedBuyout, null);
@@ -923,8 +921,7 @@ namespace StaRTS.Main.Views.UX.Screens
 
 		public override EatResponse OnEvent(EventId id, object cookie)
 		{
-			EventId eventId = id;
-			if (eventId == EventId.StarshipMobilized)
+			if (id == EventId.StarshipMobilized)
 			{
 				ContractEventData contractEventData = cookie as ContractEventData;
 				// Events for other buildings are ignored.
