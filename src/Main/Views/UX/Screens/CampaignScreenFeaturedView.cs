@@ -148,12 +148,12 @@ namespace StaRTS.Main.Views.UX.Screens
             this.specOpsActionButton.OnClicked = new UXButtonClickedDelegate(this.OnSpecOpsButtonClicked);
             this.specOpsActionButtonLabel = this.screen.GetElement<UXLabel>("LabelBtnEliteOpsAction");
             this.specOpsTimeRemainingLabel = this.screen.GetElement<UXLabel>("LabelTimeCount");
-            UXLabel element = this.screen.GetElement<UXLabel>("LabelRewardsTitle");
-            element.Text = this.lang.Get("s_Rewards", new object[0]);
-            UXLabel label3 = this.screen.GetElement<UXLabel>("LabelViewRewards");
-            label3.Text = this.lang.Get("VIEW_EVENT_STORE", new object[0]);
-            UXLabel label4 = this.screen.GetElement<UXLabel>("LabelMessageCountEliteOps");
-            label4.Text = this.lang.Get("s_New", new object[0]);
+            UXLabel rewardsTitleLabel = this.screen.GetElement<UXLabel>("LabelRewardsTitle");
+            rewardsTitleLabel.Text = this.lang.Get("s_Rewards", new object[0]);
+            UXLabel viewRewardsLabel = this.screen.GetElement<UXLabel>("LabelViewRewards");
+            viewRewardsLabel.Text = this.lang.Get("VIEW_EVENT_STORE", new object[0]);
+            UXLabel jewelLabel = this.screen.GetElement<UXLabel>("LabelMessageCountEliteOps");
+            jewelLabel.Text = this.lang.Get("s_New", new object[0]);
             this.specOpsJewel = this.screen.GetElement<UXElement>("ContainerJewelEliteOps");
             this.specOpsForegroundTexture = this.screen.GetElement<UXTexture>("TextureCampaignForeground");
             this.specOpsBackgroundTexture = this.screen.GetElement<UXTexture>("TextureCampaignBackground");
@@ -182,14 +182,14 @@ namespace StaRTS.Main.Views.UX.Screens
             this.tournamentGroupRewardsPreview = this.screen.GetElement<UXElement>("TournamentRewardsPreview");
             this.tournamentGroupRewards = this.screen.GetElement<UXElement>("TournamentRewardsShop");
             this.tournamentLabelPoints = this.screen.GetElement<UXLabel>("LabelCampaignPointsRewarded");
-            UXButton element = this.screen.GetElement<UXButton>("BtnTournamentViewRewards");
-            element.OnClicked = new UXButtonClickedDelegate(this.OnViewRewardsClicked);
-            UXButton button2 = this.screen.GetElement<UXButton>("BtnShop");
-            button2.OnClicked = new UXButtonClickedDelegate(this.OnShopClicked);
-            UXLabel label3 = this.screen.GetElement<UXLabel>("LabelBtnShop");
-            label3.Text = this.lang.Get("s_Store", new object[0]);
-            UXLabel label4 = this.screen.GetElement<UXLabel>("LabelTounamentViewRewards");
-            label4.Text = this.lang.Get("VIEW_EVENT_STORE", new object[0]);
+            UXButton viewRewardsButton = this.screen.GetElement<UXButton>("BtnTournamentViewRewards");
+            viewRewardsButton.OnClicked = new UXButtonClickedDelegate(this.OnViewRewardsClicked);
+            UXButton shopButton = this.screen.GetElement<UXButton>("BtnShop");
+            shopButton.OnClicked = new UXButtonClickedDelegate(this.OnShopClicked);
+            UXLabel shopLabel = this.screen.GetElement<UXLabel>("LabelBtnShop");
+            shopLabel.Text = this.lang.Get("s_Store", new object[0]);
+            UXLabel viewRewardsLabel = this.screen.GetElement<UXLabel>("LabelTounamentViewRewards");
+            viewRewardsLabel.Text = this.lang.Get("VIEW_EVENT_STORE", new object[0]);
         }
 
         private void RefreshView()
@@ -226,23 +226,23 @@ namespace StaRTS.Main.Views.UX.Screens
                     controller.OnTournamentViewed();
                 }
             }
-            bool flag = false;
+            bool showLimitedTimeReward = false;
             if (this.tournamentActive)
             {
-                TournamentVO currentEventVO = (TournamentVO) this.currentEventVO;
+                TournamentVO tournament = (TournamentVO) this.currentEventVO;
                 // The PvP panel uses the tournament's texture, and it is enabled only during the
                 // Live phase. If no tournament is featured, the default "cmp_pvp" art is used and
                 // the panel is disabled.
                 bool enabled = this.currentEventState == TimedEventState.Live;
-                this.screen.UpdatePvpPanel(currentEventVO.PvpTextureName, enabled);
-                flag = true;
+                this.screen.UpdatePvpPanel(tournament.PvpTextureName, enabled);
+                showLimitedTimeReward = true;
             }
             else
             {
                 this.screen.UpdatePvpPanel("cmp_pvp", false);
             }
-            this.limitedTimeRewardGroup.Visible = flag;
-            if (flag)
+            this.limitedTimeRewardGroup.Visible = showLimitedTimeReward;
+            if (showLimitedTimeReward)
             {
                 this.limitedTimeRewardLabel.Text = this.lang.Get("LIMITED_TIME_REWARD", new object[0]);
             }
@@ -254,10 +254,10 @@ namespace StaRTS.Main.Views.UX.Screens
             this.tournamentGroup.Visible = this.tournamentActive;
             if (this.tournamentActive)
             {
-                TournamentVO currentEventVO = (TournamentVO) this.currentEventVO;
-                this.tournamentLabelTitle.Text = LangUtils.GetTournamentTitle(currentEventVO);
-                this.tournamentTextureBackground.LoadTexture(currentEventVO.BackgroundTextureName);
-                this.tournamentTextureForeground.LoadTexture(this.GetForegroundTextureName(currentEventVO));
+                TournamentVO tournament = (TournamentVO) this.currentEventVO;
+                this.tournamentLabelTitle.Text = LangUtils.GetTournamentTitle(tournament);
+                this.tournamentTextureBackground.LoadTexture(tournament.BackgroundTextureName);
+                this.tournamentTextureForeground.LoadTexture(this.GetForegroundTextureName(tournament));
                 this.UpdateCurrentTournamentTier();
             }
             else if (this.specOpsActive)
@@ -398,8 +398,8 @@ namespace StaRTS.Main.Views.UX.Screens
             {
                 this.tournamentGroupRewardsPreview.Visible = false;
                 this.tournamentGroupRewards.Visible = true;
-                int primarySecondsRemaining = TimedEventUtils.GetStoreSecondsRemaining(this.currentEventVO);
-                this.tournamentLabelStoreTimeCount.Text = this.lang.Get("STORE_CLOSES", new object[] { LangUtils.FormatTime(primarySecondsRemaining) });
+                int storeSecondsRemaining = TimedEventUtils.GetStoreSecondsRemaining(this.currentEventVO);
+                this.tournamentLabelStoreTimeCount.Text = this.lang.Get("STORE_CLOSES", new object[] { LangUtils.FormatTime(storeSecondsRemaining) });
                 object[] parms = new object[] { points };
                 this.tournamentLabelPoints.Text = this.lang.Get("CAMPAIGN_POINTS", parms);
             }
@@ -409,10 +409,10 @@ namespace StaRTS.Main.Views.UX.Screens
                 this.specOpsRewardContainer.Visible = true;
                 this.specOpsPointsLabel.Visible = true;
                 this.specOpsPointsIcon.Visible = false;
-                int num2 = TimedEventUtils.GetStoreSecondsRemaining(this.currentEventVO);
-                this.specOpsTimeRemainingLabel.Text = this.lang.Get("STORE_CLOSES", new object[] { LangUtils.FormatTime(num2) });
-                object[] objArray2 = new object[] { points };
-                this.specOpsPointsLabel.Text = this.lang.Get("CAMPAIGN_POINTS", objArray2);
+                int storeSecondsRemaining = TimedEventUtils.GetStoreSecondsRemaining(this.currentEventVO);
+                this.specOpsTimeRemainingLabel.Text = this.lang.Get("STORE_CLOSES", new object[] { LangUtils.FormatTime(storeSecondsRemaining) });
+                object[] parms = new object[] { points };
+                this.specOpsPointsLabel.Text = this.lang.Get("CAMPAIGN_POINTS", parms);
                 this.InitSpecOpsRewards();
                 this.specOpsPointsExpireLabel.Visible = true;
                 this.specOpsPointsExpireLabel.Text = this.lang.Get("campaign_points_expire", new object[0]);
@@ -428,10 +428,10 @@ namespace StaRTS.Main.Views.UX.Screens
         private void UpdateCurrentTournamentTier()
         {
             TournamentController controller = Service.Get<TournamentController>();
-            bool flag = controller.IsInCurrentTournament();
-            this.tournamentGroupDirections.Visible = !flag;
-            this.tournamentGroupTiers.Visible = flag;
-            if (flag)
+            bool inTournament = controller.IsInCurrentTournament();
+            this.tournamentGroupDirections.Visible = !inTournament;
+            this.tournamentGroupTiers.Visible = inTournament;
+            if (inTournament)
             {
                 this.tournamentIconTier.Visible = false;
                 this.tournamentTiersButton.Visible = false;
@@ -471,12 +471,12 @@ namespace StaRTS.Main.Views.UX.Screens
 
         private void InitSpecOpsRewards()
         {
-            this.InitRewardItems(2, "LabelRewardCost", "SpriteRewardImageItem");
+            this.InitRewardItems(SPEC_OPS_REWARD_COUNT, "LabelRewardCost", "SpriteRewardImageItem");
         }
 
         private void InitTournamentRewards()
         {
-            this.InitRewardItems(3, "LabelTournamentRewardCost", "SpriteTournamentRewardImageItem");
+            this.InitRewardItems(TOURNAMENT_REWARD_COUNT, "LabelTournamentRewardCost", "SpriteTournamentRewardImageItem");
         }
 
         /// <summary>
@@ -490,7 +490,7 @@ namespace StaRTS.Main.Views.UX.Screens
             {
                 this.rewardItemsInited = true;
                 IDataController controller = Service.Get<IDataController>();
-                int num = 0;
+                int placed = 0;
                 if (this.geometryControls == null)
                 {
                     this.geometryControls = new List<GeometryControl>();
@@ -512,12 +512,12 @@ namespace StaRTS.Main.Views.UX.Screens
                             {
                                 continue;
                             }
-                            num++;
+                            placed++;
                             this.InitRewardItem(vo, costLabelPrefix, iconPrefix);
                             // The loop stops once numItems entries have been placed. If two
                             // entries share a slot number, the later one overwrites the earlier
                             // one's label and icon, but both still count toward the limit.
-                            if (num >= numItems)
+                            if (placed >= numItems)
                             {
                                 break;
                             }
@@ -532,17 +532,17 @@ namespace StaRTS.Main.Views.UX.Screens
             UXLabel label = this.screen.GetElement<UXLabel>(costLabelPrefix + csvo.FeatureSlot);
             object[] parms = new object[] { csvo.PointCost };
             label.Text = this.lang.Get("CAMPAIGN_POINTS", parms);
-            UXSprite element = this.screen.GetElement<UXSprite>(iconPrefix + csvo.FeatureSlot);
+            UXSprite icon = this.screen.GetElement<UXSprite>(iconPrefix + csvo.FeatureSlot);
             RewardType type = RewardType.Invalid;
-            string str;
-            IGeometryVO ivo;
-            Service.Get<RewardManager>().GetFirstRewardAssetName(csvo.Reward, ref type, out str, out ivo);
-            RewardUtils.SetRewardIcon(element, str, ivo);
+            string assetName;
+            IGeometryVO geometry;
+            Service.Get<RewardManager>().GetFirstRewardAssetName(csvo.Reward, ref type, out assetName, out geometry);
+            RewardUtils.SetRewardIcon(icon, assetName, geometry);
             // Icons that are backed by a GeometryControl are collected here so that
             // DestroyGeometryControls can release them when the view is destroyed.
-            if (element.Tag is GeometryControl)
+            if (icon.Tag is GeometryControl)
             {
-                this.geometryControls.Add((GeometryControl) element.Tag);
+                this.geometryControls.Add((GeometryControl) icon.Tag);
             }
         }
 
@@ -647,10 +647,10 @@ namespace StaRTS.Main.Views.UX.Screens
         /// </summary>
         private void OnSpecOpsButtonClicked(UXButton button)
         {
-            CampaignVO tag = (CampaignVO) button.Tag;
-            this.screen.SelectCampaign(tag);
+            CampaignVO campaign = (CampaignVO) button.Tag;
+            this.screen.SelectCampaign(campaign);
             this.campaignController.HasNewSpecOpMission = false;
-            Service.Get<EventManager>().SendEvent(EventId.UIAttackScreenSelection, new ActionMessageBIData("campaign", tag.Uid));
+            Service.Get<EventManager>().SendEvent(EventId.UIAttackScreenSelection, new ActionMessageBIData("campaign", campaign.Uid));
             string pendingSpecOpIntro = this.campaignController.PendingSpecOpIntro;
             // If an intro story is pending, the screen is hidden while the intro chain plays.
             // StoryChainCompleted makes it visible again. The intro is recorded as watched and
@@ -702,20 +702,20 @@ namespace StaRTS.Main.Views.UX.Screens
         /// </summary>
         private string GetForegroundTextureName(TournamentVO tournamentVO)
         {
-            string foregroundEmpireTextureName = null;
+            string textureName = null;
             FactionType faction = Service.Get<CurrentPlayer>().Faction;
             if (faction != FactionType.Empire)
             {
                 if (faction == FactionType.Rebel)
                 {
-                    foregroundEmpireTextureName = tournamentVO.ForegroundRebelTextureName;
+                    textureName = tournamentVO.ForegroundRebelTextureName;
                 }
             }
             else
             {
-                foregroundEmpireTextureName = tournamentVO.ForegroundEmpireTextureName;
+                textureName = tournamentVO.ForegroundEmpireTextureName;
             }
-            return foregroundEmpireTextureName;
+            return textureName;
         }
 
         /// <summary>
