@@ -121,11 +121,11 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected void LoadingAnimLoaded(object asset, object cookie)
 		{
 			CameraManager cameraManager = Service.Get<CameraManager>();
-			UXCamera uXCleanCamera = cameraManager.UXCleanCamera;
-			this.loadingAsset = new UXElement(uXCleanCamera, asset as GameObject, null);
+			UXCamera cleanCamera = cameraManager.UXCleanCamera;
+			this.loadingAsset = new UXElement(cleanCamera, asset as GameObject, null);
 			// Depth 90 keeps the spinner drawn above the list rows.
 			this.loadingAsset.WidgetDepth = 90;
-			uXCleanCamera.AttachToMainAnchor(this.loadingAsset.Root);
+			cleanCamera.AttachToMainAnchor(this.loadingAsset.Root);
 			// Starts hidden; ShowLoader reveals it while data is fetched.
 			this.HideLoader();
 		}
@@ -342,9 +342,9 @@ namespace StaRTS.Main.Views.UX.Screens
 		/// </summary>
 		private void CullElementList<T>(List<T> elementList)
 		{
-			if (elementList.Count > 100)
+			if (elementList.Count > MAX_ELEMENTS)
 			{
-				elementList.RemoveRange(100, elementList.Count - 100);
+				elementList.RemoveRange(MAX_ELEMENTS, elementList.Count - MAX_ELEMENTS);
 			}
 		}
 
@@ -411,23 +411,23 @@ namespace StaRTS.Main.Views.UX.Screens
 			}
 			// The Facebook connect row counts towards this limit. When it is shown, at most 99
 			// player rows fit after it. Entries skipped by the faction filter do not use up slots.
-			if (this.squadElementsCount >= 100)
+			if (this.squadElementsCount >= MAX_ELEMENTS)
 			{
 				return;
 			}
 			this.squadElementsCount++;
-			string text = "player_" + this.squadElementsCount;
+			string itemName = "player_" + this.squadElementsCount;
 			SocialSquadElementTag tag = new SocialSquadElementTag();
-			UXElement uXElement = this.squadsGrid.CloneItem(text, this.squadTemplate);
+			UXElement item = this.squadsGrid.CloneItem(itemName, this.squadTemplate);
 			// Registers the row's root as a button so a tap on the whole row can be handled.
-			uXElement.AddUXButton(base.GetElement<UXButton>(uXElement.Root.name));
+			item.AddUXButton(base.GetElement<UXButton>(item.Root.name));
 			tag.Position = this.squadElementsCount;
-			tag.SquadItemName = text;
+			tag.SquadItemName = itemName;
 			tag.PlayerData = playerEntity;
-			uXElement.Tag = tag;
-			this.CommonElementTasks(uXElement, tag, text);
+			item.Tag = tag;
+			this.CommonElementTasks(item, tag, itemName);
 			// A tap on the row expands it, showing the buttons that the tab gives the row.
-			uXElement.OnElementClicked = new UXButtonClickedDelegate(this.SquadClicked);
+			item.OnElementClicked = new UXButtonClickedDelegate(this.SquadClicked);
 			tag.SquadTypeLabel.Text = playerEntity.SquadName;
 			tag.SquadNameLabel.Text = playerEntity.PlayerName;
 			tag.SquadRankLabel.Text = playerEntity.Rank.ToString();
@@ -472,8 +472,8 @@ namespace StaRTS.Main.Views.UX.Screens
 			// no members.
 			if (this.curTab != SocialTabs.Friends)
 			{
-				tag.AttackLabel = this.squadsGrid.GetSubElement<UXLabel>(text, "LabelAttacksWon");
-				tag.DefenseLabel = this.squadsGrid.GetSubElement<UXLabel>(text, "LabelDefensesWon");
+				tag.AttackLabel = this.squadsGrid.GetSubElement<UXLabel>(itemName, "LabelAttacksWon");
+				tag.DefenseLabel = this.squadsGrid.GetSubElement<UXLabel>(itemName, "LabelDefensesWon");
 				tag.AttackLabel.Text = this.lang.Get("ATTACKS_WON", new object[]
 				{
 					playerEntity.AttacksWon
@@ -482,7 +482,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				{
 					playerEntity.DefensesWon
 				});
-				tag.SquadMembersLabel = this.squadsGrid.GetSubElement<UXLabel>(text, "LabelMemberNumber");
+				tag.SquadMembersLabel = this.squadsGrid.GetSubElement<UXLabel>(itemName, "LabelMemberNumber");
 				if (tag.SquadMembersLabel != null)
 				{
 					tag.SquadMembersLabel.Visible = false;
@@ -497,7 +497,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			{
 				tag.CommunitySprite.Visible = true;
 			}
-			this.squadsGrid.AddItem(uXElement, this.squadElementsCount);
+			this.squadsGrid.AddItem(item, this.squadElementsCount);
 		}
 
 		protected void AddSquad(SquadEntity squadEntity, bool isFriend)
@@ -513,21 +513,21 @@ namespace StaRTS.Main.Views.UX.Screens
 			}
 			// Same cap as for players. The connect row and filtered-out squads affect how many
 			// squads appear in the same way.
-			if (this.squadElementsCount >= 100)
+			if (this.squadElementsCount >= MAX_ELEMENTS)
 			{
 				return;
 			}
 			this.squadElementsCount++;
-			string text = "squad_" + this.squadElementsCount;
+			string itemName = "squad_" + this.squadElementsCount;
 			SocialSquadElementTag tag = new SocialSquadElementTag();
-			UXElement uXElement = this.squadsGrid.CloneItem(text, this.squadTemplate);
-			uXElement.AddUXButton(base.GetElement<UXButton>(uXElement.Root.name));
-			uXElement.OnElementClicked = new UXButtonClickedDelegate(this.SquadClicked);
+			UXElement item = this.squadsGrid.CloneItem(itemName, this.squadTemplate);
+			item.AddUXButton(base.GetElement<UXButton>(item.Root.name));
+			item.OnElementClicked = new UXButtonClickedDelegate(this.SquadClicked);
 			tag.Position = this.squadElementsCount;
-			tag.SquadItemName = text;
+			tag.SquadItemName = itemName;
 			tag.SquadData = squadEntity;
-			uXElement.Tag = tag;
-			this.CommonElementTasks(uXElement, tag, text);
+			item.Tag = tag;
+			this.CommonElementTasks(item, tag, itemName);
 			tag.RequestBtn.Tag = squadEntity;
 			tag.RequestBtn.OnClicked = new UXButtonClickedDelegate(this.JoinSquad);
 			this.UpdateJoinApplyDisplay(tag.RequestBtn, squadEntity, false);
@@ -547,7 +547,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			tag.SquadScoreLabel.Text = this.lang.ThousandsSeparated(squadEntity.BattleScore);
 			// An InviteType of 1 means anyone can join directly. Any other value goes through an
 			// application.
-			if (squadEntity.InviteType == 1)
+			if (squadEntity.InviteType == SquadInviteType.Open)
 			{
 				tag.RequestBtnLabel.Text = this.lang.Get("JOIN", new object[0]);
 				tag.SquadTypeLabel.Text = this.lang.Get("SQUAD_OPEN_TO_ALL", new object[0]);
@@ -560,25 +560,25 @@ namespace StaRTS.Main.Views.UX.Screens
 			// Leaderboard tabs show member counts and hide the player-only win labels.
 			if (this.curTab == SocialTabs.LBFriends || this.curTab == SocialTabs.Squads || this.curTab == SocialTabs.Leaders)
 			{
-				tag.SquadMembersLabel = this.squadsGrid.GetSubElement<UXLabel>(text, "LabelMemberNumber");
+				tag.SquadMembersLabel = this.squadsGrid.GetSubElement<UXLabel>(itemName, "LabelMemberNumber");
 				if (tag.SquadMembersLabel != null)
 				{
-					int num = squadEntity.MemberCount;
+					int memberCount = squadEntity.MemberCount;
 					// Some squad entries report a MemberCount of 0 while still carrying users. In
 					// that case the list length is shown instead, so 0 with 12 users displays as
 					// 12 over MemberMax.
-					if (num == 0 && squadEntity.UserList.Count > 0)
+					if (memberCount == 0 && squadEntity.UserList.Count > 0)
 					{
-						num = squadEntity.UserList.Count;
+						memberCount = squadEntity.UserList.Count;
 					}
 					tag.SquadMembersLabel.Text = this.lang.Get("SQUAD_MEMBERS", new object[0]) + this.lang.Get("FRACTION", new object[]
 					{
-						num,
+						memberCount,
 						squadEntity.MemberMax
 					});
 				}
-				tag.AttackLabel = this.squadsGrid.GetSubElement<UXLabel>(text, "LabelAttacksWon");
-				tag.DefenseLabel = this.squadsGrid.GetSubElement<UXLabel>(text, "LabelDefensesWon");
+				tag.AttackLabel = this.squadsGrid.GetSubElement<UXLabel>(itemName, "LabelAttacksWon");
+				tag.DefenseLabel = this.squadsGrid.GetSubElement<UXLabel>(itemName, "LabelDefensesWon");
 				tag.AttackLabel.Visible = false;
 				tag.DefenseLabel.Visible = false;
 			}
@@ -602,7 +602,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				tag.MemberNameLabel.Visible = true;
 				tag.CommunitySprite.Visible = true;
 			}
-			this.squadsGrid.AddItem(uXElement, this.squadElementsCount);
+			this.squadsGrid.AddItem(item, this.squadElementsCount);
 		}
 
 		private void CommonElementTasks(UXElement item, SocialSquadElementTag tag, string elementID)
@@ -674,37 +674,37 @@ namespace StaRTS.Main.Views.UX.Screens
 			// The connect row takes the first position and a "squad_" name. Later rows therefore
 			// start at 2 and their names stay unique within the grid.
 			this.squadElementsCount++;
-			string text = "squad_" + this.squadElementsCount;
-			SocialSquadElementTag socialSquadElementTag = new SocialSquadElementTag();
-			UXElement uXElement = this.squadsGrid.CloneItem(text, this.squadFBTemplate);
-			socialSquadElementTag.Position = this.squadElementsCount;
-			socialSquadElementTag.SquadItemName = text;
-			uXElement.Tag = socialSquadElementTag;
-			socialSquadElementTag.ConnectFBSprite = this.squadsGrid.GetSubElement<UXSprite>(text, "SpriteFacebookIcon");
-			socialSquadElementTag.ConnectFBLabel = this.squadsGrid.GetSubElement<UXLabel>(text, "LabelConnectFacebook");
-			socialSquadElementTag.ConnectBtn = this.squadsGrid.GetSubElement<UXButton>(text, "BtnConnect");
-			socialSquadElementTag.ConnectBtnLabel = this.squadsGrid.GetSubElement<UXLabel>(text, "LabelBtnConnect");
-			socialSquadElementTag.ConnectBtn.Tag = uXElement;
+			string itemName = "squad_" + this.squadElementsCount;
+			SocialSquadElementTag tag = new SocialSquadElementTag();
+			UXElement item = this.squadsGrid.CloneItem(itemName, this.squadFBTemplate);
+			tag.Position = this.squadElementsCount;
+			tag.SquadItemName = itemName;
+			item.Tag = tag;
+			tag.ConnectFBSprite = this.squadsGrid.GetSubElement<UXSprite>(itemName, "SpriteFacebookIcon");
+			tag.ConnectFBLabel = this.squadsGrid.GetSubElement<UXLabel>(itemName, "LabelConnectFacebook");
+			tag.ConnectBtn = this.squadsGrid.GetSubElement<UXButton>(itemName, "BtnConnect");
+			tag.ConnectBtnLabel = this.squadsGrid.GetSubElement<UXLabel>(itemName, "LabelBtnConnect");
+			tag.ConnectBtn.Tag = item;
 			// Always true here because of the earlier return. The row is only added to the grid
 			// inside this branch.
 			if (!Service.Get<SocialDataController>().IsLoggedIn)
 			{
-				string text2;
+				string description;
 				if (this.player.IsConnectedAccount)
 				{
-					text2 = this.lang.Get("CONNECT_FB_DESC", new object[0]);
+					description = this.lang.Get("CONNECT_FB_DESC", new object[0]);
 				}
 				else
 				{
-					text2 = this.lang.Get("CONNECT_FB_INCENTIVE_DESC", new object[]
+					description = this.lang.Get("CONNECT_FB_INCENTIVE_DESC", new object[]
 					{
 						GameConstants.FB_CONNECT_REWARD
 					});
 				}
-				socialSquadElementTag.ConnectFBLabel.Text = text2;
-				socialSquadElementTag.ConnectBtnLabel.Text = this.lang.Get("SETTINGS_NOTCONNECTED", new object[0]);
-				socialSquadElementTag.ConnectBtn.OnClicked = new UXButtonClickedDelegate(this.ConnectToFacebook);
-				this.squadsGrid.AddItem(uXElement, this.squadElementsCount);
+				tag.ConnectFBLabel.Text = description;
+				tag.ConnectBtnLabel.Text = this.lang.Get("SETTINGS_NOTCONNECTED", new object[0]);
+				tag.ConnectBtn.OnClicked = new UXButtonClickedDelegate(this.ConnectToFacebook);
+				this.squadsGrid.AddItem(item, this.squadElementsCount);
 			}
 		}
 
@@ -769,7 +769,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				SquadAudioUtil.PlaySound(SquadSounds.Next);
 				// Must match the InviteType rule used for the labels. Value 1 joins at once;
 				// anything else opens the request screen instead.
-				if (squadEntity.InviteType == 1)
+				if (squadEntity.InviteType == SquadInviteType.Open)
 				{
 					SquadCommandHandler.JoinSquad(new SquadCommandHandler.OnSuccessCallback(this.OnJoinSquadSuccess), new SquadCommandHandler.OnFailureCallback(this.OnJoinSquadFailure), squadEntity.SquadID);
 				}
@@ -812,7 +812,7 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected void UpdateJoinApplyDisplay(UXButton reqBtn, SquadEntity squadEntity, bool updateSquadAlert)
 		{
 			bool enabled = true;
-			bool active = false;
+			bool showAlert = false;
 			// Checks run in priority order and the first match wins: already a member, then wrong
 			// faction, then too few medals. The player needs strictly more medals than
 			// RequiredTrophies. For example, 500 medals against 500 required is not enough.
@@ -821,7 +821,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				enabled = false;
 				if (updateSquadAlert)
 				{
-					active = true;
+					showAlert = true;
 					this.squadDetailsAlertLabel.Text = this.lang.Get("ALREADY_IN_THIS_SQUAD", new object[0]);
 				}
 			}
@@ -830,7 +830,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				enabled = false;
 				if (updateSquadAlert)
 				{
-					active = true;
+					showAlert = true;
 					this.squadDetailsAlertLabel.Text = this.lang.Get("SQUAD_IS_WRONG_FACTION", new object[0]);
 				}
 			}
@@ -839,7 +839,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				enabled = false;
 				if (updateSquadAlert)
 				{
-					active = true;
+					showAlert = true;
 					this.squadDetailsAlertLabel.Text = this.lang.Get("INSUFFICIENT_TROPHIES", new object[0]);
 				}
 			}
@@ -850,33 +850,33 @@ namespace StaRTS.Main.Views.UX.Screens
 			{
 				reqBtn.Visible = enabled;
 				this.squadToJoinLabel.Visible = enabled;
-				this.squadDetailsAlertLabel.Visible = active;
+				this.squadDetailsAlertLabel.Visible = showAlert;
 			}
 		}
 
 		protected void MemberClicked(UXButton btn)
 		{
-			SocialMemberElementTag socialMemberElementTag = btn.Tag as SocialMemberElementTag;
-			socialMemberElementTag.ButtonSolo.Visible = true;
-			socialMemberElementTag.ButtonSoloLabel.Visible = true;
+			SocialMemberElementTag tag = btn.Tag as SocialMemberElementTag;
+			tag.ButtonSolo.Visible = true;
+			tag.ButtonSoloLabel.Visible = true;
 			this.SharedSquadOrMemberClicked(btn);
 		}
 
 		protected void SquadClicked(UXButton btn)
 		{
-			SocialSquadElementTag socialSquadElementTag = btn.Tag as SocialSquadElementTag;
+			SocialSquadElementTag tag = btn.Tag as SocialSquadElementTag;
 			// Both friends and players leaderboard rows keep the join and info buttons hidden.
 			if (this.curTab != SocialTabs.LBFriends && this.curTab != SocialTabs.Leaders)
 			{
-				socialSquadElementTag.RequestBtn.Visible = true;
-				socialSquadElementTag.RequestBtnLabel.Visible = true;
-				socialSquadElementTag.InfoBtn.Visible = true;
-				socialSquadElementTag.InfoBtnLabel.Visible = true;
+				tag.RequestBtn.Visible = true;
+				tag.RequestBtnLabel.Visible = true;
+				tag.InfoBtn.Visible = true;
+				tag.InfoBtnLabel.Visible = true;
 			}
 			if (this.curTab == SocialTabs.LBFriends || this.curTab == SocialTabs.Squads || this.curTab == SocialTabs.Leaders)
 			{
-				socialSquadElementTag.SquadButtonsBGSprite.Visible = true;
-				socialSquadElementTag.SquadButtonsArrowSprite.Visible = true;
+				tag.SquadButtonsBGSprite.Visible = true;
+				tag.SquadButtonsArrowSprite.Visible = true;
 			}
 			this.SharedSquadOrMemberClicked(btn);
 		}
@@ -920,8 +920,8 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected void PullFriendSquadInfoFail(uint status, object cookie)
 		{
 			SquadCommandHandler.RemoveDelegates(new SquadCommandHandler.OnSuccessCallback(this.PullFriendSquadInfoSuccess), new SquadCommandHandler.OnFailureCallback(this.PullFriendSquadInfoFail), CommandType.PublicDetails);
-			string text = this.lang.Get("GENERIC_SQUAD_INFO_ISSUE", new object[0]);
-			AlertScreen.ShowModal(false, null, text, null, null);
+			string message = this.lang.Get("GENERIC_SQUAD_INFO_ISSUE", new object[0]);
+			AlertScreen.ShowModal(false, null, message, null, null);
 		}
 
 		protected void ViewSquadInfoClicked(UXButton btn)
@@ -964,7 +964,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				this.lang.ThousandsSeparated(squadEntity.Rank)
 			});
 			this.squadScoreLabel.Text = this.lang.Get("SQUAD_BATTLESCORE", new object[0]) + this.lang.ThousandsSeparated(squadEntity.BattleScore);
-			if (squadEntity.InviteType == 1)
+			if (squadEntity.InviteType == SquadInviteType.Open)
 			{
 				this.requestBtnLabel.Text = this.lang.Get("JOIN", new object[0]);
 				this.squadToJoinLabel.Text = string.Empty;
@@ -1035,8 +1035,8 @@ namespace StaRTS.Main.Views.UX.Screens
 			// Falls back to the list view before showing the error, so the overlay is not left
 			// half filled.
 			this.CloseSquadInfoOverlay(null);
-			string text = this.lang.Get("GENERIC_SQUAD_INFO_ISSUE", new object[0]);
-			AlertScreen.ShowModal(false, null, text, null, null);
+			string message = this.lang.Get("GENERIC_SQUAD_INFO_ISSUE", new object[0]);
+			AlertScreen.ShowModal(false, null, message, null, null);
 		}
 
 		protected void AddSquadMember(SquadMemberEntity memberEntity)
@@ -1046,37 +1046,37 @@ namespace StaRTS.Main.Views.UX.Screens
 				return;
 			}
 			this.memberElementsCount++;
-			string text = "member_" + this.memberElementsCount;
-			SocialMemberElementTag socialMemberElementTag = new SocialMemberElementTag();
-			UXElement uXElement = this.squadMemberGrid.CloneTemplateItem(text);
-			socialMemberElementTag.Position = this.memberElementsCount;
-			socialMemberElementTag.MemberItemName = text;
-			socialMemberElementTag.MemberData = memberEntity;
-			uXElement.Tag = socialMemberElementTag;
-			socialMemberElementTag.ButtonSolo = this.squadMemberGrid.GetSubElement<UXButton>(text, "BtnVisit");
-			socialMemberElementTag.ButtonSoloLabel = this.squadMemberGrid.GetSubElement<UXLabel>(text, "LabelBtnVisit");
-			socialMemberElementTag.MemberNameLabel = this.squadMemberGrid.GetSubElement<UXLabel>(text, "LabelSquadInfoMemberName");
-			socialMemberElementTag.MemberRankLabel = this.squadMemberGrid.GetSubElement<UXLabel>(text, "LabelSquadInfoMemberRank");
-			socialMemberElementTag.MemberRoleLabel = this.squadMemberGrid.GetSubElement<UXLabel>(text, "LabelSquadInfoMemberType");
-			socialMemberElementTag.MemberScoreLabel = this.squadMemberGrid.GetSubElement<UXLabel>(text, "LabelSquadInfoMemberScore");
-			socialMemberElementTag.TroopsDonatedLabel = this.squadMemberGrid.GetSubElement<UXLabel>(text, "LabelSquadInfoTroopsDonated");
-			socialMemberElementTag.TroopsReceivedLabel = this.squadMemberGrid.GetSubElement<UXLabel>(text, "LabelSquadInfoTroopsReceived");
-			socialMemberElementTag.ButtonSoloLabel.Text = this.lang.Get("s_Visit", new object[0]);
-			socialMemberElementTag.ButtonSolo.OnClicked = new UXButtonClickedDelegate(this.OnVisitClicked);
-			socialMemberElementTag.ButtonSolo.Tag = memberEntity.MemberID;
-			socialMemberElementTag.MemberNameLabel.Text = memberEntity.MemberName;
-			socialMemberElementTag.MemberRankLabel.Text = this.memberElementsCount.ToString();
-			socialMemberElementTag.MemberRoleLabel.Text = this.lang.Get(memberEntity.RoleString, new object[0]);
-			socialMemberElementTag.MemberScoreLabel.Text = this.lang.ThousandsSeparated(memberEntity.Score);
-			socialMemberElementTag.TroopsDonatedLabel.Text = this.lang.Get("TROOPS_DONATED", new object[]
+			string itemName = "member_" + this.memberElementsCount;
+			SocialMemberElementTag tag = new SocialMemberElementTag();
+			UXElement item = this.squadMemberGrid.CloneTemplateItem(itemName);
+			tag.Position = this.memberElementsCount;
+			tag.MemberItemName = itemName;
+			tag.MemberData = memberEntity;
+			item.Tag = tag;
+			tag.ButtonSolo = this.squadMemberGrid.GetSubElement<UXButton>(itemName, "BtnVisit");
+			tag.ButtonSoloLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelBtnVisit");
+			tag.MemberNameLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelSquadInfoMemberName");
+			tag.MemberRankLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelSquadInfoMemberRank");
+			tag.MemberRoleLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelSquadInfoMemberType");
+			tag.MemberScoreLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelSquadInfoMemberScore");
+			tag.TroopsDonatedLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelSquadInfoTroopsDonated");
+			tag.TroopsReceivedLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelSquadInfoTroopsReceived");
+			tag.ButtonSoloLabel.Text = this.lang.Get("s_Visit", new object[0]);
+			tag.ButtonSolo.OnClicked = new UXButtonClickedDelegate(this.OnVisitClicked);
+			tag.ButtonSolo.Tag = memberEntity.MemberID;
+			tag.MemberNameLabel.Text = memberEntity.MemberName;
+			tag.MemberRankLabel.Text = this.memberElementsCount.ToString();
+			tag.MemberRoleLabel.Text = this.lang.Get(memberEntity.RoleString, new object[0]);
+			tag.MemberScoreLabel.Text = this.lang.ThousandsSeparated(memberEntity.Score);
+			tag.TroopsDonatedLabel.Text = this.lang.Get("TROOPS_DONATED", new object[]
 			{
 				this.lang.ThousandsSeparated(memberEntity.TroopsDonated)
 			});
-			socialMemberElementTag.TroopsReceivedLabel.Text = this.lang.Get("TROOPS_RECEIVED", new object[]
+			tag.TroopsReceivedLabel.Text = this.lang.Get("TROOPS_RECEIVED", new object[]
 			{
 				this.lang.ThousandsSeparated(memberEntity.TroopsReceived)
 			});
-			this.squadMemberGrid.AddItem(uXElement, this.memberElementsCount);
+			this.squadMemberGrid.AddItem(item, this.memberElementsCount);
 		}
 
 		protected virtual void OnVisitClicked(UXButton button)
