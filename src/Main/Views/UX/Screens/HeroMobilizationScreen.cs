@@ -345,7 +345,7 @@ namespace StaRTS.Main.Views.UX.Screens
             CurrentPlayer currentPlayer = Service.Get<CurrentPlayer>();
 
             IEnumerable<KeyValuePair<string, Models.Player.Store.InventoryEntry>> currentHeroes = currentPlayer.GetAllHeroes();
-            foreach (KeyValuePair<string, Models.Player.Store.InventoryEntry> keyValuePair in currentHeroes)
+            foreach (KeyValuePair<string, Models.Player.Store.InventoryEntry> heroEntry in currentHeroes)
             {
                 // Inventory beyond the capacity is not shown, because there are no slots for it.
                 if (index >= heroSpaceTotal)
@@ -353,9 +353,9 @@ namespace StaRTS.Main.Views.UX.Screens
                     break;
                 }
 
-                if (keyValuePair.Value.Amount > 0)
+                if (heroEntry.Value.Amount > 0)
                 {
-                    TroopTypeVO troop = staticData.GetOptional<TroopTypeVO>(keyValuePair.Key);
+                    TroopTypeVO troop = staticData.GetOptional<TroopTypeVO>(heroEntry.Key);
                     if (troop != null)
                     {
                         // -1 places the hero in the slot without marking it queued. Its space is
@@ -393,7 +393,7 @@ namespace StaRTS.Main.Views.UX.Screens
         /// </summary>
         private void HandleContract(ref int slot, string productUid, int timeLeft)
         {
-            TroopTypeVO batch = Service.Get<StaticDataController>().Get<TroopTypeVO>(productUid);
+            TroopTypeVO contractHero = Service.Get<StaticDataController>().Get<TroopTypeVO>(productUid);
             
             // get the instance of hero in the grid
             for (int i = 0, count = heroItemGrid.Count; i < count; i++)
@@ -401,7 +401,7 @@ namespace StaRTS.Main.Views.UX.Screens
                 HeroMobilizationTag tag = (HeroMobilizationTag)heroItemGrid.GetItem(i).Tag;
                 TroopTypeVO currentHero = tag.Hero;
 
-                if (currentHero.UpgradeGroup == batch.UpgradeGroup)
+                if (currentHero.UpgradeGroup == contractHero.UpgradeGroup)
                 {
                     QueueHero(slots[slot++], currentHero, timeLeft);
                     break;
