@@ -26,8 +26,8 @@ namespace StaRTS.Main.Views.UX.Screens.ScreenHelpers
         public void Init()
         {
             this.loadingElement = this.uxFactory.GetElement<UXElement>("WidgetLoadingSpinner");
-            UXLabel element = this.uxFactory.GetElement<UXLabel>("LabelLoading");
-            element.Text = Service.Get<Lang>().Get("s_Loading", new object[0]);
+            UXLabel loadingLabel = this.uxFactory.GetElement<UXLabel>("LabelLoading");
+            loadingLabel.Text = Service.Get<Lang>().Get("s_Loading", new object[0]);
             this.HideLoader();
         }
 
