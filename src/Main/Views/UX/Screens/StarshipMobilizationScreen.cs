@@ -463,7 +463,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			// bar then shows elapsed progress: 15 s left of 60 gives 0.75.
 			tag.TimeTotal = starship.TrainingTime;
 			tag.TimeLeft = timeLeft;
-			tag.TimeLeftFloat = (float)timeLeft;
+			tag.TimeLeftFloat = timeLeft;
 			if (timeLeft > 0)
 			{
 				tag.Queued = true;
