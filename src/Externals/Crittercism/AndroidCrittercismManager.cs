@@ -24,9 +24,9 @@ namespace StaRTS.Externals.Crittercism
 		public void Init()
 		{
 			AndroidJavaClass activityClass = new AndroidJavaClass("com.cytera.starts.PluginActivity");
-			AndroidJavaObject activity = activityClass.CallStatic<AndroidJavaObject>("getInstance", new object[0]);
+			AndroidJavaObject activity = activityClass.CallStatic<AndroidJavaObject>("getInstance");
 			AndroidJavaClass pluginClass = new AndroidJavaClass("com.cytera.crittercism.CrittercismPlugin");
-			this.crittercismHandler = pluginClass.CallStatic<AndroidJavaObject>("getInstance", new object[0]);
+			this.crittercismHandler = pluginClass.CallStatic<AndroidJavaObject>("getInstance");
 			// The plugin gets the activity instance through SetContext before its own Init is
 			// called.
 			this.crittercismHandler.Call("SetContext", new object[]

@@ -24,8 +24,8 @@ namespace StaRTS.Externals.EnvironmentManager
 		/// <summary>Whether the device user is a restricted profile, as the plug-in activity tells.</summary>
 		public bool IsRestrictedProfile()
 		{
-			AndroidJavaObject activity = new AndroidJavaClass("com.cytera.starts.PluginActivity").CallStatic<AndroidJavaObject>("getInstance", new object[0]);
-			return activity.Call<bool>("isRestrictedProfile", new object[0]);
+			AndroidJavaObject activity = new AndroidJavaClass("com.cytera.starts.PluginActivity").CallStatic<AndroidJavaObject>("getInstance");
+			return activity.Call<bool>("isRestrictedProfile");
 		}
 
 		public string GetLocale()

@@ -92,7 +92,7 @@ namespace StaRTS.Main.Controllers
 
 		public void InviteFriends(OnRequestDelegate onRequest)
 		{
-			FB.AppRequest(Service.Get<Lang>().Get("INVITE_FB_DESC", new object[0]), new FacebookDelegate(onRequest));
+			FB.AppRequest(Service.Get<Lang>().Get("INVITE_FB_DESC"), new FacebookDelegate(onRequest));
 		}
 	}
 }

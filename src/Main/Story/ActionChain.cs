@@ -30,7 +30,7 @@ namespace StaRTS.Main.Story
 				Service.Get<EventManager>().SendEvent(EventId.StoryChainCompleted, this.chain.Uid);
 				return;
 			}
-			string text = Service.Get<Lang>().Get(this.chain.Lines[line], new object[0]);
+			string text = Service.Get<Lang>().Get(this.chain.Lines[line]);
 			Service.Get<UXController>().MiscElementsManager.ShowPlayerInstructions(text, 0f, LINE_SECONDS);
 			Service.Get<ViewTimerManager>().CreateViewTimer(LINE_SECONDS, false, new TimerDelegate(this.PlayLine), line + 1);
 		}

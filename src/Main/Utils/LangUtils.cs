@@ -10,22 +10,22 @@ namespace StaRTS.Main.Utils
 	{
 		public static string GetMissionFailureMessage(CampaignMissionVO mission)
 		{
-			return Service.Get<Lang>().Get(mission.FailureString, new object[0]);
+			return Service.Get<Lang>().Get(mission.FailureString);
 		}
 
 		public static string GetMissionGoal(CampaignMissionVO mission)
 		{
-			return Service.Get<Lang>().Get(mission.GoalString, new object[0]);
+			return Service.Get<Lang>().Get(mission.GoalString);
 		}
 
 		public static string GetTournamentTitle(TournamentVO tournament)
 		{
-			return Service.Get<Lang>().Get(tournament.Title, new object[0]);
+			return Service.Get<Lang>().Get(tournament.Title);
 		}
 
 		public static string GetCampaignTitle(CampaignVO campaign)
 		{
-			return Service.Get<Lang>().Get(campaign.Title, new object[0]);
+			return Service.Get<Lang>().Get(campaign.Title);
 		}
 
 		/// <summary>
@@ -47,27 +47,27 @@ namespace StaRTS.Main.Utils
 
 		public static string GetBuildingDisplayName(BuildingTypeVO building)
 		{
-			return Service.Get<Lang>().Get("bld_title_" + building.UpgradeGroup, new object[0]);
+			return Service.Get<Lang>().Get("bld_title_" + building.UpgradeGroup);
 		}
 
 		public static string GetTroopDisplayName(TroopTypeVO troop)
 		{
-			return Service.Get<Lang>().Get("trp_title_" + troop.UpgradeGroup, new object[0]);
+			return Service.Get<Lang>().Get("trp_title_" + troop.UpgradeGroup);
 		}
 
 		public static string GetTroopDescription(TroopTypeVO troop)
 		{
-			return Service.Get<Lang>().Get("trp_desc_" + troop.UpgradeGroup, new object[0]);
+			return Service.Get<Lang>().Get("trp_desc_" + troop.UpgradeGroup);
 		}
 
 		public static string GetStarshipDisplayName(SpecialAttackTypeVO starship)
 		{
-			return Service.Get<Lang>().Get("shp_title_" + starship.UpgradeGroup, new object[0]);
+			return Service.Get<Lang>().Get("shp_title_" + starship.UpgradeGroup);
 		}
 
 		public static string GetStarshipDescription(SpecialAttackTypeVO starship)
 		{
-			return Service.Get<Lang>().Get("shp_desc_" + starship.UpgradeGroup, new object[0]);
+			return Service.Get<Lang>().Get("shp_desc_" + starship.UpgradeGroup);
 		}
 	}
 }

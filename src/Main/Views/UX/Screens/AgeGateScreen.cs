@@ -42,9 +42,9 @@ namespace StaRTS.Main.Views.UX.Screens
 			{
 				this.centerOnChild = this.ageGrid.Root.AddComponent<UICenterOnChild>();
 			}
-			this.titleLabel.Text = this.lang.Get("AGE_GATE_SCREEN_TITLE", new object[0]);
-			this.ageDescLabel.Text = this.lang.Get("AGE_GATE_SCREEN_DESC", new object[0]);
-			this.agePrimaryButtonLabel.Text = this.lang.Get("OK", new object[0]);
+			this.titleLabel.Text = this.lang.Get("AGE_GATE_SCREEN_TITLE");
+			this.ageDescLabel.Text = this.lang.Get("AGE_GATE_SCREEN_DESC");
+			this.agePrimaryButtonLabel.Text = this.lang.Get("OK");
 			this.agePrimaryButton.OnClicked = new UXButtonClickedDelegate(this.OnConfirmButtonClicked);
 			this.ageGrid.SetTemplateItem("AgeCard");
 			// Each card's Tag holds its age as an int, which OnScrollChanged casts back.

@@ -64,7 +64,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			base.GetElement<UXElement>("MessageGroup").Visible = true;
 			this.titleLabel.Text = this.title;
 			base.GetElement<UXLabel>("LabelBody").Text = this.message;
-			base.GetElement<UXLabel>("LabelBtnPrimary").Text = this.lang.Get("OK", new object[0]);
+			base.GetElement<UXLabel>("LabelBtnPrimary").Text = this.lang.Get("OK");
 			base.GetElement<UXButton>("BtnPrimary").OnClicked = new UXButtonClickedDelegate(this.OnPrimaryButtonClicked);
 		}
 

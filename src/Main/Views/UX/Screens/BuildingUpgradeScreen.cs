@@ -240,7 +240,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			int health = this.curBuildingInfo.Health;
 			int nextHealth = buildingUpgradeCatalog.GetNextLevel(this.curBuildingInfo).Health;
 			int maxHealth = buildingUpgradeCatalog.GetMaxLevel(this.curBuildingInfo.UpgradeGroup).Health;
-			this.sliderLabels[sliderIndex].Text = this.lang.Get("UPGRADE_FIELD_HITPOINTS", new object[0]);
+			this.sliderLabels[sliderIndex].Text = this.lang.Get("UPGRADE_FIELD_HITPOINTS");
 			this.currentLabels[sliderIndex].Text = this.lang.ThousandsSeparated(health);
 			this.nextLabels[sliderIndex].Text = this.lang.Get("PLUS", new object[]
 			{

@@ -149,11 +149,11 @@ namespace StaRTS.Main.Views.UX.Screens
             this.specOpsActionButtonLabel = this.screen.GetElement<UXLabel>("LabelBtnEliteOpsAction");
             this.specOpsTimeRemainingLabel = this.screen.GetElement<UXLabel>("LabelTimeCount");
             UXLabel rewardsTitleLabel = this.screen.GetElement<UXLabel>("LabelRewardsTitle");
-            rewardsTitleLabel.Text = this.lang.Get("s_Rewards", new object[0]);
+            rewardsTitleLabel.Text = this.lang.Get("s_Rewards");
             UXLabel viewRewardsLabel = this.screen.GetElement<UXLabel>("LabelViewRewards");
-            viewRewardsLabel.Text = this.lang.Get("VIEW_EVENT_STORE", new object[0]);
+            viewRewardsLabel.Text = this.lang.Get("VIEW_EVENT_STORE");
             UXLabel jewelLabel = this.screen.GetElement<UXLabel>("LabelMessageCountEliteOps");
-            jewelLabel.Text = this.lang.Get("s_New", new object[0]);
+            jewelLabel.Text = this.lang.Get("s_New");
             this.specOpsJewel = this.screen.GetElement<UXElement>("ContainerJewelEliteOps");
             this.specOpsForegroundTexture = this.screen.GetElement<UXTexture>("TextureCampaignForeground");
             this.specOpsBackgroundTexture = this.screen.GetElement<UXTexture>("TextureCampaignBackground");
@@ -187,9 +187,9 @@ namespace StaRTS.Main.Views.UX.Screens
             UXButton shopButton = this.screen.GetElement<UXButton>("BtnShop");
             shopButton.OnClicked = new UXButtonClickedDelegate(this.OnShopClicked);
             UXLabel shopLabel = this.screen.GetElement<UXLabel>("LabelBtnShop");
-            shopLabel.Text = this.lang.Get("s_Store", new object[0]);
+            shopLabel.Text = this.lang.Get("s_Store");
             UXLabel viewRewardsLabel = this.screen.GetElement<UXLabel>("LabelTounamentViewRewards");
-            viewRewardsLabel.Text = this.lang.Get("VIEW_EVENT_STORE", new object[0]);
+            viewRewardsLabel.Text = this.lang.Get("VIEW_EVENT_STORE");
         }
 
         private void RefreshView()
@@ -244,7 +244,7 @@ namespace StaRTS.Main.Views.UX.Screens
             this.limitedTimeRewardGroup.Visible = showLimitedTimeReward;
             if (showLimitedTimeReward)
             {
-                this.limitedTimeRewardLabel.Text = this.lang.Get("LIMITED_TIME_REWARD", new object[0]);
+                this.limitedTimeRewardLabel.Text = this.lang.Get("LIMITED_TIME_REWARD");
             }
         }
 
@@ -295,13 +295,13 @@ namespace StaRTS.Main.Views.UX.Screens
         {
             this.specOpsGroup.Visible = true;
             this.tournamentGroup.Visible = false;
-            this.specOpsTitleLabel.Text = this.lang.Get("LABEL_ELITE_OPS", new object[0]);
+            this.specOpsTitleLabel.Text = this.lang.Get("LABEL_ELITE_OPS");
             this.specOpsRewardContainer.Visible = false;
             this.specOpsForegroundTexture.Visible = false;
             this.specOpsBackgroundTexture.LoadTexture("elite_ops_coming_soon");
             this.specOpsActionButton.Visible = false;
             this.specOpsTimeRemainingLabel.Visible = false;
-            this.specOpsPointsLabel.Text = this.lang.Get("SPEC_OPS_COMING_SOON", new object[0]);
+            this.specOpsPointsLabel.Text = this.lang.Get("SPEC_OPS_COMING_SOON");
             this.specOpsPointsIcon.Visible = false;
         }
 
@@ -369,11 +369,11 @@ namespace StaRTS.Main.Views.UX.Screens
                 this.specOpsPointsIcon.Visible = true;
                 if (!Service.Get<CurrentPlayer>().CampaignProgress.HasSeenIntro(this.currentEventVO.Uid))
                 {
-                    this.specOpsActionButtonLabel.Text = this.lang.Get("SPEC_OPS_BEGIN", new object[0]);
+                    this.specOpsActionButtonLabel.Text = this.lang.Get("SPEC_OPS_BEGIN");
                 }
                 else
                 {
-                    this.specOpsActionButtonLabel.Text = this.lang.Get("SPEC_OPS_CONTINUE", new object[0]);
+                    this.specOpsActionButtonLabel.Text = this.lang.Get("SPEC_OPS_CONTINUE");
                 }
                 uint points = TimedEventUtils.GetPoints(this.currentEventVO.Uid);
                 object[] parms = new object[] { points };
@@ -415,7 +415,7 @@ namespace StaRTS.Main.Views.UX.Screens
                 this.specOpsPointsLabel.Text = this.lang.Get("CAMPAIGN_POINTS", parms);
                 this.InitSpecOpsRewards();
                 this.specOpsPointsExpireLabel.Visible = true;
-                this.specOpsPointsExpireLabel.Text = this.lang.Get("campaign_points_expire", new object[0]);
+                this.specOpsPointsExpireLabel.Text = this.lang.Get("campaign_points_expire");
                 this.specOpsPointsIconBig.Visible = true;
             }
         }
@@ -435,7 +435,7 @@ namespace StaRTS.Main.Views.UX.Screens
             {
                 this.tournamentIconTier.Visible = false;
                 this.tournamentTiersButton.Visible = false;
-                this.tournamentLabelTierTitle.Text = this.lang.Get("TOURNAMENT_TIER_LOADING", new object[0]);
+                this.tournamentLabelTierTitle.Text = this.lang.Get("TOURNAMENT_TIER_LOADING");
                 TournamentRank finalRankForCurrentTournament = controller.GetFinalRankForCurrentTournament();
                 if (!string.IsNullOrEmpty(finalRankForCurrentTournament.TierUid))
                 {
@@ -448,7 +448,7 @@ namespace StaRTS.Main.Views.UX.Screens
             }
             else
             {
-                this.tournamentLabelDirections.Text = this.lang.Get("TOURNAMENT_DIRECTIONS", new object[0]);
+                this.tournamentLabelDirections.Text = this.lang.Get("TOURNAMENT_DIRECTIONS");
             }
         }
 
@@ -465,7 +465,7 @@ namespace StaRTS.Main.Views.UX.Screens
             this.tournamentTiersButton.Visible = true;
             // The parameters are the localized rank name followed by the percentile, in the order
             // the TOURNAMENT_TIER_PERCENTILE string expects.
-            object[] parameters = new object[] { this.lang.Get(tournamentTierVO.RankName, new object[0]), rank.Percentile };
+            object[] parameters = new object[] { this.lang.Get(tournamentTierVO.RankName), rank.Percentile };
             this.tournamentLabelTierTitle.Text = this.lang.Get("TOURNAMENT_TIER_PERCENTILE", parameters);
         }
 
@@ -684,7 +684,7 @@ namespace StaRTS.Main.Views.UX.Screens
                     break;
 
                 case EventId.TournamentRedeeming:
-                    this.tournamentLabelPoints.Text = this.lang.Get("TOURNAMENT_POINTS_CALCULATING", new object[0]);
+                    this.tournamentLabelPoints.Text = this.lang.Get("TOURNAMENT_POINTS_CALCULATING");
                     break;
 
                 // Once redemption finishes, the pending "tournament ended" notice is cleared, and

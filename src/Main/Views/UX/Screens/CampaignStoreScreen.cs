@@ -31,7 +31,7 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected override void OnScreenLoaded()
 		{
 			this.InitButtons();
-			base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get(this.timedEvent.Title, new object[0]);
+			base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get(this.timedEvent.Title);
 			base.GetElement<UXLabel>("LabelPoints").Text = this.lang.Get("CAMPAIGN_POINTS", new object[] { TimedEventUtils.GetPoints(this.timedEvent.Uid) });
 			UXGrid grid = base.GetElement<UXGrid>("GridStore");
 			grid.SetTemplateItem(STORE_ITEM);

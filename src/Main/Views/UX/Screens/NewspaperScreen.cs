@@ -91,7 +91,7 @@ namespace StaRTS.Main.Views.UX.Screens
         protected override void OnScreenLoaded()
         {
             this.InitButtons();
-            base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get("NEWSPAPER_TITLE", new object[0]);
+            base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get("NEWSPAPER_TITLE");
             this.entries = new List<NewspaperEntryVO>();
             IDataController dataController = Service.Get<IDataController>();
             // Server time is truncated to int seconds before CanShow is asked about each entry.
@@ -144,7 +144,7 @@ namespace StaRTS.Main.Views.UX.Screens
                 UXLabel thumbLabel = this.thumbGrid.GetSubElement<UXLabel>(itemName, "LabelThumbText");
                 if (!string.IsNullOrEmpty(entry.ThumbnailText))
                 {
-                    thumbLabel.Text = this.lang.Get(entry.ThumbnailText, new object[0]);
+                    thumbLabel.Text = this.lang.Get(entry.ThumbnailText);
                 }
                 else
                 {
@@ -237,12 +237,12 @@ namespace StaRTS.Main.Views.UX.Screens
                 actionButton = base.GetElement<UXButton>("BtnAction");
                 actionButton.Visible = false;
                 UXButton leftButton = base.GetElement<UXButton>("BtnActionAlt1");
-                base.GetElement<UXLabel>("LabelBtnActionAlt1").Text = this.lang.Get(entry.ActionText, new object[0]);
+                base.GetElement<UXLabel>("LabelBtnActionAlt1").Text = this.lang.Get(entry.ActionText);
                 leftButton.Tag = entry;
                 leftButton.OnClicked = new UXButtonClickedDelegate(this.OnActionButtonClicked);
                 leftButton.Visible = true;
                 UXButton rightButton = base.GetElement<UXButton>("BtnActionAlt2");
-                base.GetElement<UXLabel>("LabelBtnActionAlt2").Text = this.lang.Get(entry.SecondaryActionText, new object[0]);
+                base.GetElement<UXLabel>("LabelBtnActionAlt2").Text = this.lang.Get(entry.SecondaryActionText);
                 rightButton.Tag = entry;
                 rightButton.OnClicked = new UXButtonClickedDelegate(this.OnSecondaryActionButtonClicked);
                 rightButton.Visible = true;
@@ -262,7 +262,7 @@ namespace StaRTS.Main.Views.UX.Screens
                 actionButton = base.GetElement<UXButton>("BtnAction");
                 if (entry.Action != NewspaperAction.Nothing)
                 {
-                    base.GetElement<UXLabel>("LabelBtnAction").Text = this.lang.Get(entry.ActionText, new object[0]);
+                    base.GetElement<UXLabel>("LabelBtnAction").Text = this.lang.Get(entry.ActionText);
                     actionButton.Tag = entry;
                     actionButton.OnClicked = new UXButtonClickedDelegate(this.OnActionButtonClicked);
                     actionButton.Visible = true;
@@ -274,7 +274,7 @@ namespace StaRTS.Main.Views.UX.Screens
             }
             if (!string.IsNullOrEmpty(entry.TitleText))
             {
-                titleLabel.Text = this.lang.Get(entry.TitleText, new object[0]);
+                titleLabel.Text = this.lang.Get(entry.TitleText);
             }
             else
             {
@@ -282,7 +282,7 @@ namespace StaRTS.Main.Views.UX.Screens
             }
             if (!string.IsNullOrEmpty(entry.AdditionalText))
             {
-                descLabel.Text = this.lang.Get(entry.AdditionalText, new object[0]);
+                descLabel.Text = this.lang.Get(entry.AdditionalText);
             }
             else
             {
@@ -346,7 +346,7 @@ namespace StaRTS.Main.Views.UX.Screens
             }
             if (noInventory)
             {
-                AlertScreen.ShowModal(false, this.lang.Get("offers_noinventory_title", new object[0]), this.lang.Get("offers_noinventory_desc", new object[0]), null, null);
+                AlertScreen.ShowModal(false, this.lang.Get("offers_noinventory_title"), this.lang.Get("offers_noinventory_desc"), null, null);
             }
             Service.Get<EventManager>().SendEvent(EventId.NewspaperItemSelected, entry.ImageName);
             this.Close(null);

@@ -68,7 +68,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			int crystals = (missingCredits + CURRENCY_PER_CRYSTAL - 1) / CURRENCY_PER_CRYSTAL + (missingMaterials + CURRENCY_PER_CRYSTAL - 1) / CURRENCY_PER_CRYSTAL;
 			// Only the currencies that are short are named.
 			string message = (missingMaterials == 0) ? "PAYME_CREDITS_DESC" : ((missingCredits == 0) ? "PAYME_MATERIALS_DESC" : "PAYME_CURRENCY_DESC");
-			PayMeScreen screen = new PayMeScreen(lang.Get("PAYME_CURRENCY_TITLE", new object[0]), lang.Get(message, new object[]
+			PayMeScreen screen = new PayMeScreen(lang.Get("PAYME_CURRENCY_TITLE"), lang.Get(message, new object[]
 			{
 				lang.ThousandsSeparated(missingCredits),
 				lang.ThousandsSeparated(missingMaterials)
@@ -91,7 +91,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			}
 			Lang lang = Service.Get<Lang>();
 			Contract contract = support.FindSoonestBuildingContract();
-			PayMeScreen screen = new PayMeScreen(lang.Get("PAYME_DROID_TITLE", new object[0]), lang.Get("PAYME_DROID_DESC", new object[0]), GameUtils.SecondsToCrystals(contract.RemainingTime), onModalResult, modalResultCookie);
+			PayMeScreen screen = new PayMeScreen(lang.Get("PAYME_DROID_TITLE"), lang.Get("PAYME_DROID_DESC"), GameUtils.SecondsToCrystals(contract.RemainingTime), onModalResult, modalResultCookie);
 			screen.droidContract = contract;
 			Service.Get<ScreenController>().AddScreen(screen);
 			return true;

@@ -101,8 +101,8 @@ namespace StaRTS.Main.Views.UX.Screens
         private void InitUI()
         {
             base.GetElement<UXButton>("BtnPrimary").OnClicked = new UXButtonClickedDelegate(this.OnCloseButtonClicked);
-            base.GetElement<UXLabel>("LabelBtnPrimary").Text = this.lang.Get("OK", new object[0]);
-            string title = this.playerIsAttacker ? this.lang.Get("PVP_YOU_ATTACKED_TITLE", new object[0]) : this.lang.Get("PVP_ATTACKED_TITLE", new object[0]);
+            base.GetElement<UXLabel>("LabelBtnPrimary").Text = this.lang.Get("OK");
+            string title = this.playerIsAttacker ? this.lang.Get("PVP_YOU_ATTACKED_TITLE") : this.lang.Get("PVP_ATTACKED_TITLE");
             string body = this.playerIsAttacker ? this.lang.Get("PVP_YOU_ATTACKED_DESC", new object[]
             {
                 this.battles.Count

@@ -177,13 +177,13 @@ namespace StaRTS.Main.Views.UX.Screens
 		{
 			this.confirmGroup.Visible = false;
 			this.selectGroup.Visible = true;
-			base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get("ACCOUNT_SYNC", new object[0]);
+			base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get("ACCOUNT_SYNC");
 			// The body text key gains a provider suffix, e.g. ACCOUNT_CONFLICT_DESC becomes
 			// ACCOUNT_CONFLICT_DESC_FACEBOOK.
-			base.GetElement<UXLabel>("LabelBody").Text = this.lang.Get(this.AppendStringWithProviderId("ACCOUNT_CONFLICT_DESC"), new object[0]);
+			base.GetElement<UXLabel>("LabelBody").Text = this.lang.Get(this.AppendStringWithProviderId("ACCOUNT_CONFLICT_DESC"));
 			CurrentPlayer currentPlayer = Service.Get<CurrentPlayer>();
-			base.GetElement<UXLabel>("LabelTitleLeft").Text = this.lang.Get("ACCOUNT_CONFLICT_OVERWRITE_DESC", new object[0]);
-			base.GetElement<UXLabel>("LabelButtonLeft").Text = this.lang.Get("ACCOUNT_CONFLICT_OVERWRITE", new object[0]);
+			base.GetElement<UXLabel>("LabelTitleLeft").Text = this.lang.Get("ACCOUNT_CONFLICT_OVERWRITE_DESC");
+			base.GetElement<UXLabel>("LabelButtonLeft").Text = this.lang.Get("ACCOUNT_CONFLICT_OVERWRITE");
 			base.GetElement<UXButton>("OptionLeft").OnClicked = new UXButtonClickedDelegate(this.OnSelectAccountClicked);
 			base.GetElement<UXButton>("OptionLeft").Tag = currentPlayer.PlayerId;
 			base.GetElement<UXLabel>("LabelCallSignLeft").Text = this.lang.Get("ACCOUNT_CONFLICT_CALL_SIGN", new object[]
@@ -196,7 +196,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			});
 			base.GetElement<UXLabel>("LabelFactionLeft").Text = this.lang.Get("ACCOUNT_CONFLICT_FACTION", new object[]
 			{
-				this.lang.Get(StringUtils.ToLowerCaseUnderscoreSeperated(currentPlayer.Faction.ToString()), new object[0])
+				this.lang.Get(StringUtils.ToLowerCaseUnderscoreSeperated(currentPlayer.Faction.ToString()))
 			});
 			if (currentPlayer.Squad != null)
 			{
@@ -207,10 +207,10 @@ namespace StaRTS.Main.Views.UX.Screens
 			}
 			else
 			{
-				base.GetElement<UXLabel>("LabelSquadLeft").Text = this.lang.Get("ACCOUNT_CONFLICT_NO_GUILD", new object[0]);
+				base.GetElement<UXLabel>("LabelSquadLeft").Text = this.lang.Get("ACCOUNT_CONFLICT_NO_GUILD");
 			}
-			base.GetElement<UXLabel>("LabelTitleRight").Text = this.lang.Get("ACCOUNT_CONFLICT_LOAD_DESC", new object[0]);
-			base.GetElement<UXLabel>("LabelButtonRight").Text = this.lang.Get("ACCOUNT_CONFLICT_LOAD", new object[0]);
+			base.GetElement<UXLabel>("LabelTitleRight").Text = this.lang.Get("ACCOUNT_CONFLICT_LOAD_DESC");
+			base.GetElement<UXLabel>("LabelButtonRight").Text = this.lang.Get("ACCOUNT_CONFLICT_LOAD");
 			base.GetElement<UXButton>("OptionRight").OnClicked = new UXButtonClickedDelegate(this.OnSelectAccountClicked);
 			base.GetElement<UXButton>("OptionRight").Tag = this.conflictingPlayerId;
 			string factionKey = StringUtils.ToLowerCaseUnderscoreSeperated(this.conflictingPlayerFaction.ToString());
@@ -224,7 +224,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			});
 			base.GetElement<UXLabel>("LabelFactionRight").Text = this.lang.Get("ACCOUNT_CONFLICT_FACTION", new object[]
 			{
-				this.lang.Get(factionKey, new object[0])
+				this.lang.Get(factionKey)
 			});
 			if (this.conflictingPlayerSquad != null)
 			{
@@ -235,7 +235,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			}
 			else
 			{
-				base.GetElement<UXLabel>("LabelSquadRight").Text = this.lang.Get("ACCOUNT_CONFLICT_NO_GUILD", new object[0]);
+				base.GetElement<UXLabel>("LabelSquadRight").Text = this.lang.Get("ACCOUNT_CONFLICT_NO_GUILD");
 			}
 		}
 
@@ -262,7 +262,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				});
 				base.GetElement<UXLabel>("LabelFactionConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_FACTION", new object[]
 				{
-					this.lang.Get(StringUtils.ToLowerCaseUnderscoreSeperated(currentPlayer.Faction.ToString()), new object[0])
+					this.lang.Get(StringUtils.ToLowerCaseUnderscoreSeperated(currentPlayer.Faction.ToString()))
 				});
 				if (currentPlayer.Squad != null)
 				{
@@ -273,10 +273,10 @@ namespace StaRTS.Main.Views.UX.Screens
 				}
 				else
 				{
-					base.GetElement<UXLabel>("LabelSquadConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_NO_GUILD", new object[0]);
+					base.GetElement<UXLabel>("LabelSquadConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_NO_GUILD");
 				}
-				base.GetElement<UXLabel>("LabelBodyConfirm").Text = this.lang.Get(this.AppendStringWithProviderId("ACCOUNT_CONFLICT_CONFIRM_OVERWRITE"), new object[0]);
-				base.GetElement<UXLabel>("LabelBtnConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_OVERWRITE", new object[0]);
+				base.GetElement<UXLabel>("LabelBodyConfirm").Text = this.lang.Get(this.AppendStringWithProviderId("ACCOUNT_CONFLICT_CONFIRM_OVERWRITE"));
+				base.GetElement<UXLabel>("LabelBtnConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_OVERWRITE");
 			}
 			else if (this.playerIdToConfirm == this.conflictingPlayerId)
 			{
@@ -290,7 +290,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				});
 				base.GetElement<UXLabel>("LabelFactionConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_FACTION", new object[]
 				{
-					this.lang.Get(StringUtils.ToLowerCaseUnderscoreSeperated(this.conflictingPlayerFaction.ToString()), new object[0])
+					this.lang.Get(StringUtils.ToLowerCaseUnderscoreSeperated(this.conflictingPlayerFaction.ToString()))
 				});
 				if (this.conflictingPlayerSquad != null)
 				{
@@ -301,13 +301,13 @@ namespace StaRTS.Main.Views.UX.Screens
 				}
 				else
 				{
-					base.GetElement<UXLabel>("LabelSquadConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_NO_GUILD", new object[0]);
+					base.GetElement<UXLabel>("LabelSquadConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_NO_GUILD");
 				}
-				base.GetElement<UXLabel>("LabelBodyConfirm").Text = this.lang.Get(this.AppendStringWithProviderId("ACCOUNT_CONFLICT_CONFIRM_LOAD"), new object[0]);
-				base.GetElement<UXLabel>("LabelBtnConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_LOAD", new object[0]);
+				base.GetElement<UXLabel>("LabelBodyConfirm").Text = this.lang.Get(this.AppendStringWithProviderId("ACCOUNT_CONFLICT_CONFIRM_LOAD"));
+				base.GetElement<UXLabel>("LabelBtnConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_LOAD");
 			}
-			base.GetElement<UXLabel>("LabelConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_CONFIRM_TITLE", new object[0]);
-			base.GetElement<UXLabel>("LabelBtnBack").Text = this.lang.Get("ACCOUNT_CONFLICT_CONFIRM_CANCEL", new object[0]);
+			base.GetElement<UXLabel>("LabelConfirm").Text = this.lang.Get("ACCOUNT_CONFLICT_CONFIRM_TITLE");
+			base.GetElement<UXLabel>("LabelBtnBack").Text = this.lang.Get("ACCOUNT_CONFLICT_CONFIRM_CANCEL");
 			base.GetElement<UXButton>("ButtonBack").OnClicked = new UXButtonClickedDelegate(this.OnCancelClicked);
 			base.GetElement<UXButton>("ButtonConfirm").OnClicked = new UXButtonClickedDelegate(this.OnConfirmClicked);
 		}

@@ -42,20 +42,20 @@ namespace StaRTS.Main.Views.UX.Screens
 				this.buildingInfo.Lvl
 			});
 			base.GetElement<UXSprite>(SquadBuildingScreenConstants.BUILDING_SPRITE).SpriteName = this.buildingInfo.AssetName;
-			base.GetElement<UXLabel>(SquadBuildingScreenConstants.BUILDING_DESC_LABEL).Text = (this.squad == null) ? this.lang.Get("SQUAD_BUILDING_NO_SQUAD", new object[0]) : this.squad.SquadName;
+			base.GetElement<UXLabel>(SquadBuildingScreenConstants.BUILDING_DESC_LABEL).Text = (this.squad == null) ? this.lang.Get("SQUAD_BUILDING_NO_SQUAD") : this.squad.SquadName;
 			UXSprite squadIcon = base.GetElement<UXSprite>(SquadBuildingScreenConstants.SQUAD_SPRITE);
 			squadIcon.Visible = (this.squad != null);
-			base.GetElement<UXLabel>(SquadBuildingScreenConstants.PBAR_STORE_LABEL).Text = this.lang.Get("SQUAD_TROOP_CAPACITY", new object[0]);
+			base.GetElement<UXLabel>(SquadBuildingScreenConstants.PBAR_STORE_LABEL).Text = this.lang.Get("SQUAD_TROOP_CAPACITY");
 			this.troopGrid = base.GetElement<UXGrid>(SquadBuildingScreenConstants.TROOP_GRID);
 			this.troopGrid.SetTemplateItem(SquadBuildingScreenConstants.TROOP_GRID_TEMPLATE);
 			this.requestTroopsBtn = base.GetElement<UXButton>(SquadBuildingScreenConstants.REQUEST_TROOPS_BTN);
 			this.requestTroopsBtn.Visible = (this.squad != null);
 			this.requestTroopsBtn.OnClicked = new UXButtonClickedDelegate(this.OnRequestTroopsClicked);
-			base.GetElement<UXLabel>(SquadBuildingScreenConstants.REQUEST_TROOPS_BTN_LABEL).Text = this.lang.Get("SQUAD_REQUEST_TROOPS", new object[0]);
+			base.GetElement<UXLabel>(SquadBuildingScreenConstants.REQUEST_TROOPS_BTN_LABEL).Text = this.lang.Get("SQUAD_REQUEST_TROOPS");
 			UXButton joinBtn = base.GetElement<UXButton>(SquadBuildingScreenConstants.JOIN_SQUAD_BTN);
 			joinBtn.Visible = (this.squad == null);
 			joinBtn.OnClicked = new UXButtonClickedDelegate(this.OnJoinClicked);
-			base.GetElement<UXLabel>(SquadBuildingScreenConstants.JOIN_SQUAD_BTN_LABEL).Text = this.lang.Get("JOIN", new object[0]);
+			base.GetElement<UXLabel>(SquadBuildingScreenConstants.JOIN_SQUAD_BTN_LABEL).Text = this.lang.Get("JOIN");
 			base.GetElement<UXElement>(SquadBuildingScreenConstants.COST).Visible = false;
 			base.GetElement<UXLabel>(SquadBuildingScreenConstants.TIME_LABEL).Visible = false;
 			if (this.squad != null)

@@ -15,8 +15,8 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected override void OnScreenLoaded()
 		{
 			this.InitButtons();
-			base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get("SQUAD_INTRO_TITLE", new object[0]);
-			base.GetElement<UXLabel>("LabelBody").Text = this.lang.Get("SQUAD_INTRO_DESC", new object[0]);
+			base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get("SQUAD_INTRO_TITLE");
+			base.GetElement<UXLabel>("LabelBody").Text = this.lang.Get("SQUAD_INTRO_DESC");
 		}
 	}
 }

@@ -29,8 +29,8 @@ namespace StaRTS.Main.Views.UX.Screens
 		{
 			this.InitButtons();
 			base.GetElement<UXLabel>("LabelTitle").Text = this.squad.SquadName;
-			base.GetElement<UXLabel>("LabelRequestDesc").Text = this.lang.Get("APPLY_TO_JOIN", new object[0]);
-			base.GetElement<UXLabel>("LabelBtnSend").Text = this.lang.Get("APPLY", new object[0]);
+			base.GetElement<UXLabel>("LabelRequestDesc").Text = this.lang.Get("APPLY_TO_JOIN");
+			base.GetElement<UXLabel>("LabelBtnSend").Text = this.lang.Get("APPLY");
 			base.GetElement<UXButton>("BtnSend").OnClicked = new UXButtonClickedDelegate(this.OnSendClicked);
 			this.requestInput = base.GetElement<UXInput>("InputRequest");
 		}

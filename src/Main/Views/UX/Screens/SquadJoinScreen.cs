@@ -26,7 +26,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				SocialTabs.Search,
 				SocialTabs.Friends
 			});
-			this.titleLabel.Text = this.lang.Get("SQUAD_JOIN_TITLE", new object[0]);
+			this.titleLabel.Text = this.lang.Get("SQUAD_JOIN_TITLE");
 			this.searchOverlay = base.GetElement<UXElement>("SearchOverlay");
 			this.searchInput = base.GetElement<UXInput>("InputSearch");
 			base.GetElement<UXButton>("BtnSearch").OnClicked = new UXButtonClickedDelegate(this.OnSearchClicked);

@@ -438,20 +438,20 @@ namespace StaRTS.Main.Views.UX.Screens
 			{
 				if (this.curTab == SocialTabs.Squads)
 				{
-					tag.RequestBtnLabel.Text = this.lang.Get("s_Visit", new object[0]);
+					tag.RequestBtnLabel.Text = this.lang.Get("s_Visit");
 					tag.RequestBtn.OnClicked = new UXButtonClickedDelegate(this.OnVisitClicked);
 					tag.RequestBtn.Tag = playerEntity.PlayerID;
 				}
 				else
 				{
-					tag.SoloBtnLabel.Text = this.lang.Get("s_Visit", new object[0]);
+					tag.SoloBtnLabel.Text = this.lang.Get("s_Visit");
 					tag.SoloBtn.OnClicked = new UXButtonClickedDelegate(this.OnVisitClicked);
 					tag.SoloBtn.Tag = playerEntity.PlayerID;
 				}
 			}
 			else
 			{
-				tag.RequestBtnLabel.Text = this.lang.Get("context_Info", new object[0]);
+				tag.RequestBtnLabel.Text = this.lang.Get("context_Info");
 				tag.RequestBtn.OnClicked = new UXButtonClickedDelegate(this.ViewFriendSquadInfoClicked);
 				tag.RequestBtn.Tag = playerEntity;
 				if (string.IsNullOrEmpty(playerEntity.SquadID))
@@ -541,7 +541,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			}
 			tag.InfoBtn.Tag = squadEntity;
 			tag.InfoBtn.OnClicked = new UXButtonClickedDelegate(this.ViewSquadInfoClicked);
-			tag.InfoBtnLabel.Text = this.lang.Get("context_Info", new object[0]);
+			tag.InfoBtnLabel.Text = this.lang.Get("context_Info");
 			tag.SquadNameLabel.Text = squadEntity.SquadName;
 			tag.SquadRankLabel.Text = squadEntity.Rank.ToString();
 			tag.SquadScoreLabel.Text = this.lang.ThousandsSeparated(squadEntity.BattleScore);
@@ -549,13 +549,13 @@ namespace StaRTS.Main.Views.UX.Screens
 			// application.
 			if (squadEntity.InviteType == SquadInviteType.Open)
 			{
-				tag.RequestBtnLabel.Text = this.lang.Get("JOIN", new object[0]);
-				tag.SquadTypeLabel.Text = this.lang.Get("SQUAD_OPEN_TO_ALL", new object[0]);
+				tag.RequestBtnLabel.Text = this.lang.Get("JOIN");
+				tag.SquadTypeLabel.Text = this.lang.Get("SQUAD_OPEN_TO_ALL");
 			}
 			else
 			{
-				tag.RequestBtnLabel.Text = this.lang.Get("APPLY", new object[0]);
-				tag.SquadTypeLabel.Text = this.lang.Get("SQUAD_INVITE_ONLY", new object[0]);
+				tag.RequestBtnLabel.Text = this.lang.Get("APPLY");
+				tag.SquadTypeLabel.Text = this.lang.Get("SQUAD_INVITE_ONLY");
 			}
 			// Leaderboard tabs show member counts and hide the player-only win labels.
 			if (this.curTab == SocialTabs.LBFriends || this.curTab == SocialTabs.Squads || this.curTab == SocialTabs.Leaders)
@@ -571,7 +571,7 @@ namespace StaRTS.Main.Views.UX.Screens
 					{
 						memberCount = squadEntity.UserList.Count;
 					}
-					tag.SquadMembersLabel.Text = this.lang.Get("SQUAD_MEMBERS", new object[0]) + this.lang.Get("FRACTION", new object[]
+					tag.SquadMembersLabel.Text = this.lang.Get("SQUAD_MEMBERS") + this.lang.Get("FRACTION", new object[]
 					{
 						memberCount,
 						squadEntity.MemberMax
@@ -692,7 +692,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				string description;
 				if (this.player.IsConnectedAccount)
 				{
-					description = this.lang.Get("CONNECT_FB_DESC", new object[0]);
+					description = this.lang.Get("CONNECT_FB_DESC");
 				}
 				else
 				{
@@ -702,7 +702,7 @@ namespace StaRTS.Main.Views.UX.Screens
 					});
 				}
 				tag.ConnectFBLabel.Text = description;
-				tag.ConnectBtnLabel.Text = this.lang.Get("SETTINGS_NOTCONNECTED", new object[0]);
+				tag.ConnectBtnLabel.Text = this.lang.Get("SETTINGS_NOTCONNECTED");
 				tag.ConnectBtn.OnClicked = new UXButtonClickedDelegate(this.ConnectToFacebook);
 				this.squadsGrid.AddItem(item, this.squadElementsCount);
 			}
@@ -734,8 +734,8 @@ namespace StaRTS.Main.Views.UX.Screens
 
 		private void AddInviteFBElement(SocialSquadElementTag itemTag)
 		{
-			itemTag.ConnectFBLabel.Text = this.lang.Get("INVITE_FB_DESC", new object[0]);
-			itemTag.ConnectBtnLabel.Text = this.lang.Get("INVITE_FRIENDS", new object[0]);
+			itemTag.ConnectFBLabel.Text = this.lang.Get("INVITE_FB_DESC");
+			itemTag.ConnectBtnLabel.Text = this.lang.Get("INVITE_FRIENDS");
 			itemTag.ConnectBtn.OnClicked = new UXButtonClickedDelegate(this.FacebookInviteFriends);
 		}
 
@@ -822,7 +822,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				if (updateSquadAlert)
 				{
 					showAlert = true;
-					this.squadDetailsAlertLabel.Text = this.lang.Get("ALREADY_IN_THIS_SQUAD", new object[0]);
+					this.squadDetailsAlertLabel.Text = this.lang.Get("ALREADY_IN_THIS_SQUAD");
 				}
 			}
 			else if (this.player.Faction != squadEntity.Faction)
@@ -831,7 +831,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				if (updateSquadAlert)
 				{
 					showAlert = true;
-					this.squadDetailsAlertLabel.Text = this.lang.Get("SQUAD_IS_WRONG_FACTION", new object[0]);
+					this.squadDetailsAlertLabel.Text = this.lang.Get("SQUAD_IS_WRONG_FACTION");
 				}
 			}
 			else if (this.player.PlayerMedals <= squadEntity.RequiredTrophies)
@@ -840,7 +840,7 @@ namespace StaRTS.Main.Views.UX.Screens
 				if (updateSquadAlert)
 				{
 					showAlert = true;
-					this.squadDetailsAlertLabel.Text = this.lang.Get("INSUFFICIENT_TROPHIES", new object[0]);
+					this.squadDetailsAlertLabel.Text = this.lang.Get("INSUFFICIENT_TROPHIES");
 				}
 			}
 			reqBtn.Enabled = enabled;
@@ -920,7 +920,7 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected void PullFriendSquadInfoFail(uint status, object cookie)
 		{
 			SquadCommandHandler.RemoveDelegates(new SquadCommandHandler.OnSuccessCallback(this.PullFriendSquadInfoSuccess), new SquadCommandHandler.OnFailureCallback(this.PullFriendSquadInfoFail), CommandType.PublicDetails);
-			string message = this.lang.Get("GENERIC_SQUAD_INFO_ISSUE", new object[0]);
+			string message = this.lang.Get("GENERIC_SQUAD_INFO_ISSUE");
 			AlertScreen.ShowModal(false, null, message, null, null);
 		}
 
@@ -963,16 +963,16 @@ namespace StaRTS.Main.Views.UX.Screens
 			{
 				this.lang.ThousandsSeparated(squadEntity.Rank)
 			});
-			this.squadScoreLabel.Text = this.lang.Get("SQUAD_BATTLESCORE", new object[0]) + this.lang.ThousandsSeparated(squadEntity.BattleScore);
+			this.squadScoreLabel.Text = this.lang.Get("SQUAD_BATTLESCORE") + this.lang.ThousandsSeparated(squadEntity.BattleScore);
 			if (squadEntity.InviteType == SquadInviteType.Open)
 			{
-				this.requestBtnLabel.Text = this.lang.Get("JOIN", new object[0]);
+				this.requestBtnLabel.Text = this.lang.Get("JOIN");
 				this.squadToJoinLabel.Text = string.Empty;
 			}
 			else
 			{
-				this.requestBtnLabel.Text = this.lang.Get("APPLY", new object[0]);
-				this.squadToJoinLabel.Text = this.lang.Get("APPLY_TO_JOIN", new object[0]);
+				this.requestBtnLabel.Text = this.lang.Get("APPLY");
+				this.squadToJoinLabel.Text = this.lang.Get("APPLY_TO_JOIN");
 			}
 			// Passing true lets the details overlay hide the button and show the reason when
 			// joining is not allowed.
@@ -1035,7 +1035,7 @@ namespace StaRTS.Main.Views.UX.Screens
 			// Falls back to the list view before showing the error, so the overlay is not left
 			// half filled.
 			this.CloseSquadInfoOverlay(null);
-			string message = this.lang.Get("GENERIC_SQUAD_INFO_ISSUE", new object[0]);
+			string message = this.lang.Get("GENERIC_SQUAD_INFO_ISSUE");
 			AlertScreen.ShowModal(false, null, message, null, null);
 		}
 
@@ -1061,12 +1061,12 @@ namespace StaRTS.Main.Views.UX.Screens
 			tag.MemberScoreLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelSquadInfoMemberScore");
 			tag.TroopsDonatedLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelSquadInfoTroopsDonated");
 			tag.TroopsReceivedLabel = this.squadMemberGrid.GetSubElement<UXLabel>(itemName, "LabelSquadInfoTroopsReceived");
-			tag.ButtonSoloLabel.Text = this.lang.Get("s_Visit", new object[0]);
+			tag.ButtonSoloLabel.Text = this.lang.Get("s_Visit");
 			tag.ButtonSolo.OnClicked = new UXButtonClickedDelegate(this.OnVisitClicked);
 			tag.ButtonSolo.Tag = memberEntity.MemberID;
 			tag.MemberNameLabel.Text = memberEntity.MemberName;
 			tag.MemberRankLabel.Text = this.memberElementsCount.ToString();
-			tag.MemberRoleLabel.Text = this.lang.Get(memberEntity.RoleString, new object[0]);
+			tag.MemberRoleLabel.Text = this.lang.Get(memberEntity.RoleString);
 			tag.MemberScoreLabel.Text = this.lang.ThousandsSeparated(memberEntity.Score);
 			tag.TroopsDonatedLabel.Text = this.lang.Get("TROOPS_DONATED", new object[]
 			{

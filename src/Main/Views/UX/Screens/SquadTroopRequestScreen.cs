@@ -48,7 +48,7 @@ namespace StaRTS.Main.Views.UX.Screens
 		{
 			this.InitButtons();
 			this.requestInput = base.GetElement<UXInput>("InputRequest");
-			base.GetElement<UXLabel>("LabelBtnSend").Text = this.lang.Get("SQUAD_REQUEST_TROOPS", new object[0]);
+			base.GetElement<UXLabel>("LabelBtnSend").Text = this.lang.Get("SQUAD_REQUEST_TROOPS");
 			base.GetElement<UXElement>("Cost").Visible = !this.canSendRequest;
 			base.GetElement<UXLabel>("CostLabel").Text = this.lang.ThousandsSeparated(this.crystals);
 			UXButton sendBtn = base.GetElement<UXButton>("BtnSend");

@@ -271,8 +271,8 @@ namespace StaRTS.Main.Views.UX.Screens
 			this.effectsValueLabel.Visible = false;
 			this.chargeTimeLabel.Visible = false;
 			this.chargeTimeValueLabel.Visible = false;
-			this.screenTitleLabel.Text = this.lang.Get("MOBILIZE_TITLE", new object[0]);
-			this.selectStarshipLabel.Text = this.lang.Get("SELECT_STARSHIP", new object[0]);
+			this.screenTitleLabel.Text = this.lang.Get("MOBILIZE_TITLE");
+			this.selectStarshipLabel.Text = this.lang.Get("SELECT_STARSHIP");
 		}
 
 		protected override void InitButtons()
@@ -625,11 +625,11 @@ namespace StaRTS.Main.Views.UX.Screens
 				}
 				else if (tag.Queued)
 				{
-					tag.TimeLeftLabel.Text = this.lang.Get("WAITING", new object[0]);
+					tag.TimeLeftLabel.Text = this.lang.Get("WAITING");
 				}
 				else if (tag.Starship != null)
 				{
-					tag.TimeLeftLabel.Text = this.lang.Get("IN_YOUR_CAMP", new object[0]);
+					tag.TimeLeftLabel.Text = this.lang.Get("IN_YOUR_CAMP");
 				}
 				else
 				{

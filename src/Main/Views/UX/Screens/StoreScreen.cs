@@ -14,7 +14,7 @@ namespace StaRTS.Main.Views.UX.Screens
 		protected override void OnScreenLoaded()
 		{
 			this.InitButtons();
-			base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get("s_Store", new object[0]);
+			base.GetElement<UXLabel>("LabelTitle").Text = this.lang.Get("s_Store");
 		}
 	}
 }

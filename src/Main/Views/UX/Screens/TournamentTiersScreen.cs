@@ -33,11 +33,11 @@ namespace StaRTS.Main.Views.UX.Screens
 			foreach (TournamentTierVO tier in Service.Get<IDataController>().GetAll<TournamentTierVO>())
 			{
 				grid.AddItem(grid.CloneTemplateItem(tier.Uid), tier.Percentage);
-				grid.GetSubElement<UXLabel>(tier.Uid, "LabelTierName").Text = this.lang.Get(tier.RankName, new object[0]);
+				grid.GetSubElement<UXLabel>(tier.Uid, "LabelTierName").Text = this.lang.Get(tier.RankName);
 				grid.GetSubElement<UXSprite>(tier.Uid, "SpriteTierIcon").SpriteName = Service.Get<TournamentController>().GetTierIconName(tier);
 				if (tier.Uid == this.rank.TierUid)
 				{
-					base.GetElement<UXLabel>("LabelPlayerTier").Text = this.lang.Get("TOURNAMENT_TIER_PERCENTILE", new object[] { this.lang.Get(tier.RankName, new object[0]), this.rank.Percentile });
+					base.GetElement<UXLabel>("LabelPlayerTier").Text = this.lang.Get("TOURNAMENT_TIER_PERCENTILE", new object[] { this.lang.Get(tier.RankName), this.rank.Percentile });
 				}
 			}
 			grid.RepositionItems();

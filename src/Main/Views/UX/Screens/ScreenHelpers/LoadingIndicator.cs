@@ -27,7 +27,7 @@ namespace StaRTS.Main.Views.UX.Screens.ScreenHelpers
         {
             this.loadingElement = this.uxFactory.GetElement<UXElement>("WidgetLoadingSpinner");
             UXLabel loadingLabel = this.uxFactory.GetElement<UXLabel>("LabelLoading");
-            loadingLabel.Text = Service.Get<Lang>().Get("s_Loading", new object[0]);
+            loadingLabel.Text = Service.Get<Lang>().Get("s_Loading");
             this.HideLoader();
         }
 
